@@ -4,16 +4,6 @@ using System.Net.Http.Headers;
 using System.Text;
 using System.Text.Json;
 namespace RalmeMex.Models.Service;
-public sealed class BetaStatus
-{
-    public BetaState State { get; set; }
-    public int Uid { get; set; }
-    public string Title { get; set; } = string.Empty;
-    public string Reason { get; set; } = string.Empty;
-    public string Note { get; set; } = string.Empty;
-    public string BackgroundUrl { get; set; } = string.Empty;
-    public DateTimeOffset ReviewedAt { get; set; }
-}
 /// <summary>
 /// 测试版通道：论坛授权 + 专属更新/背景 + 试玩 MOD 投稿。
 /// </summary>

@@ -87,8 +87,10 @@ public static class CertificatePolicy
 
     /// <summary>
     ///     统一的 SocketsHttpHandler：带连接超时 + 证书策略。
+    ///     strictTls 时不看开关，证书链必须完全有效。
     /// </summary>
-    public static SocketsHttpHandler CreateHandler(TimeSpan? connectTimeout = null, bool useProxy = true)
+    public static SocketsHttpHandler CreateHandler(TimeSpan? connectTimeout = null, bool useProxy = true,
+        bool strictTls = false)
     {
         var handler = new SocketsHttpHandler
         {
@@ -97,12 +99,14 @@ public static class CertificatePolicy
             ConnectTimeout = connectTimeout ?? TimeSpan.FromSeconds(10),
             UseProxy = useProxy
         };
+        if (strictTls)
+            handler.SslOptions.RemoteCertificateValidationCallback = (_, _, _, errors) => errors == SslPolicyErrors.None;
         return Apply(handler);
     }
 
-    /// <summary>带应用 User-Agent / Accept 默认头的 HttpClient。</summary>
+    /// <summary>带应用 User-Agent / Accept 默认头的 HttpClient；noCache 时每个请求都带 Cache-Control: no-cache。</summary>
     public static HttpClient CreateClient(TimeSpan timeout, string userAgent, string accept = "application/json",
-        bool useProxy = true)
+        bool useProxy = true, bool noCache = false)
     {
         var client = new HttpClient(CreateHandler(useProxy: useProxy))
         {
@@ -111,6 +115,8 @@ public static class CertificatePolicy
         client.DefaultRequestHeaders.TryAddWithoutValidation("User-Agent", userAgent);
         if (!string.IsNullOrEmpty(accept))
             client.DefaultRequestHeaders.TryAddWithoutValidation("Accept", accept);
+        if (noCache)
+            client.DefaultRequestHeaders.CacheControl = new System.Net.Http.Headers.CacheControlHeaderValue { NoCache = true };
 
         return client;
     }

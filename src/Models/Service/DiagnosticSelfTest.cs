@@ -68,7 +68,7 @@ internal static class DiagnosticSelfTest
             // 2) 每项都带结论文本(没有"读数失败了什么都不说"的项)
             Check(collected.All(c => !string.IsNullOrWhiteSpace(c.Title)), "每一项都有标题", ref report, ref failures);
             Check(collected.All(c => !string.IsNullOrWhiteSpace(c.Detail)), "每一项都有结论文本", ref report, ref failures);
-            Check(collected.All(c => Enum.IsDefined(c.Level)), "每一项的状态值合法", ref report, ref failures);
+            Check(collected.All(c => System.Enum.IsDefined(c.Level)), "每一项的状态值合法", ref report, ref failures);
 
             // 3) 修复入口: 至少要有一项给出下一步(可修或可去原页)
             var fixable = collected.Where(c => c.CanFix).ToList();
@@ -87,7 +87,7 @@ internal static class DiagnosticSelfTest
             Check(dns.Success, $"刷新 DNS 的修复入口可用（{dns.Message}）", ref report, ref failures);
 
             // 6) 每个分组至少要有一项
-            foreach (var group in Enum.GetValues<DiagnosticGroup>())
+            foreach (var group in System.Enum.GetValues<DiagnosticGroup>())
             {
                 // Groups are counted from the skeleton, not from the results, so an empty group
                 // fails even if every check ran.

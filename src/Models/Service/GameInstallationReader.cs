@@ -28,12 +28,12 @@ internal static class GameInstallationReader
             // folders means mixed, neither means invalid. Both executables plus only YuanShen_Data
             // gives YuanShen.
             if (hasYuanShenExecutable != hasGenshinExecutable)
-                expectedRegion = hasYuanShenExecutable ? ServerRegionType.YuanShen : ServerRegionType.GenshinImpact;
+                expectedRegion = hasYuanShenExecutable ? ServerRegionType.CN : ServerRegionType.OS;
             else if (hasYuanShenData != hasGenshinData)
-                expectedRegion = hasYuanShenData ? ServerRegionType.YuanShen : ServerRegionType.GenshinImpact;
+                expectedRegion = hasYuanShenData ? ServerRegionType.CN : ServerRegionType.OS;
             else throw new GameInstallationDetectionException(hasYuanShenData || hasGenshinData
                 ? GameInstallationIssue.MixedEntrypoints : GameInstallationIssue.SelectedDirectoryInvalid);
-            string dataName = expectedRegion is ServerRegionType.YuanShen ? "YuanShen_Data" : "GenshinImpact_Data";
+            string dataName = expectedRegion is ServerRegionType.CN ? "YuanShen_Data" : "GenshinImpact_Data";
             string configPath = Path.Combine(root, dataName, "StreamingAssets", "APMConfig.json");
             if (!File.Exists(configPath)) throw new GameInstallationDetectionException(GameInstallationIssue.MetadataMissing);
             APMConfig config;
@@ -41,7 +41,7 @@ internal static class GameInstallationReader
             config = JsonSerializer.Deserialize(text, AppJsonSerializerContext.Default.APMConfig)
                 ?? throw new GameInstallationDetectionException(GameInstallationIssue.MetadataInvalid);
             // IsCN is checked first, so metadata claiming both regions counts as YuanShen.
-            var detectedRegion = config.IsCN ? ServerRegionType.YuanShen : config.IsOS ? ServerRegionType.GenshinImpact
+            var detectedRegion = config.IsCN ? ServerRegionType.CN : config.IsOS ? ServerRegionType.OS
                 : throw new GameInstallationDetectionException(GameInstallationIssue.RegionUnknown);
             // The metadata must agree with the region the files imply.
             if (detectedRegion != expectedRegion)

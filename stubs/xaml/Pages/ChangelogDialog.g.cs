@@ -1,0 +1,29 @@
+// Stands in for the XAML compiler's output where that compiler can't run.
+#nullable disable
+
+namespace RalmeMex.Pages
+{
+    partial class ChangelogDialog : global::Microsoft.UI.Xaml.Controls.ContentDialog
+    {
+        private global::Microsoft.UI.Xaml.Controls.TextBlock VersionBadge;
+        private global::Microsoft.UI.Xaml.Controls.ScrollViewer ContentViewport;
+        private global::Microsoft.UI.Xaml.Controls.StackPanel LoadingPanel;
+        private global::Microsoft.UI.Xaml.Controls.TextBlock LoadingText;
+        private global::Microsoft.UI.Xaml.Controls.StackPanel CurrentSection;
+        private global::Microsoft.UI.Xaml.Controls.StackPanel HistorySection;
+        private global::Microsoft.UI.Xaml.Controls.ItemsControl HistoryList;
+
+        private bool _contentLoaded;
+
+        public void InitializeComponent()
+        {
+            if (_contentLoaded)
+                return;
+
+            _contentLoaded = true;
+
+            global::System.Uri resourceLocator = new global::System.Uri("ms-appx:///Pages/ChangelogDialog.xaml");
+            global::Microsoft.UI.Xaml.Application.LoadComponent(this, resourceLocator, global::Microsoft.UI.Xaml.Controls.Primitives.ComponentResourceLocation.Nested);
+        }
+    }
+}

@@ -1,0 +1,25 @@
+// Stands in for the XAML compiler's output where that compiler can't run.
+#nullable disable
+
+namespace RalmeMex.Pages.SettingPages
+{
+    partial class AchievementPage : global::Microsoft.UI.Xaml.Controls.Page
+    {
+        private global::Microsoft.UI.Xaml.Controls.ItemsControl AchievementList;
+        private global::Microsoft.UI.Xaml.Controls.TextBlock SummaryText;
+        private global::Microsoft.UI.Xaml.Controls.TextBlock SourceText;
+
+        private bool _contentLoaded;
+
+        public void InitializeComponent()
+        {
+            if (_contentLoaded)
+                return;
+
+            _contentLoaded = true;
+
+            global::System.Uri resourceLocator = new global::System.Uri("ms-appx:///Pages/SettingPages/AchievementPage.xaml");
+            global::Microsoft.UI.Xaml.Application.LoadComponent(this, resourceLocator, global::Microsoft.UI.Xaml.Controls.Primitives.ComponentResourceLocation.Nested);
+        }
+    }
+}

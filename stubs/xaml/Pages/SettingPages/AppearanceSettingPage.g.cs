@@ -1,0 +1,27 @@
+// Stands in for the XAML compiler's output where that compiler can't run.
+#nullable disable
+
+namespace RalmeMex.Pages.SettingPages
+{
+    partial class AppearanceSettingPage : global::Microsoft.UI.Xaml.Controls.Page
+    {
+        private global::Microsoft.UI.Xaml.Controls.TextBlock StatusText;
+        private global::Microsoft.UI.Xaml.Controls.Slider OverlaySlider;
+        private global::Microsoft.UI.Xaml.Controls.ComboBox ThemeBox;
+        private global::Microsoft.UI.Xaml.Controls.ComboBox AccentBox;
+        private global::Microsoft.UI.Xaml.Controls.ToggleSwitch AcrylicToggle;
+
+        private bool _contentLoaded;
+
+        public void InitializeComponent()
+        {
+            if (_contentLoaded)
+                return;
+
+            _contentLoaded = true;
+
+            global::System.Uri resourceLocator = new global::System.Uri("ms-appx:///Pages/SettingPages/AppearanceSettingPage.xaml");
+            global::Microsoft.UI.Xaml.Application.LoadComponent(this, resourceLocator, global::Microsoft.UI.Xaml.Controls.Primitives.ComponentResourceLocation.Nested);
+        }
+    }
+}
