@@ -4,7 +4,6 @@ using Microsoft.UI;
 using Microsoft.UI.Dispatching;
 using Microsoft.UI.Windowing;
 using Microsoft.UI.Xaml;
-using RalmeMex.Controls.SponsorDialog;
 using RalmeMex.Models;
 
 namespace RalmeMex.Pages;
@@ -31,7 +30,7 @@ public sealed partial class SponsorTopmostWindow : Window
             AppWindow.TitleBar.ButtonInactiveBackgroundColor = Windows.UI.Color.FromArgb(0, 0, 0, 0);
             AppWindow.TitleBar.ButtonForegroundColor = Windows.UI.Color.FromArgb(255, 235, 235, 240);
         }
-        catch (Exception ex) { Service.LogService.Debug("赞助窗自定义标题栏失败（不影响显示）：" + ex.Message); }
+        catch (Exception ex) { Models.Service.LogService.Debug("赞助窗自定义标题栏失败（不影响显示）：" + ex.Message); }
 
         try
         {
@@ -44,7 +43,7 @@ public sealed partial class SponsorTopmostWindow : Window
             AppWindow.Resize(new Windows.Graphics.SizeInt32(480, 570));
             AppWindow.IsShownInSwitchers = false;
         }
-        catch (Exception ex) { Service.LogService.Warn("赞助窗设置置顶失败：" + ex.Message); }
+        catch (Exception ex) { Models.Service.LogService.Warn("赞助窗设置置顶失败：" + ex.Message); }
 
         // Clear _current only if it still points here. Show closes the old window after storing
         // the new one, and the old Closed must not drop that reference.
@@ -74,7 +73,7 @@ public sealed partial class SponsorTopmostWindow : Window
             try { _queue?.TryEnqueue(() => Card.SetCountdown(text)); } catch { return; }
         }
         try { _queue?.TryEnqueue(() => Close()); }
-        catch (Exception ex) { Service.LogService.Debug("赞助窗自动关闭失败：" + ex.Message); }
+        catch (Exception ex) { Models.Service.LogService.Debug("赞助窗自动关闭失败：" + ex.Message); }
     }
 
     public static void Show(int launchCount)

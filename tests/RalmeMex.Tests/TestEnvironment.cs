@@ -1,4 +1,5 @@
 using System.Runtime.CompilerServices;
+using RalmeMex.Backend;
 using Xunit;
 
 // Services keep static state and write under %LocalAppData%: run the tests one at a time.
@@ -7,11 +8,14 @@ using Xunit;
 namespace RalmeMex.Tests;
 
 /// <summary>
-/// Points HOME (and so %LocalAppData%) and TEMP at a fresh folder before any test touches a service.
+/// Points HOME (and so %LocalAppData%) and TEMP at a fresh folder before any test touches a service,
+/// and starts the stand-in backend with the proxy variables pointing at it.
 /// </summary>
 internal static class TestEnvironment
 {
     public static string Home { get; private set; } = string.Empty;
+
+    public static RunningServer Backend { get; private set; } = null!;
 
     [ModuleInitializer]
     internal static void Init()
@@ -23,6 +27,12 @@ internal static class TestEnvironment
         Environment.SetEnvironmentVariable("XDG_DATA_HOME", null);
         Environment.SetEnvironmentVariable("TEMP", Home);
         Environment.SetEnvironmentVariable("TMPDIR", Home);
+
+        Backend = StandInServer.StartAsync(Path.Combine(Home, "backend-data")).GetAwaiter().GetResult();
+        var proxy = $"http://127.0.0.1:{Backend.ProxyPort}";
+        Environment.SetEnvironmentVariable("HTTPS_PROXY", proxy);
+        Environment.SetEnvironmentVariable("HTTP_PROXY", proxy);
+        Environment.SetEnvironmentVariable("NO_PROXY", null);
     }
 
     /// <summary>A new empty folder under the test home.</summary>

@@ -7,7 +7,7 @@ namespace RalmeMex.Pages
     {
         private global::Microsoft.UI.Xaml.Controls.Grid Root;
         private global::Microsoft.UI.Xaml.Controls.Grid CaptionBar;
-        private global::RalmeMex.Controls.SponsorDialog.SponsorCard Card;
+        private global::RalmeMex.Pages.SponsorCard Card;
         private global::Microsoft.UI.Xaml.Controls.Button CloseButton;
 
         private bool _contentLoaded;
