@@ -120,7 +120,7 @@ public sealed partial class GameSettingPage : Page
         bool ok = FpsSettings.Save(path!, options);
         FpsStatusText.Text = ok
             ? Lang.GameSettingPage_FpsSaved
-            : Lang.GameSettingPage_CheckFailed;
+            : string.Format(Lang.GameSettingPage_CheckFailed, path);
     }
 
     private void FpsMarketButton_Click(object sender, RoutedEventArgs e)
