@@ -1,0 +1,133 @@
+using System;
+using System.Diagnostics;
+using System.Linq;
+using Microsoft.UI.Composition.SystemBackdrops;
+using Microsoft.UI.Xaml;
+using Microsoft.UI.Xaml.Controls;
+using Microsoft.UI.Xaml.Media;
+using RalmeMex.Frameworks;
+using RalmeMex.Models.Config;
+using RalmeMex.Models.Event;
+using RalmeMex.Models.Helper;
+using RalmeMex.Models.Service;
+
+namespace RalmeMex;
+
+/// <summary>
+/// 主窗口：左侧菜单 + 内容 Frame，页面通过 NavigateTo... 互相跳转。
+/// </summary>
+public sealed partial class MainWindow : WindowEx
+{
+    private AppSettings _settings = AppSettings.Load();
+
+    public MainWindow()
+    {
+        InitializeComponent();
+        Title = "哥伦比娅启动器";
+        ApplyAppearance(_settings);
+        GameInstallPathChangedMessage.PathChanged += () => _settings = AppSettings.Load();
+        NavView.SelectedItem = NavView.MenuItems.OfType<NavigationViewItem>().FirstOrDefault();
+    }
+
+    private void NavView_SelectionChanged(NavigationView sender, NavigationViewSelectionChangedEventArgs args)
+    {
+        if (args.IsSettingsSelected) Show("SettingsPage");
+        else if (args.SelectedItem is NavigationViewItem { Tag: string page }) Show(page);
+    }
+
+    public void NavigateToHome() => Navigate("HomePage");
+    public void NavigateToGameUpdate() => Navigate("GameUpdatePage");
+    public void NavigateToMarket() => Navigate("MarketPage");
+    public void NavigateToExtras() => Navigate("ExtrasPage");
+    public void NavigateToCultivation() => Navigate("CultivationPage");
+    public void NavigateToAddon() => Navigate("PluginPage");
+    public void NavigateToForum() => Navigate("ForumPage");
+    public void NavigateToDeveloperLicense() => Navigate("DeveloperLicensePage");
+    public void NavigateToServerSwitch() => Navigate("ServerSwitchPage");
+    public void NavigateToSettings() => NavView.SelectedItem = NavView.SettingsItem;
+
+    /// <summary>Selects the page's menu item where it has one (which shows it), else shows it directly.</summary>
+    private void Navigate(string page)
+    {
+        var item = NavView.MenuItems.Concat(NavView.FooterMenuItems).OfType<NavigationViewItem>()
+            .FirstOrDefault(i => Equals(i.Tag, page));
+        if (item is null) Show(page);
+        else NavView.SelectedItem = item;
+    }
+
+    private void Show(string page) => ShowPage(ContentFrame, "RalmeMex.Pages." + page, _settings);
+
+    /// <summary>
+    /// Shows a page in the frame with the settings as its navigation parameter, then calls its
+    /// Initialize(AppSettings) or Initialize() where it has one. A page that the frame can't
+    /// resolve by type (a code-only page) is created directly.
+    /// </summary>
+    internal static void ShowPage(Frame frame, string typeName, AppSettings settings)
+    {
+        var type = Type.GetType(typeName);
+        if (type is null) return;
+        bool navigated;
+        try { navigated = frame.Navigate(type, settings); }
+        catch (Exception ex)
+        {
+            LogService.Warn($"页面 {type.Name} 无法按类型导航，直接创建：{ex.Message}");
+            navigated = false;
+        }
+        if (!navigated) frame.Content = Activator.CreateInstance(type);
+
+        var page = frame.Content;
+        if (page?.GetType().GetMethod("Initialize", [typeof(AppSettings)]) is { } withSettings)
+            withSettings.Invoke(page, [settings]);
+        else
+            page?.GetType().GetMethod("Initialize", Type.EmptyTypes)?.Invoke(page, null);
+    }
+
+    /// <summary>用默认浏览器打开链接。</summary>
+    public void OpenExternalUrl(string url)
+    {
+        try { Process.Start(new ProcessStartInfo(url) { UseShellExecute = true }); }
+        catch (Exception ex) { LogService.Warn($"打开链接失败：{url} {ex.Message}"); }
+    }
+
+    /// <summary>把外观设置（主题、强调色、亚克力背景、背景遮罩）应用到本窗口。</summary>
+    public void ApplyAppearance(AppSettings settings)
+    {
+        if (Content is FrameworkElement root)
+        {
+            root.RequestedTheme = settings.ThemeMode switch
+            {
+                "Light" => ElementTheme.Light,
+                "Dark" => ElementTheme.Dark,
+                _ => ElementTheme.Default,
+            };
+        }
+
+        var accent = settings.AccentColor ?? string.Empty;
+        var resources = Application.Current.Resources;
+        if (accent.Length > 0 && TryParseColor(accent, out var color))
+        {
+            resources["SystemAccentColor"] = color;
+            resources["AccentFillColorDefaultBrush"] = new SolidColorBrush(color);
+        }
+        else
+        {
+            // "" follows the system accent again.
+            resources.Remove("SystemAccentColor");
+            resources.Remove("AccentFillColorDefaultBrush");
+        }
+
+        SystemBackdrop = settings.UseAcrylicBackdrop ? new DesktopAcrylicBackdrop() : new MicaBackdrop();
+        BackgroundOverlay.Opacity = Math.Clamp(settings.OverlayOpacity, 0, 100) / 100d;
+    }
+
+    private static bool TryParseColor(string text, out Windows.UI.Color color)
+    {
+        color = default;
+        var hex = text.TrimStart('#');
+        if (hex.Length == 6) hex = "FF" + hex;
+        if (hex.Length != 8 || !uint.TryParse(hex, System.Globalization.NumberStyles.HexNumber, null, out var value))
+            return false;
+        color = value.ToColor();
+        return true;
+    }
+}
