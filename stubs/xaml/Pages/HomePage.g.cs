@@ -1,0 +1,23 @@
+// Stands in for the XAML compiler's output where that compiler can't run.
+#nullable disable
+
+namespace RalmeMex.Pages
+{
+    partial class HomePage : global::Microsoft.UI.Xaml.Controls.Page
+    {
+        private global::Microsoft.UI.Xaml.Controls.Button StartButton;
+
+        private bool _contentLoaded;
+
+        public void InitializeComponent()
+        {
+            if (_contentLoaded)
+                return;
+
+            _contentLoaded = true;
+
+            global::System.Uri resourceLocator = new global::System.Uri("ms-appx:///Pages/HomePage.xaml");
+            global::Microsoft.UI.Xaml.Application.LoadComponent(this, resourceLocator, global::Microsoft.UI.Xaml.Controls.Primitives.ComponentResourceLocation.Nested);
+        }
+    }
+}
