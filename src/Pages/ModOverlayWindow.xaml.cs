@@ -64,7 +64,7 @@ namespace RalmeMex.Pages
                 p.IsMaximizable = false;
             }
 
-            var hwnd = (HWND)(nint)AppWindow.Id.Value;
+            var hwnd = Win32Interop.GetWindowFromWindowId(AppWindow.Id);
             var style = User32.GetWindowLongPtr(hwnd, User32.WindowLongFlags.GWL_STYLE);
             // 去标题栏/边框
             style &= ~(nint)(int)User32.WindowStyles.WS_CAPTION;
@@ -300,10 +300,11 @@ namespace RalmeMex.Pages
         private void ToggleEntry(ModOverlayEntry entry, Button button)
         {
             button.IsEnabled = false;
-            // Toggle runs on the UI thread, and its returned text becomes the status line.
-            var result = ModOverlaySource.Toggle(entry, 0x79);
+            // Toggle runs on the UI thread. It returns an empty string on success and the reason on
+            // failure.
+            var error = ModOverlaySource.Toggle(entry, 0x79);
             button.IsEnabled = true;
-            StatusText.Text = result;
+            StatusText.Text = string.IsNullOrWhiteSpace(error) ? $"{entry.Name} {entry.StateLabel}" : error;
             // Reloading rebuilds every card, so the state label, chip colour and opacity come from
             // the reloaded entries rather than from this button.
             _ = ReloadAsync();
@@ -313,7 +314,7 @@ namespace RalmeMex.Pages
         // 标题栏拖拽(系统标题栏已去掉)
         private void TitleBar_PointerPressed(object sender, PointerRoutedEventArgs e)
         {
-            var hwnd = (nint)AppWindow.Id.Value;
+            var hwnd = Win32Interop.GetWindowFromWindowId(AppWindow.Id);
             ReleaseCapture();
             // ReleaseCapture drops the pointer capture XAML holds from this press. Then
             // WM_NCLBUTTONDOWN with HTCAPTION makes the system treat the press as a hit on the

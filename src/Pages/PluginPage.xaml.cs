@@ -613,7 +613,7 @@ public sealed partial class PluginPage : Page
         foreach (var box in _controls)
         {
             var requires = box.Setting.Requires;
-            if (requires == null)
+            if (string.IsNullOrEmpty(requires))
             {
                 // Settings without a parent follow only the add-on's enabled state.
                 box.Control.IsEnabled = _enabled;
