@@ -67,8 +67,8 @@ public sealed partial class IntroTutorialOverlay
         // 闪光、震屏与双层冲击波，星屑向四周迸散
         FlashAsync(Moon, 0.5, 900);
         ShakeAsync(9);
-        Shockwave(c, Lavender, maxRadius: 340, duration: 1400);
-        Shockwave(c, Cyan, maxRadius: 240, duration: 1200, begin: 140);
+        Shockwave(c, Lavender, 340, 1400);
+        Shockwave(c, Cyan, 240, 1200, 140);
         Nova(c, 64, [Moon, Lavender, Cyan, Pink], 70, 280);
 
         // 标志：旋转两圈并由深处拉近，光环随后放大成形
@@ -108,11 +108,11 @@ public sealed partial class IntroTutorialOverlay
             // 旋入：两圈由快到慢
             A3(spinner, "RotationY", 0, 720, 2200, born),
             A3(spinner, "TranslateZ", Deep(800), 0, 2200, born),
-            Fade(aura, 0, 1, 1200, begin: 600),
+            Fade(aura, 0, 1, 1200, delay: 600),
             // 光环由 0.4 倍放大到原尺寸
             Anim(auraXf, "ScaleX", 0.4, 1, 1500, new ExponentialEase { Exponent = 4, EasingMode = EasingMode.EaseOut }, 600),
             Anim(auraXf, "ScaleY", 0.4, 1, 1500, new ExponentialEase { Exponent = 4, EasingMode = EasingMode.EaseOut }, 600),
-            Fade(title, 0, 1, 500, begin: 1300)
+            Fade(title, 0, 1, 500, delay: 1300)
         };
 
         // 标题翻面浮现：3D RotationX -90 → 0
@@ -228,8 +228,8 @@ public sealed partial class IntroTutorialOverlay
         }
 
         // 冲击波与依次错开的扩散框
-        Shockwave(c, Mint, maxRadius: 300, duration: 1300);
-        Shockwave(c, Cyan, maxRadius: 220, duration: 1100, begin: 180);
+        Shockwave(c, Mint, 300, 1300);
+        Shockwave(c, Cyan, 220, 1100, 180);
         var waves = new List<Task>();
         for (var i = 0; i < 4; i++)
         {
@@ -262,7 +262,7 @@ public sealed partial class IntroTutorialOverlay
             if (x > -30)
             {
                 var pos = new Point(x, _trackY);
-                Burst(pos, landings[i % landings.Length], volume: 2);
+                Burst(pos, landings[i % landings.Length], rings: 2);
                 Nova(pos, 10, [landings[i % landings.Length], Moon], 16, 60);
             }
 

@@ -9,7 +9,6 @@ using Microsoft.UI.Xaml.Shapes;
 using System;
 using System.Collections.Generic;
 using System.Numerics;
-using Vanara.PInvoke;
 using WinRT.Interop;
 using Windows.Foundation;
 using Windows.UI;
@@ -300,7 +299,7 @@ public sealed partial class IntroTutorialOverlay : UserControl
     }
 
     /// <summary>A themed "chapter" of the launch journey.</summary>
-    private sealed record Chapter(
+    private sealed partial record Chapter(
         string Node, string Label, string When, string Title, string Body,
         (string Icon, string Key)[] Details, string[] Chips, Color Tint, JourneyFx Fx);
 }

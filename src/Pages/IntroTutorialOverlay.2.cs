@@ -67,7 +67,7 @@ public sealed partial class IntroTutorialOverlay : UserControl
         {
             var stagger = i * 110;
             beat.Add(Play(Fade(cursors[i].Root, 0, 1, 260, delay: stagger)));
-            beat.Add(MoveAsync(cursors[i], tiles[i].Start, 820, stagger, bouncy: true));
+            beat.Add(MoveAsync(cursors[i], tiles[i].Start, 820, stagger, arc: true));
         }
         await Task.WhenAll(beat);
         // Each skip return removes exactly what exists at that stage; later stages add swarm and
@@ -131,7 +131,7 @@ public sealed partial class IntroTutorialOverlay : UserControl
         for (var i = 0; i < tiles.Length; i++)
         {
             var r = tiles[i].Rect;
-            reassemble.Add(MoveAsync(cursors[i], new Point(r.X + r.Width * 0.62, r.Y + r.Height * 0.58), 420, 0, bouncy: false));
+            reassemble.Add(MoveAsync(cursors[i], new Point(r.X + r.Width * 0.62, r.Y + r.Height * 0.58), 420, 0, arc: false));
         }
         for (var i = 0; i < swarm.Count; i++)
         {
@@ -140,7 +140,7 @@ public sealed partial class IntroTutorialOverlay : UserControl
             // against 144 px.
             var r = tiles[i % tiles.Length].Rect;
             var goal = new Point(r.X + r.Width * (0.18 + rnd.NextDouble() * 0.3), r.Y + r.Height * (0.25 + rnd.NextDouble() * 0.5));
-            reassemble.Add(MoveAsync(swarm[i], goal, 520, i * 22, bouncy: true));
+            reassemble.Add(MoveAsync(swarm[i], goal, 520, i * 22, arc: true));
         }
         await Task.WhenAll(reassemble);
         await Delay(90);
@@ -149,13 +149,13 @@ public sealed partial class IntroTutorialOverlay : UserControl
         for (var i = 0; i < tiles.Length; i++)
         {
             var r = tiles[i].Rect;
-            clicks.Add(ClickAsync(cursors[i], tiles[i].Tint, strong: false));
+            clicks.Add(ClickAsync(cursors[i], tiles[i].Tint, quiet: true));
             clicks.Add(PulseAsync((CompositeTransform)cards[i].RenderTransform));
             Shockwave(new Point(r.X + r.Width / 2, r.Y + r.Height / 2), tiles[i].Tint, 300, 1000, i * 40);
         }
         for (var i = 0; i < swarm.Count; i++)
         {
-            clicks.Add(ClickAsync(swarm[i], tiles[i % tiles.Length].Tint, strong: true));
+            clicks.Add(ClickAsync(swarm[i], tiles[i % tiles.Length].Tint));
         }
         clicks.Add(FlashAsync(Lavender, 0.18, 480));
         clicks.Add(ShakeAsync(7));
@@ -361,7 +361,7 @@ public sealed partial class IntroTutorialOverlay : UserControl
             var left = rnd.Next(2) == 0;
             var from = new Point(left ? x + w / 2 : x - w / 2, y - h / 2);
             var to = new Point(left ? x - w / 2 : x + w / 2, y + h / 2);
-            await MoveAsync(c, from, round == 0 ? 560 : 300, 0, bouncy: true);
+            await MoveAsync(c, from, round == 0 ? 560 : 300, 0, arc: true);
             var frame = CreateMarquee(from, to, tint);
             await DragAsync(c, frame, from, to, 360);
             frame.Fill = new SolidColorBrush(Color.FromArgb(80, tint.R, tint.G, tint.B));

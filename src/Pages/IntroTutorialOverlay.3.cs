@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using CommunityToolkit.WinUI.Controls;
 using Microsoft.UI;
 using Microsoft.UI.Xaml;
 using Microsoft.UI.Xaml.Automation;
@@ -15,7 +14,7 @@ namespace RalmeMex.Pages;
 
 public sealed partial class IntroTutorialOverlay : UserControl
 {
-    private void Shockwave(Windows.Foundation.Point c, Windows.UI.Color tint, double radius, double ms, double delay)
+    private void Shockwave(Windows.Foundation.Point c, Windows.UI.Color tint, double radius, double ms, double delay = 0)
     {
         var t = new CompositeTransform();
         var ring = new Ellipse
@@ -40,7 +39,7 @@ public sealed partial class IntroTutorialOverlay : UserControl
     }
 
     private void Nova(Windows.Foundation.Point c, int count, Windows.UI.Color[] tints,
-                      double minDistance, double maxDistance, double delay)
+                      double minDistance, double maxDistance, double delay = 0)
     {
         // Seeded from the count and the X position, so a burst at the same spot with the same
         // count scatters identically each time.
@@ -192,7 +191,7 @@ public sealed partial class IntroTutorialOverlay : UserControl
             var next = await ShowCardAsync(index, title, body, panes);
             // Frame what the card just named.
             if (found.Count > 0) await FrameFeaturesAsync(found, page);
-            else if (firstScene) await FrameWholePageAsync(stop, page);
+            else if (firstScene) await PlayTourStepAsync(page, stop);
             firstScene = false;
             if (Skipped) return;
             // A scene that needs something opened first only comes next when its opener is
@@ -292,6 +291,12 @@ public sealed partial class IntroTutorialOverlay : UserControl
         return root;
     }
 
+    /// <summary>One layout pass over the content area, so what loaded late stands where it will stay.</summary>
+    private void Relayout()
+    {
+        try { _contentArea.UpdateLayout(); } catch { }
+    }
+
     // The points a stop calls out, located on the page being shown right now. Ones that
     // are absent - a disabled setting, a collapsed block - or that landed somewhere off
     // screen are dropped rather than framed: pointing at a gap is worse than pointing at
@@ -357,24 +362,9 @@ public sealed partial class IntroTutorialOverlay : UserControl
         await System.Threading.Tasks.Task.WhenAll(spread);
     }
 
-    private async System.Threading.Tasks.Task FrameOneAsync(int number, Feature feature, Windows.Foundation.Rect r,
+    private System.Threading.Tasks.Task FrameOneAsync(int number, Feature feature, Windows.Foundation.Rect r,
         Windows.UI.Color tint, Windows.Foundation.Point spawn, double delay)
-    {
-        await Delay(delay);
-        if (Skipped) return;
-        SetSpot(r);
-        await MoveWithTrailAsync(spawn, 900, 0.5);
-        var sel = await ShowSceneAsync(CreateSelection(r, tint, number), 520);
-        await MoveWithTrailAsync(new Windows.Foundation.Point(r.X + r.Width / 2, r.Y + r.Height / 2), NoteLead.CountPause / 2);
-        if (!Skipped && !string.IsNullOrWhiteSpace(feature.Note))
-            ShowCard($"{number}、{feature.Title}", feature.Note, new Windows.Foundation.Rect(r.X, r.Y + r.Height / 2, r.Width, r.Height / 2),
-                anchor: new Windows.Foundation.Point(r.X + r.Width / 2, r.Y + r.Height / 2));
-        var press = ClickAsync(_main, tint);
-        // The press and the card's exit run together; the frame is removed only after both.
-        await System.Threading.Tasks.Task.WhenAll(press, HideCardAsync());
-        if (Skipped) return;
-        await HideSceneAsync(sel, 420);
-    }
+        => PlayJourneyStepAsync(tint, spawn, r, number, feature, delay);
 
     private Grid CreateSelection(Windows.Foundation.Rect r, Windows.UI.Color tint, int number)
     {

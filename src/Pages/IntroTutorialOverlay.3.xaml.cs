@@ -21,7 +21,7 @@ namespace RalmeMex.Pages;
 public sealed partial class IntroTutorialOverlay
 {
     /// <summary>Glides a cursor to a point; an arc eases X and Y differently so the path curves.</summary>
-    private Task MoveAsync(FakeCursor c, Point to, double ms, double delay, bool arc)
+    private Task MoveAsync(FakeCursor c, Point to, double ms, double delay = 0, bool arc = false)
     {
         double fx = c.X, fy = c.Y;
         c.X = to.X; c.Y = to.Y;   // resting at the destination already; only translations are animated
@@ -48,7 +48,7 @@ public sealed partial class IntroTutorialOverlay
 
     /// <summary>Presses the pointer, drags it from <paramref name="from"/> to <paramref name="to"/> while a
     /// selection marquee grows with the movement, then releases.</summary>
-    private async Task DragAsync(FakeCursor c, Rectangle marquee, Point from, Point to, double ms, double delay)
+    private async Task DragAsync(FakeCursor c, Rectangle marquee, Point from, Point to, double ms, double delay = 0)
     {
         if (delay > 0) await Delay(delay);
         await Play(Anim(c.Xf, "ScaleX", 1, 0.9, 110), Anim(c.Xf, "ScaleY", 1, 0.9, 110));
@@ -383,4 +383,106 @@ public sealed partial class IntroTutorialOverlay
         return button;
     }
 
+    /// <summary>
+    /// A centred hero card: the logo with its aura (when <paramref name="showLogo"/>), eyebrow, a
+    /// glinting title, subtitle, body and one button. Returns once the button is pressed or the tour
+    /// is skipped, and the card has faded out.
+    /// </summary>
+    private async Task ShowHeroAsync(string eyebrow, string title, string subtitle, string body, string buttonText, bool showLogo)
+    {
+        StackPanel panel = new() { Spacing = 12, MaxWidth = 620, HorizontalAlignment = HorizontalAlignment.Center, VerticalAlignment = VerticalAlignment.Center };
+        List<Storyboard> loops = [];
+        Grid? aura = null;
+        if (showLogo)
+        {
+            Grid logo = new() { Width = 220, Height = 150, RenderTransform = new CompositeTransform() };
+            aura = BuildLogoAura(out loops);
+            logo.Children.Add(aura);
+            logo.Children.Add(new Image { Width = 100, Height = 100, Stretch = Stretch.Uniform, Source = LoadLogo() });
+            panel.Children.Add(logo);
+        }
+
+        panel.Children.Add(new TextBlock
+        {
+            Text = eyebrow, FontSize = 12, CharacterSpacing = 300, FontWeight = FontWeights.SemiBold,
+            HorizontalAlignment = HorizontalAlignment.Center, Foreground = new SolidColorBrush(Lavender),
+            RenderTransform = new CompositeTransform(),
+        });
+        // One TextBlock per letter, each with its own transform, so the glint can run along the title.
+        List<TextBlock> letters = [];
+        StackPanel titleRow = new() { Orientation = Orientation.Horizontal, HorizontalAlignment = HorizontalAlignment.Center, RenderTransform = new CompositeTransform() };
+        foreach (char ch in title)
+        {
+            TextBlock letter = new()
+            {
+                Text = ch.ToString(), FontSize = 44, FontWeight = FontWeights.SemiBold,
+                Foreground = VerticalGradient(Moon, Lavender),
+                RenderTransform = new CompositeTransform(), RenderTransformOrigin = new Point(0.5, 0.6),
+            };
+            letters.Add(letter);
+            titleRow.Children.Add(letter);
+        }
+        panel.Children.Add(titleRow);
+        panel.Children.Add(new TextBlock
+        {
+            Text = subtitle, FontSize = 18, HorizontalAlignment = HorizontalAlignment.Center,
+            Foreground = new SolidColorBrush(Moon), RenderTransform = new CompositeTransform(),
+        });
+        panel.Children.Add(new TextBlock
+        {
+            Text = body, FontSize = 14, LineHeight = 24, TextWrapping = TextWrapping.Wrap, TextAlignment = TextAlignment.Center,
+            HorizontalAlignment = HorizontalAlignment.Center, Margin = new Thickness(0, 4, 0, 8),
+            Foreground = new SolidColorBrush(Windows.UI.Color.FromArgb(208, 245, 242, 255)), RenderTransform = new CompositeTransform(),
+        });
+        Button button = MakePrimaryButton(buttonText);
+        button.HorizontalAlignment = HorizontalAlignment.Center;
+        button.RenderTransform = new CompositeTransform();
+        panel.Children.Add(button);
+
+        _heroHost.Children.Clear();
+        _heroHost.Children.Add(panel);
+        foreach (Storyboard loop in loops)
+        {
+            _loops.Add(loop);
+            loop.Begin();
+        }
+
+        // The host may have been faded out by an earlier hero, so it is brought back first.
+        List<Storyboard> enter = [Fade(_heroHost, 1, 1, 1)];
+        for (int i = 0; i < panel.Children.Count; i++)
+            enter.AddRange(RiseIn(panel.Children[i], i * 110, 18, 700));
+        if (aura is not null) enter.Add(Fade(aura, 0, 1, 1000, null, 200));
+        await Play(enter.ToArray());
+        button.Focus(FocusState.Programmatic);
+
+        Task pressed = WaitClickAsync(button);
+        _ = GlintLoopAsync(letters, pressed);
+        await pressed;
+
+        await Play(Fade(_heroHost, 1, 0, 420, new CubicEase { EasingMode = EasingMode.EaseIn }));
+        foreach (Storyboard loop in loops)
+        {
+            try { loop.Stop(); } catch { }
+            _loops.Remove(loop);
+        }
+        _heroHost.Children.Clear();
+    }
+
+    /// <summary>
+    /// The logo's halo: a soft glow crossed by two tilted orbits. It starts transparent with a
+    /// CompositeTransform for the caller to animate; the orbit loops are handed back, not started.
+    /// </summary>
+    private Grid BuildLogoAura(out List<Storyboard> loops)
+    {
+        loops = [];
+        Grid aura = new()
+        {
+            Width = 150, Height = 150, Opacity = 0,
+            RenderTransform = new CompositeTransform(), RenderTransformOrigin = new Point(0.5, 0.5),
+        };
+        aura.Children.Add(new Ellipse { Width = 150, Height = 150, Fill = RadialBrush(Lavender, 120) });
+        aura.Children.Add(Orbit(150, Lavender, 170, new DoubleCollection { 4, 3 }, -14, 0.42, 0, 360, 9000, loops));
+        aura.Children.Add(Orbit(124, Cyan, 140, new DoubleCollection { 1, 4 }, 20, 0.5, 360, 0, 7000, loops));
+        return aura;
+    }
 }

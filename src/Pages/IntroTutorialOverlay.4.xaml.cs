@@ -27,16 +27,6 @@ public sealed partial class IntroTutorialOverlay : UserControl
         string Hint,
         Func<FrameworkElement, FrameworkElement?> Locate);
 
-    /// <summary>
-    /// 一段演出。
-    /// </summary>
-    public sealed record Scene(
-        string Path,
-        string Title,
-        IReadOnlyList<Feature> Features,
-        Func<FrameworkElement, FrameworkElement?> Locate,
-        string Eyebrow);
-
     private static readonly Windows.UI.Color NightA = Windows.UI.Color.FromArgb(242, 10, 9, 24);
     private static readonly Windows.UI.Color NightB = Windows.UI.Color.FromArgb(242, 26, 18, 54);
     private static readonly Windows.UI.Color Moon = Windows.UI.Color.FromArgb(255, 245, 242, 255);
@@ -81,7 +71,7 @@ public sealed partial class IntroTutorialOverlay : UserControl
 
         // ── 光球从时间轴中心升到灭点 ──
         var center = new Point(W / 2, _horizon);
-        var jb = Glow(mid, 120, Moon); var jt = (CompositeTransform)jb.RenderTransform;
+        var jb = Glow(mid, 120, Moon, 204); var jt = (CompositeTransform)jb.RenderTransform;
         // The orb moves by the gap between the track and the horizon while it grows from .4 to
         // 1.6.
         await Play(Fade(jb, 0, 1, 240),

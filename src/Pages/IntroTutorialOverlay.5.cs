@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
-using Microsoft.Graphics.Canvas.Effects;
 using Microsoft.UI;
 using Microsoft.UI.Text;
 using Microsoft.UI.Xaml;
@@ -22,9 +21,6 @@ namespace RalmeMex.Pages;
 
 public sealed partial class IntroTutorialOverlay : UserControl
 {
-    public bool IncludeJourney { get; set; }
-    public bool JourneyOnly { get; set; }
-
     #region 展示
 
     private static Button MakeGhostButton(string text)

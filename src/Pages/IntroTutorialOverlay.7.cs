@@ -153,7 +153,7 @@ public sealed partial class IntroTutorialOverlay : UserControl
         target.Text = text;
     }
 
-    private async Task TunnelAsync(Point c, int count, double ms, Color[] tints)
+    private async Task TunnelAsync(Point c, int count, double ms, params Color[] tints)
     {
         // Diameter is 1.25 times the screen diagonal. At scale 1.10 a ring spans about 1.375
         // diagonals.

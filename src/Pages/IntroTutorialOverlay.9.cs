@@ -2,9 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using System.Threading.Tasks;
-using Google.Protobuf;
-using Google.Protobuf.WellKnownTypes;
-using H.NotifyIcon;
 using Microsoft.UI.Composition;
 using Microsoft.UI.Windowing;
 using Microsoft.UI.Xaml;
@@ -19,8 +16,6 @@ using Microsoft.UI.Xaml.Shapes;
 using Microsoft.UI.Xaml.Documents;
 using Microsoft.UI.Composition.SystemBackdrops;
 using Microsoft.Web.WebView2.Core;
-using Nahida.Sophon;
-using NahidaLauncher.tool;
 using RalmeMex;
 using Windows.Foundation;
 using Windows.UI;
@@ -71,7 +66,7 @@ public sealed partial class IntroTutorialOverlay
         {
             var start = i * 200;
             // Only the front card becomes fully opaque, and cards start 200 ms apart.
-            shots.Add(Fade(cards[i].el, 0, i == cards.Count - 1 ? 1 : 0.8, 400, ease: null, begin: start));
+            shots.Add(Fade(cards[i].el, 0, i == cards.Count - 1 ? 1 : 0.8, 400, ease: null, delay: start));
             shots.Add(A3(cards[i].xf, "TranslateZ", cards[i].z + Deep(900), cards[i].z, 1300, blur, start));
             shots.Add(A3(cards[i].xf, "TranslateY", cards[i].y + 60, cards[i].y, 1300, blur, start));
             shots.Add(A3(cards[i].xf, "RotationY", -35, -14, 1300, blur, start));
