@@ -1,5 +1,8 @@
 using System.Threading;
 using Microsoft.UI.Xaml;
+using RalmeMex.Models.Config;
+using RalmeMex.Models.Service;
+using RalmeMex.Pages;
 
 namespace RalmeMex;
 
@@ -19,7 +22,7 @@ public partial class App : Application
 
     public static Window? MainWindow { get; set; }
 
-    protected override void OnLaunched(LaunchActivatedEventArgs args)
+    protected override async void OnLaunched(LaunchActivatedEventArgs args)
     {
         // A second start ends itself; the running one keeps its window.
         _singleInstance = new Mutex(true, SingleInstanceName, out bool createdNew);
@@ -31,10 +34,49 @@ public partial class App : Application
             return;
         }
 
-        // Start-up work (sign-in, first run, background services) runs here, before and after the window.
+        // 自动登录：用本机记住的令牌向论坛校验一次。
+        await AuthSession.TryRestoreAsync();
+
+        // 要求论坛账号而没有登录态时，先开登录窗口，登录成功后才开主窗口。
+        // 授权关放在最先打开的窗口上：登录时授权已就绪，登录窗口才能把它绑定到账号。
+        LoginWindow? login = null;
+        if (AppFeatures.RequireForumLogin && !AuthSession.IsLoggedIn)
+        {
+            login = new LoginWindow();
+            login.Activate();
+            await XamlRootAsync(login);
+            if (!await LicenseDialog.EnsureAsync(login) || !await login.SignedIn)
+            {
+                Exit();
+                return;
+            }
+        }
+
+        // Start-up work (background services) runs here, before and after the window.
         var window = new MainWindow();
         MainWindow = window;
         window.Activate();
+        login?.Close();
+
+        // 首次运行：授权（没经过登录窗口时）与免责协议，不通过就退出；之后只播放一次新手引导。
+        var root = await XamlRootAsync(window);
+        if ((login is null && !await LicenseDialog.EnsureAsync(window))
+            || !await FirstRunAgreementDialog.EnsureAsync(root))
+        {
+            Exit();
+            return;
+        }
+        await window.PlayIntroTourOnceAsync();
+    }
+
+    /// <summary>窗口内容加载完成后的 XamlRoot（弹窗要挂在它上面）。</summary>
+    private static Task<XamlRoot> XamlRootAsync(Window window)
+    {
+        var content = (FrameworkElement)window.Content;
+        if (content.XamlRoot is not null) return Task.FromResult(content.XamlRoot);
+        var loaded = new TaskCompletionSource<XamlRoot>();
+        content.Loaded += (_, _) => loaded.TrySetResult(content.XamlRoot);
+        return loaded.Task;
     }
 
     /// <summary>

@@ -10,6 +10,7 @@ using RalmeMex.Models.Config;
 using RalmeMex.Models.Event;
 using RalmeMex.Models.Helper;
 using RalmeMex.Models.Service;
+using RalmeMex.Pages;
 
 namespace RalmeMex;
 
@@ -80,6 +81,35 @@ public sealed partial class MainWindow : WindowEx
             withSettings.Invoke(page, [settings]);
         else
             page?.GetType().GetMethod("Initialize", Type.EmptyTypes)?.Invoke(page, null);
+    }
+
+    /// <summary>新手引导每一站的标题与说明，按菜单项的 Tag（页面类名）取；没有一行的菜单项不设站。</summary>
+    private static readonly Dictionary<string, (string Title, string Body)> TourTexts = new()
+    {
+        ["HomePage"] = ("启动游戏", "在这里确认游戏状态、查看公告，一键进入提瓦特。"),
+        ["ExtrasPage"] = ("更多工具", "养成计算、插件、论坛与关于等工具都收在这里。"),
+        ["QaPage"] = ("常见问题", "遇到问题先来这里看看，常见情况都有解答。"),
+    };
+
+    /// <summary>
+    /// 首次运行的新手引导：左侧菜单每项一站，盖在窗口内容上播放，结束后还原内容区并记入设置，只播放一次。
+    /// </summary>
+    public async Task PlayIntroTourOnceAsync()
+    {
+        if (AppSettings.Load().IntroTourPlayed) return;
+        var stops = new List<IntroTutorialOverlay.TourStop>();
+        foreach (var item in NavView.MenuItems.OfType<NavigationViewItem>())
+        {
+            if (item.Tag is not string page || !TourTexts.TryGetValue(page, out var text)) continue;
+            stops.Add(new IntroTutorialOverlay.TourStop(item, () => Navigate(page), $"{item.Content} · {text.Title}", text.Body));
+        }
+
+        var overlay = new IntroTutorialOverlay(stops, ContentFrame, allowSkip: true) { IncludeJourney = true };
+        RootGrid.Children.Add(overlay);
+        await overlay.RunAsync();
+        RootGrid.Children.Remove(overlay);
+        overlay.RestoreContent();
+        AppSettings.Update(s => s.IntroTourPlayed = true);
     }
 
     /// <summary>用默认浏览器打开链接。</summary>

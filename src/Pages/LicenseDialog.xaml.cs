@@ -2,6 +2,7 @@ using Microsoft.UI.Dispatching;
 using Microsoft.UI.Xaml;
 using Microsoft.UI.Xaml.Controls;
 using Microsoft.UI.Xaml.Media;
+using RalmeMex.Models.Config;
 using RalmeMex.Models.Service;
 using Windows.System;
 using WinRT.Interop;
@@ -33,6 +34,21 @@ public sealed partial class LicenseDialog : ContentDialog
         IsPrimaryButtonEnabled = false;
         PrimaryButtonClick += LicenseDialog_PrimaryButtonClick;
         Opened += (_, _) => LicenseBox.Focus(FocusState.Programmatic);
+    }
+
+    /// <summary>
+    /// 启动时的授权关：授权检查开启时复核本机授权，不通过就弹出激活弹窗，直到激活成功（true）
+    /// 或用户取消（false）。<paramref name="owner"/> 须已显示并加载完内容。
+    /// </summary>
+    public static async Task<bool> EnsureAsync(Window owner)
+    {
+        if (!AppFeatures.LicenseCheckEnabled) return true;
+        var saved = await LicenseService.VerifySavedAsync();
+        if (saved.Ok) return true;
+        LogService.Info("本机授权未通过校验：" + saved.Message);
+        var dialog = new LicenseDialog(owner);
+        await dialog.ShowAsync();
+        return dialog.Succeeded;
     }
 
     /// <summary>

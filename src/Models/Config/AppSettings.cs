@@ -68,6 +68,7 @@ public sealed class AppSettings
 
     // 首次运行
     public string? AgreementAcceptedVersion { get; set; }
+    public bool IntroTourPlayed { get; set; }
 
     /// <summary>读取设置；文件缺失或损坏时返回默认值，从不抛异常。</summary>
     public static AppSettings Load()
