@@ -53,6 +53,7 @@ public static partial class StandInServer
     {
         app.MapGet("/__alive", () => "ok");
         MapTools(app, data);
+        MapAuth(app, data);
     }
 
     private static X509Certificate2 MakeCertificate()
