@@ -1,5 +1,6 @@
 using System.Threading;
 using Microsoft.UI.Xaml;
+using RalmeMex.Models.Config;
 
 namespace RalmeMex;
 
@@ -35,6 +36,9 @@ public partial class App : Application
         var window = new MainWindow();
         MainWindow = window;
         window.Activate();
+
+        var settings = AppSettings.Load();
+        if (settings.StartupSoundEnabled) StartupSoundService.TryPlay(settings.StartupSoundPath);
     }
 
     /// <summary>

@@ -5,6 +5,9 @@ namespace RalmeMex.Pages
 {
     partial class HomePage : global::Microsoft.UI.Xaml.Controls.Page
     {
+        private global::Microsoft.UI.Xaml.Controls.GridView ActivityView;
+        private global::Microsoft.UI.Xaml.Controls.GridView AnnouncementView;
+        private global::Microsoft.UI.Xaml.Controls.GridView NewsView;
         private global::Microsoft.UI.Xaml.Controls.Button StartButton;
 
         private bool _contentLoaded;
