@@ -37,9 +37,9 @@ public static partial class GameLauncherService
 
         ThrowIfUpdatePending(root);
 
-        var files = GameFileRepairService.Inspect(root);
-        if (!files.Healthy) files = await GameFileRepairService.RepairAsync(root, ct);
-        // Only the files still missing go into the message, restored ones are fine.
+        // RepairAsync inspects first and only touches the files that are missing. Only the files
+        // still missing go into the message, restored ones are fine.
+        var files = await GameFileRepairService.RepairAsync(root, ct);
         if (!files.Healthy)
             throw new InvalidOperationException(GameFileRepairService.Describe(files with { Missing = files.Unrecoverable, Restored = [] }));
 
