@@ -57,6 +57,8 @@ public partial class App : Application
         MainWindow = window;
         window.Activate();
         login?.Close();
+        var settings = AppSettings.Load();
+        if (settings.StartupSoundEnabled) StartupSoundService.TryPlay(settings.StartupSoundPath ?? string.Empty);
 
         // 首次运行：授权（没经过登录窗口时）与免责协议，不通过就退出；之后只播放一次新手引导。
         var root = await XamlRootAsync(window);
