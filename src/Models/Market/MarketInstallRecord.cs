@@ -12,6 +12,11 @@ public sealed class MarketInstallRecord
     public string InstallTo { get; set; } = string.Empty;
 
     /// <summary>
+    /// 安装时的根目录（游戏目录或 XXMI 运行目录）。
+    /// </summary>
+    public string Root { get; set; } = string.Empty;
+
+    /// <summary>
     /// 安装目标内的相对路径。
     /// </summary>
     public List<string> Files { get; set; } = new();
