@@ -27,9 +27,9 @@ public sealed partial class MarketPage : Page
     public MarketPage()
     {
         InitializeComponent();
-        MarketCatalog.Changed += OnCatalogChanged;
-        // Unsubscribes on Unloaded so the static Changed event neither keeps this page alive nor
-        // rebuilds a page that is no longer shown.
+        // Subscribes on every Loaded and unsubscribes on Unloaded so the static Changed event
+        // neither keeps this page alive nor rebuilds a page that is no longer shown.
+        Loaded += (_, _) => MarketCatalog.Changed += OnCatalogChanged;
         Unloaded += (_, _) => MarketCatalog.Changed -= OnCatalogChanged;
     }
 
@@ -114,6 +114,7 @@ public sealed partial class MarketPage : Page
                         Name = record.Id.Length > 6 ? record.Id[6..] : record.Id,
                         Version = record.Version,
                         Kind = MarketItemKind.Plugin,
+                        InstallTo = record.InstallTo,
                         Summary = Lang.MarketPage_LocalPlugin
                     };
                     // These entries skip MatchesFilter and are checked only against the search
@@ -302,14 +303,15 @@ public sealed partial class MarketPage : Page
     private async void Uninstall_Click(object sender, RoutedEventArgs e)
     {
         if (sender is not FrameworkElement element
-            || element.Tag is not string id
-            || MarketCatalog.Find(id) is not { } item)
+            || element.Tag is not string id)
             return;
+        // Local installs are not in the catalogue; their card carries the name.
+        var name = MarketCatalog.Find(id)?.Name ?? Cards.FirstOrDefault(c => c.Id == id)?.Name ?? id;
 
         var confirm = await new ContentDialog
         {
             XamlRoot = XamlRoot,
-            Title = string.Format(Lang.MarketPage_RemoveConfirmTitle, item.Name),
+            Title = string.Format(Lang.MarketPage_RemoveConfirmTitle, name),
             Content = new TextBlock
             {
                 Text = Lang.MarketPage_RemoveConfirmBody,

@@ -10,6 +10,7 @@ using RalmeMex.Models;
 using RalmeMex.Models.Helper;
 using RalmeMex.Models.Service;
 using Windows.ApplicationModel.DataTransfer;
+using ColorHelper = Microsoft.UI.ColorHelper;
 
 namespace RalmeMex.Pages
 {

@@ -1,5 +1,4 @@
 using System.Collections.ObjectModel;
-using CommunityToolkit.WinUI.Controls;
 using Microsoft.UI.Xaml;
 using Microsoft.UI.Xaml.Controls;
 using Microsoft.UI.Xaml.Media;
@@ -21,9 +20,9 @@ public sealed partial class ModMarketPage : Page
     {
         InitializeComponent();
 
-        MarketCatalog.Changed += OnCatalogChanged;
         // MarketCatalog.Changed is a static event and would keep this page alive, so the handler
-        // is detached on Unloaded.
+        // is attached on every Loaded and detached on Unloaded.
+        Loaded += (_, _) => MarketCatalog.Changed += OnCatalogChanged;
         Unloaded += (_, _) => MarketCatalog.Changed -= OnCatalogChanged;
     }
 
@@ -85,8 +84,9 @@ public sealed partial class ModMarketPage : Page
     /// </summary>
     private async Task RunHealthCheckAsync()
     {
-        // A null install path is treated like an empty one: no scan, and the banner stays closed.
-        string gameRoot = _settings.GameInstallPath ?? string.Empty;
+        // Checks the folder MODs are installed to. No game path means no scan, and the banner
+        // stays closed.
+        string gameRoot = InstallRoot;
         if (string.IsNullOrWhiteSpace(gameRoot))
         {
             HealthBar.IsOpen = false;
@@ -123,8 +123,7 @@ public sealed partial class ModMarketPage : Page
             // ContentDialog needs a XamlRoot, which is null while the page is not in the visual
             // tree.
             if (XamlRoot is null) return;
-            string gameRoot = _settings.GameInstallPath ?? string.Empty;
-            var dlg = new ModHealthDialog(gameRoot) { XamlRoot = XamlRoot };
+            var dlg = new ModHealthDialog(InstallRoot) { XamlRoot = XamlRoot };
             await dlg.ShowAsync();
             // 弹窗关闭后重扫
             await RunHealthCheckAsync();
@@ -316,7 +315,7 @@ public sealed partial class ModMarketPage : Page
             if (query.Length > 0 && !MatchesQuery(item, query))
                 continue;
 
-            var card = new MarketCardModel(item, game);
+            var card = new MarketCardModel(item, RootOf(item.Id));
             Cards.Add(card);
             // Previews load in the background per card; local-upload cards never request one.
             if (card.PreviewUrl.Length > 0)
@@ -341,7 +340,7 @@ public sealed partial class ModMarketPage : Page
                 Summary   = Models.Lang.ModMarketPage_LocalMod
             };
             if (query.Length == 0 || MatchesQuery(localItem, query))
-                Cards.Add(new MarketCardModel(localItem, game));
+                Cards.Add(new MarketCardModel(localItem, RootOf(record.Id)));
         }
 
         bool hasMods = MarketCatalog.Current.Any(i => i.Kind == MarketItemKind.Mod);
@@ -620,14 +619,13 @@ public sealed partial class ModMarketPage : Page
         if (sender is not FrameworkElement { Tag: string id })
             return;
 
-        MarketItem? item = MarketCatalog.Find(id);
-        if (item is null)
-            return;
+        // Local uploads are not in the catalogue; their card carries the name.
+        string name = MarketCatalog.Find(id)?.Name ?? Cards.FirstOrDefault(c => c.Id == id)?.Name ?? id;
 
         ContentDialog confirm = new()
         {
             XamlRoot = XamlRoot,
-            Title = string.Format(Models.Lang.MarketPage_RemoveConfirmTitle, item.Name),
+            Title = string.Format(Models.Lang.MarketPage_RemoveConfirmTitle, name),
             Content = new TextBlock
             {
                 Text = Models.Lang.MarketPage_RemoveConfirmBody,
@@ -647,7 +645,7 @@ public sealed partial class ModMarketPage : Page
         card?.SetBusy(true, Models.Lang.MarketPage_Working);
         try
         {
-            MarketInstaller.Uninstall(id, _settings.GameInstallPath);
+            MarketInstaller.Uninstall(id, RootOf(id));
         }
         catch (Exception ex)
         {
@@ -683,7 +681,7 @@ public sealed partial class ModMarketPage : Page
         card.SetBusy(true, enable ? Models.Lang.MarketPage_Enabling : Models.Lang.MarketPage_Disabling);
         try
         {
-            MarketInstaller.SetEnabled(id, _settings.GameInstallPath, enable);
+            MarketInstaller.SetEnabled(id, RootOf(id), enable);
         }
         catch (Exception ex)
         {
@@ -777,6 +775,12 @@ public sealed partial class ModMarketPage : Page
                 : game;
         }
     }
+
+    /// <summary>
+    /// 条目安装时所在的根目录（记录里有就用记录的），没装过的用当前的 <see cref="InstallRoot"/>。
+    /// </summary>
+    private string RootOf(string id)
+        => MarketInstaller.ReadRecord(id) is { Root.Length: > 0 } record ? record.Root : InstallRoot;
 
     // ===== XXMI 安装开关 =====
 

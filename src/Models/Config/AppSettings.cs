@@ -58,6 +58,9 @@ public sealed class AppSettings
     public string? ScreenshotHotkey { get; set; }
     public string? ScreenshotDirectory { get; set; }
 
+    // MOD 市场
+    public bool InstallModsToXxmi { get; set; }
+
     // 测试版、开发者与安全
     public bool BetaApproved { get; set; }
     public int BetaUid { get; set; }
