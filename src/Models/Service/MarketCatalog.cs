@@ -37,7 +37,14 @@ public static class MarketCatalog
     /// <summary>重新拉取 market.json；失败只记日志，保留现有目录，从不抛异常。</summary>
     public static async Task RefreshAsync(CancellationToken ct = default)
     {
-        await Gate.WaitAsync(ct).ConfigureAwait(false);
+        try
+        {
+            await Gate.WaitAsync(ct).ConfigureAwait(false);
+        }
+        catch (OperationCanceledException)
+        {
+            return;
+        }
         try
         {
             var text = await Http.GetStringAsync(Url, ct).ConfigureAwait(false);
