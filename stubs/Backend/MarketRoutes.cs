@@ -12,27 +12,24 @@ public static partial class StandInServer
         var types = new FileExtensionContentTypeProvider();
 
         // market.json and every file it points to live under data.Root/market.
-        app.MapGet("/launcher/market.json", () => ServeFile(data.PathOf("market", "market.json"), types))
+        app.MapGet("/launcher/market.json", () => MarketFile(data.PathOf("market", "market.json"), types))
             .RequireHost("launcher-site.example");
         app.MapGet("/launcher/market/{**path}", (string path) =>
         {
             var full = Path.GetFullPath(data.PathOf("market", path));
             return full.StartsWith(Path.GetFullPath(data.PathOf("market")) + Path.DirectorySeparatorChar, StringComparison.Ordinal)
-                ? ServeFile(full, types)
+                ? MarketFile(full, types)
                 : Results.NotFound();
         }).RequireHost("launcher-site.example");
 
-        // adult/status.json maps a session token to "approved" / "pending"; others have submitted nothing.
+        // adult/status.json maps a forum user id to "approved" / "pending"; others have submitted nothing.
         app.MapPost("/wp-json/launcher/v1/adult/status", async (HttpRequest request) =>
         {
             using var body = await JsonDocument.ParseAsync(request.Body);
             var token = body.RootElement.TryGetProperty("token", out var t) ? t.GetString() : null;
-            if (string.IsNullOrEmpty(token)) return Results.Json(new { state = "none", message = "未登录" }, statusCode: 401);
-            var file = data.PathOf("adult", "status.json");
-            var states = File.Exists(file)
-                ? JsonSerializer.Deserialize<Dictionary<string, string>>(await File.ReadAllTextAsync(file)) ?? []
-                : [];
-            return Results.Json(new { state = states.GetValueOrDefault(token, "none") });
+            if (MarketTokenUser(data, token) is not { } user) return Results.Json(new { state = "none", message = "登录已失效" }, statusCode: 401);
+            var states = MarketJson<Dictionary<string, string>>(data.PathOf("adult", "status.json")) ?? [];
+            return Results.Json(new { state = states.GetValueOrDefault(user, "none") });
         }).RequireHost("forum.example");
 
         // A MOD submission is stored under market/submissions/<id>/ for review.
@@ -44,6 +41,8 @@ public static partial class StandInServer
                 .Concat(new[] { "zip", "preview" }.Where(k => form.Files[k] is null)).ToList();
             if (missing.Count > 0)
                 return Results.Json(new { ok = false, message = "缺少字段：" + string.Join(", ", missing) }, statusCode: 400);
+            if (MarketTokenUser(data, fields["token"]) is null)
+                return Results.Json(new { ok = false, message = "登录已失效，请重新登录。" }, statusCode: 401);
 
             var dir = data.PathOf("market", "submissions", Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
@@ -58,7 +57,15 @@ public static partial class StandInServer
         }).RequireHost("forum.example");
     }
 
-    private static IResult ServeFile(string path, FileExtensionContentTypeProvider types) =>
+    /// <summary>The forum user id a session token belongs to (forum/tokens.json, kept by the sign-in routes).</summary>
+    private static string? MarketTokenUser(DataFolder data, string? token) =>
+        string.IsNullOrEmpty(token) ? null
+            : MarketJson<Dictionary<string, JsonElement>>(data.PathOf("forum", "tokens.json")) is { } tokens
+              && tokens.TryGetValue(token, out var id) ? id.ToString() : null;
+
+    private static T? MarketJson<T>(string path) => File.Exists(path) ? JsonSerializer.Deserialize<T>(File.ReadAllText(path)) : default;
+
+    private static IResult MarketFile(string path, FileExtensionContentTypeProvider types) =>
         File.Exists(path)
             ? Results.File(path, types.TryGetContentType(path, out var type) ? type : "application/octet-stream")
             : Results.NotFound();
