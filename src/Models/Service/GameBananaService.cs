@@ -533,7 +533,7 @@ public static class GameBananaService
     public static string ItemId(long modId) => IdPrefix + modId.ToString(CultureInfo.InvariantCulture);
 
     /// <summary>下载并安装：解压到「游戏/Mods/gb-&lt;ModId&gt;/」，同时在本地留一份安装档案。</summary>
-    public static async Task InstallAsync(GbModDetail detail, GbFile file, string installRoot, IProgress<MarketProgress>? progress, CancellationToken ct)
+    public static async Task InstallAsync(GbModDetail detail, GbFile file, string installRoot, IProgress<MarketProgress>? progress, CancellationToken ct = default)
     {
         if (string.IsNullOrWhiteSpace(installRoot) || !Directory.Exists(installRoot))
             throw new DirectoryNotFoundException("游戏目录不存在，请先在设置里选择安装位置");

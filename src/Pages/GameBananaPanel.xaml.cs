@@ -114,7 +114,7 @@ public sealed partial class GameBananaPanel : UserControl
             await ShowMessageAsync("需要先登录", "请先在启动器登录账号，再提交 18+ 自证。");
             return;
         }
-        await OpenUriAsync("https://verify.example/adult-verify/");
+        await OpenUriAsync(AdultGate.VerifyPageUrl);
     }
 
     // ---------------- 列表加载 ----------------
