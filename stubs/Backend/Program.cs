@@ -56,6 +56,7 @@ public static partial class StandInServer
         MapAuth(app, data);
         MapHome(app, data);
         MapMarket(app, data);
+        MapGameBanana(app, data);
     }
 
     private static X509Certificate2 MakeCertificate()
