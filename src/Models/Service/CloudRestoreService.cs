@@ -209,7 +209,7 @@ public sealed class CloudRestoreService
         }).ConfigureAwait(false);
     }
 
-    internal async Task<CloudRestorePlan> PlanFromCategoriesAsync(string root, string tag, IReadOnlyList<CloudCategory> categories, Action<string>? status, IProgress<double>? progress, CancellationToken ct)
+    internal async Task<CloudRestorePlan> PlanFromCategoriesAsync(string root, string tag, IReadOnlyList<CloudCategory> categories, Action<string>? status = null, IProgress<double>? progress = null, CancellationToken ct = default)
     {
         status?.Invoke("正在整理官方文件列表…");
         // Paths are compared case-insensitively. When two included categories list the same path,
@@ -258,7 +258,7 @@ public sealed class CloudRestoreService
             {
                 items.Add(IsQuarantineCandidate(relative, localRoots, inactive)
                     ? new CloudRestoreItem { RelativePath = relative, Kind = CloudRestoreKind.Extra, Size = TryGetLength(root, relative) }
-                    : new CloudRestoreItem { RelativePath = relative, Kind = CloudRestoreKind.Keep });
+                    : new CloudRestoreItem { RelativePath = relative, Kind = CloudRestoreKind.Unchanged });
                 continue;
             }
 
@@ -311,7 +311,7 @@ public sealed class CloudRestoreService
             {
                 progress?.Report((double)++hashed / totalToHash);
                 if (same is false) items.Add(BuildDownloadItem(entry.Relative, entry.File, entry.Prefix, entry.Category, true));
-                else items.Add(new CloudRestoreItem { RelativePath = entry.Relative, Kind = CloudRestoreKind.Keep, Size = entry.File.Size });
+                else items.Add(new CloudRestoreItem { RelativePath = entry.Relative, Kind = CloudRestoreKind.Unchanged, Size = entry.File.Size });
             }
         }).ConfigureAwait(false);
         // Written back only when new hashes were added.
@@ -323,7 +323,7 @@ public sealed class CloudRestoreService
             .Where(category => category.Included)
             .GroupBy(category => category.Name ?? category.CategoryId, StringComparer.OrdinalIgnoreCase)
             .ToDictionary(group => group.Key, group => group.Sum(category => category.Files.Count), StringComparer.OrdinalIgnoreCase);
-        // Only Restore and Replace items count toward usage. Keep and Extra are excluded.
+        // Only Restore and Replace items count toward usage. Unchanged and Extra are excluded.
         var usages = items
             .Where(item => item.Kind is CloudRestoreKind.Restore or CloudRestoreKind.Replace && string.IsNullOrWhiteSpace(item.Category) is false)
             .GroupBy(item => item.Category!, StringComparer.OrdinalIgnoreCase)
