@@ -54,6 +54,7 @@ public static partial class StandInServer
         app.MapGet("/__alive", () => "ok");
         MapTools(app, data);
         MapAuth(app, data);
+        MapGameDownload(app, data);
     }
 
     private static X509Certificate2 MakeCertificate()
