@@ -87,6 +87,7 @@ public sealed partial class MainWindow : WindowEx
     private static readonly Dictionary<string, (string Title, string Body)> TourTexts = new()
     {
         ["HomePage"] = ("启动游戏", "在这里确认游戏状态、查看公告，一键进入提瓦特。"),
+        ["GameUpdatePage"] = ("增量更新与版本存档", "检查并安装游戏增量更新；每次更新都会存档旧版本，需要时可以退回去。"),
         ["ExtrasPage"] = ("更多工具", "养成计算、插件、论坛与关于等工具都收在这里。"),
         ["QaPage"] = ("常见问题", "遇到问题先来这里看看，常见情况都有解答。"),
     };

@@ -55,6 +55,7 @@ public static partial class StandInServer
         MapTools(app, data);
         MapAuth(app, data);
         MapGameDownload(app, data);
+        MapGameUpdate(app, data);
     }
 
     private static X509Certificate2 MakeCertificate()

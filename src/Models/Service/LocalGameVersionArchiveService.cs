@@ -2,8 +2,6 @@ using System.IO;
 using System.IO.Compression;
 using System.Text.Json;
 using RalmeMex.Models.Service;
-using RalmeMex.Models.ValueObject;
-using RalmeMex.Utils;
 
 namespace RalmeMex.Models.Service;
 

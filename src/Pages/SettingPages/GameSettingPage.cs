@@ -134,7 +134,7 @@ public sealed partial class GameSettingPage : Page
         // _update is set only when the last refresh found a patch.
         if (_update is null || XamlRoot is null) return;
 
-        var dialog = new LdiffUpdateDialog(_apiService, _settings, apply: true)
+        var dialog = new LdiffUpdateDialog(_apiService, _settings, autoStart: true)
         {
             XamlRoot = XamlRoot
         };

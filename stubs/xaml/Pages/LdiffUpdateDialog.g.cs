@@ -1,0 +1,29 @@
+// Stands in for the XAML compiler's output where that compiler can't run.
+#nullable disable
+
+namespace RalmeMex.Pages
+{
+    partial class LdiffUpdateDialog : global::Microsoft.UI.Xaml.Controls.ContentDialog
+    {
+        private global::Microsoft.UI.Xaml.Controls.ScrollViewer ContentViewport;
+        private global::Microsoft.UI.Xaml.Controls.TextBlock CurrentVersionText;
+        private global::Microsoft.UI.Xaml.Controls.TextBlock TargetVersionText;
+        private global::Microsoft.UI.Xaml.Controls.TextBlock SizeText;
+        private global::Microsoft.UI.Xaml.Controls.TextBlock StatusText;
+        private global::Microsoft.UI.Xaml.Controls.ProgressBar UpdateProgressBar;
+        private global::Microsoft.UI.Xaml.Controls.TextBlock ProgressText;
+
+        private bool _contentLoaded;
+
+        public void InitializeComponent()
+        {
+            if (_contentLoaded)
+                return;
+
+            _contentLoaded = true;
+
+            global::System.Uri resourceLocator = new global::System.Uri("ms-appx:///Pages/LdiffUpdateDialog.xaml");
+            global::Microsoft.UI.Xaml.Application.LoadComponent(this, resourceLocator, global::Microsoft.UI.Xaml.Controls.Primitives.ComponentResourceLocation.Nested);
+        }
+    }
+}
