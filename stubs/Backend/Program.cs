@@ -57,6 +57,8 @@ public static partial class StandInServer
         MapHome(app, data);
         MapMarket(app, data);
         MapGameBanana(app, data);
+        MapGameDownload(app, data);
+        MapGameUpdate(app, data);
     }
 
     private static X509Certificate2 MakeCertificate()
