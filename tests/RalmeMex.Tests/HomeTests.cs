@@ -71,4 +71,18 @@ public class HomeTests
         Assert.NotSame(fresh, cached);
         Assert.Equal("https://forum.example/n/1", Assert.Single(cached!.Announcements).Url);
     }
+
+    [Fact]
+    public async Task PendingLdiffUpdateBlocksTheStart()
+    {
+        var root = TestEnvironment.NewFolder();
+        foreach (var name in new[] { "YuanShen.exe", "play_pc_sdk.dll", "UnityPlayer.dll" })
+            File.WriteAllText(Path.Combine(root, name), "");
+        var backup = Path.Combine(root, ".nahida", "ldiff", "p1", "backup");
+        Directory.CreateDirectory(backup);
+        File.WriteAllText(Path.Combine(backup, "a.pak"), "original");
+        var ex = await Assert.ThrowsAsync<LdiffPendingUpdateException>(
+            () => GameLauncherService.StartAsync(new AppSettings { GameInstallPath = root }));
+        Assert.Equal(Lang.Ldiff_PendingLaunchBlocked, ex.Message);
+    }
 }
