@@ -15,6 +15,7 @@ public static class Program
     {
         // The self-tests read the process command line themselves and never touch WinUI.
         if (SponsorSelfTest.IsRequested()) return SponsorSelfTest.Run();
+        if (CloudRestoreSelfTest.IsRequested()) return CloudRestoreSelfTest.Run();
 
         StartApplication();
         return 0;
