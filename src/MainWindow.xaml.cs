@@ -23,7 +23,7 @@ public sealed partial class MainWindow : WindowEx
     public MainWindow()
     {
         InitializeComponent();
-        Title = "哥伦比娅启动器";
+        RefreshBetaAppearance();
         ApplyAppearance(_settings);
         GameInstallPathChangedMessage.PathChanged += () => _settings = AppSettings.Load();
         NavView.SelectedItem = NavView.MenuItems.OfType<NavigationViewItem>().FirstOrDefault();
@@ -87,6 +87,17 @@ public sealed partial class MainWindow : WindowEx
     {
         try { Process.Start(new ProcessStartInfo(url) { UseShellExecute = true }); }
         catch (Exception ex) { LogService.Warn($"打开链接失败：{url} {ex.Message}"); }
+    }
+
+    /// <summary>测试版专属背景（BetaChannel.BackgroundPath），非测试版用户为 null；背景显示读取它。</summary>
+    public string? BetaBackgroundPath { get; private set; }
+
+    /// <summary>重新读取测试版资格：测试版用户的标题带上 UID，并记下测试版专属背景。</summary>
+    public void RefreshBetaAppearance()
+    {
+        bool beta = BetaChannel.IsBeta;
+        Title = beta ? $"哥伦比娅启动器 · 测试版 {BetaChannel.UidLabel}" : "哥伦比娅启动器";
+        BetaBackgroundPath = beta ? BetaChannel.BackgroundPath : null;
     }
 
     /// <summary>把外观设置（主题、强调色、亚克力背景、背景遮罩）应用到本窗口。</summary>

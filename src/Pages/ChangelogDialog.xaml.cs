@@ -11,7 +11,6 @@ using Microsoft.UI.Xaml.Automation;
 using Microsoft.UI.Xaml.Controls;
 using RalmeMex.Models.Config;
 using RalmeMex.Models.Helper;
-using Vanara.PInvoke;
 using Windows.UI;
 
 namespace RalmeMex.Pages;

@@ -14,3 +14,12 @@ public sealed class BetaStatus
     public string BackgroundUrl { get; init; } = string.Empty;
     public DateTimeOffset ReviewedAt { get; init; }
 }
+
+/// <summary>测试版申请状态；服务器的 status 字段对应 approved / pending / rejected，其余为 None。</summary>
+public enum BetaState
+{
+    None,
+    Pending,
+    Approved,
+    Rejected
+}

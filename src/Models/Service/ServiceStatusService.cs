@@ -24,7 +24,8 @@ public static class ServiceStatusService
     /// Every probe and the health summary share this client, so each request is capped at 8
     /// seconds. A timeout surfaces as an exception and is shown as an unreachable row.
     /// </summary>
-    private static readonly HttpClient Http = new HttpClient { Timeout = TimeSpan.FromSeconds(8) };
+    private static readonly HttpClient Http = CertificatePolicy.CreateClient(
+        TimeSpan.FromSeconds(8), "ColumbiaLauncher/" + RalmeMex.Models.Config.AppVersion.Current + " (Windows)", "*/*");
     private const string Site = "https://launcher-site.example";
 
     /// <summary>

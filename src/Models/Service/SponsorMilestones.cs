@@ -33,17 +33,21 @@ internal static class SponsorMilestones
         return count > promptedMilestone && Contains(count);
     }
 
-    /// <summary>严格大于已提示水位的下一个节点，供便签末尾「距下一档 N 次」之类的文案用；全部点完则走尾部步长。</summary>
-    internal static int? NextAfter(int promptedMilestone)
+    /// <summary>
+    /// 严格大于 count 的下一个节点，供「距下一档 N 次」之类的文案用；节点表走完后按尾部步长续上，
+    /// 启动次数封顶在 int.MaxValue，再往后没有节点时返回 null。
+    /// </summary>
+    internal static int? NextAfter(int count)
     {
         foreach (var m in All)
-            if (m > promptedMilestone)
+            if (m > count)
                 return m;
 
         var last = LastFixed;
-        if (promptedMilestone < last) return last;
+        if (count < last) return last;
         // For example, 100 gives 0/10 + 1 = 1 step, so 110. 137 gives 37/10 + 1 = 4 steps, so 140.
-        var steps = (promptedMilestone - last) / TailStep + 1;
-        return last + steps * TailStep;
+        long steps = (count - last) / TailStep + 1;
+        long next = last + steps * TailStep;
+        return next <= int.MaxValue ? (int)next : null;
     }
 }

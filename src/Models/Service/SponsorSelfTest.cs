@@ -84,9 +84,9 @@ public static class SponsorSelfTest
         // 水位推进后下一个节点照常出现
         Check("点过之后下一个节点照常提示", SponsorMilestones.ShouldPrompt(5, promptedMilestone: 1), "第 5 次被吞掉了");
 
-        // 非节点的普通次数一定不打扰
+        // 非节点的普通次数一定不打扰（节点含尾部的 110、120……）
         int stray = Enumerable.Range(1, 300)
-            .Count(c => !Expected.Contains(c) && SponsorMilestones.ShouldPrompt(c, promptedMilestone: 0));
+            .Count(c => !expectedTimes.Contains(c) && SponsorMilestones.ShouldPrompt(c, promptedMilestone: 0));
         Check("非节点次数不打扰", stray == 0, $"{stray} 次多余提示");
 
         // 水位到 100 之后只在每 10 次的尾部节点上出现。

@@ -52,8 +52,8 @@ public static class SponsorService
     /// <summary>某个节点是否已经出过便签。</summary>
     public static bool HasPrompted(int milestone) => PromptedMilestone >= milestone;
 
-    /// <summary>严格大于当前节点的下一个节点，页面的「距下一档」用它。</summary>
-    public static int? NextMilestone() => SponsorMilestones.NextAfter(PromptedMilestone);
+    /// <summary>严格大于当前启动次数的下一个节点，页面的「距下一档」用它。</summary>
+    public static int? NextMilestone() => SponsorMilestones.NextAfter(LaunchCount);
 
     /// <summary>把已提示水位清零，之后的节点重新按规则提示；启动次数保留。</summary>
     public static void ResumePrompts()

@@ -1,7 +1,6 @@
 using System;
 using System.Diagnostics;
 using System.Threading.Tasks;
-using RalmeMex.Controls.Dialogs;
 using RalmeMex.Models;
 using RalmeMex.Models.Config;
 using RalmeMex.Models.Service;

@@ -180,11 +180,17 @@ public sealed partial class DeveloperSettingPage : Page
             return;
         }
 
-        var tools = doc.RootElement.GetProperty("tools");
+        if (!doc.RootElement.TryGetProperty("tools", out var tools) || tools.ValueKind != JsonValueKind.Array)
+        {
+            McpResultText.Text = "接口回复里没有工具列表。";
+            return;
+        }
+
         var names = new List<string>();
         foreach (var item in tools.EnumerateArray())
         {
-            names.Add(item.GetProperty("name").GetString() ?? "");
+            // An entry without a name is listed as its raw JSON rather than ending the handler.
+            names.Add(item.ValueKind == JsonValueKind.Object && item.TryGetProperty("name", out var name) ? name.ToString() : item.GetRawText());
         }
 
         McpResultText.Text = "可用工具：" + string.Join("、", names);
@@ -193,7 +199,9 @@ public sealed partial class DeveloperSettingPage : Page
     private async void McpCall_Click(object sender, RoutedEventArgs e)
     {
         var doc = await ExtrasApi.PostAsync("mcp/call", new { token = Token, tool = "get_launcher_version", arguments = new { } });
-        McpResultText.Text = doc is null ? "调用失败。" : $"版本工具返回：{doc.RootElement.GetProperty("result").GetRawText()}";
+        McpResultText.Text = doc is null ? "调用失败。"
+            : doc.RootElement.TryGetProperty("result", out var result) ? $"版本工具返回：{result.GetRawText()}"
+            : "接口回复里没有 result。";
     }
 
     private async void SignVerify_Click(object sender, RoutedEventArgs e)
