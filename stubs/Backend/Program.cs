@@ -52,6 +52,8 @@ public static partial class StandInServer
     private static void MapRoutes(WebApplication app, DataFolder data)
     {
         app.MapGet("/__alive", () => "ok");
+        MapTools(app, data);
+        MapAuth(app, data);
         MapLauncherUpdate(app, data);
     }
 
