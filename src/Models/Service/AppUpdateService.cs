@@ -15,12 +15,7 @@ public sealed class AppUpdateService
     private static readonly HttpClient Http = CertificatePolicy.CreateClient(
         TimeSpan.FromMinutes(30), $"ColumbiaLauncher/{AppVersion.Current} (Windows)", "*/*");
 
-    private readonly string _appDir;
-
-    public AppUpdateService(string? appDir = null)
-    {
-        _appDir = appDir ?? AppContext.BaseDirectory;
-    }
+    private readonly string _appDir = AppContext.BaseDirectory;
 
     public string UpdateDir => Path.Combine(_appDir, ".update");
 
