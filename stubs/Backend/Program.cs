@@ -54,6 +54,11 @@ public static partial class StandInServer
         app.MapGet("/__alive", () => "ok");
         MapTools(app, data);
         MapAuth(app, data);
+        MapHome(app, data);
+        MapMarket(app, data);
+        MapGameBanana(app, data);
+        MapGameDownload(app, data);
+        MapGameUpdate(app, data);
         MapLauncherUpdate(app, data);
     }
 

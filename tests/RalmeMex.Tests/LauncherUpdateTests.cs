@@ -20,6 +20,50 @@ public class LauncherUpdateTests
     }
 
     [Fact]
+    public async Task SignedManifestOffersTheUpdateAndOneChangedByteIsRefused()
+    {
+        var certPath = Path.Combine(AppContext.BaseDirectory, "Assets", "cert", "kunlun-server.pem");
+        using var rsa = RSA.Create(2048);
+        var request = new CertificateRequest("CN=test", rsa, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1);
+        using var cert = request.CreateSelfSigned(DateTimeOffset.UtcNow.AddDays(-1), DateTimeOffset.UtcNow.AddDays(1));
+        Directory.CreateDirectory(Path.GetDirectoryName(certPath)!);
+        File.WriteAllText(certPath, cert.ExportCertificatePem());
+        var manifest = Encoding.UTF8.GetBytes(
+            "{\"schema\":\"1\",\"version\":\"99.0.0\",\"assets\":{\"x64\":{\"url\":\"https://updates.example/launcher/packages/p.zip\"," +
+            "\"size\":10,\"sha256\":\"" + new string('a', 64) + "\"}}}");
+        try
+        {
+            WriteData(Convert.ToBase64String(rsa.SignData(manifest, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1)),
+                "updates", "manifest.json.sig");
+            File.WriteAllBytes(DataPath("updates", "manifest.json"), manifest);
+            var result = await UpdateManifestService.CheckAsync("1.0.0", null, beta: false);
+            Assert.Equal(UpdateCheckStatus.UpdateAvailable, result.Status);
+            Assert.Equal("99.0.0", result.Manifest!.Version);
+
+            manifest[Array.IndexOf(manifest, (byte)'9')] = (byte)'8';
+            File.WriteAllBytes(DataPath("updates", "manifest.json"), manifest);
+            result = await UpdateManifestService.CheckAsync("1.0.0", null, beta: false);
+            Assert.Equal(UpdateCheckStatus.SignatureInvalid, result.Status);
+        }
+        finally
+        {
+            File.Delete(certPath);
+            Directory.Delete(DataPath("updates"), recursive: true);
+        }
+    }
+
+    [Fact]
+    public void IsNewerVersionComparesNumbersAndIgnoresSuffixes()
+    {
+        Assert.True(UpdateManifestService.IsNewerVersion("1.2.10", "1.2.9"));
+        Assert.True(UpdateManifestService.IsNewerVersion("v2.0", "1.9.9"));
+        Assert.False(UpdateManifestService.IsNewerVersion("1.2.3-beta", "1.2.3"));
+        Assert.True(UpdateManifestService.IsNewerVersion("1.2.3.PG", "1.2.3"));
+        Assert.False(UpdateManifestService.IsNewerVersion("garbage", "1.0"));
+        Assert.True(UpdateManifestService.IsNewerVersion("1.0.1", "garbage"));
+    }
+
+    [Fact]
     public void NormalizeRelativePathRefusesLeavingTheFolder()
     {
         Assert.Throws<InvalidDataException>(() => IncrementalUpdate.NormalizeRelativePath("../x"));
