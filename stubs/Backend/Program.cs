@@ -59,6 +59,7 @@ public static partial class StandInServer
         MapGameBanana(app, data);
         MapGameDownload(app, data);
         MapGameUpdate(app, data);
+        MapLauncherUpdate(app, data);
     }
 
     private static X509Certificate2 MakeCertificate()
