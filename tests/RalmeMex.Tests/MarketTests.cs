@@ -2,6 +2,7 @@ using System.IO.Compression;
 using System.Security.Cryptography;
 using System.Text;
 using System.Text.Json;
+using System.Text.RegularExpressions;
 using RalmeMex.Models.Market;
 using RalmeMex.Models.Service;
 using Xunit;
@@ -153,5 +154,27 @@ public class MarketTests
         Assert.True(result.Success, result.ToPlainText());
         Assert.True(result.Final!.Items.Single(i => i.Title == "d3dx.ini").Fixed);
         Assert.Contains(ModHealthCheck.ExcludeDisabled, File.ReadAllText(Path.Combine(root, "d3dx.ini")));
+    }
+
+    [Fact]
+    public async Task ModSubmitReachesTheStandInWithItsParts()
+    {
+        Directory.CreateDirectory(TestEnvironment.Backend.Data.PathOf("forum"));
+        File.WriteAllText(TestEnvironment.Backend.Data.PathOf("forum", "tokens.json"), "{\"submit-token\":7}");
+        var user = new AuthUser { Id = 7, Login = "maker", Name = "Maker" };
+        AuthSession.Set("submit-token", user, remember: false);
+        var folder = TestEnvironment.NewFolder();
+        var zip = Path.Combine(folder, "mod.zip");
+        WriteZip(zip, ("Mods/Hat/mod.ini", "[Key]"));
+        var preview = Path.Combine(folder, "preview.png");
+        File.WriteAllBytes(preview, [137, 80, 78, 71]);
+
+        var (submitted, _) = await BetaChannel.SubmitModAsync("帽子", "一顶帽子", "Maker", "外观", zip, preview);
+
+        Assert.True(submitted);
+        var dir = Directory.GetDirectories(Path.Combine(TestEnvironment.Backend.Data.Root, "market", "submissions")).Single();
+        Assert.Contains("\"name\":\"帽子\"", Regex.Unescape(File.ReadAllText(Path.Combine(dir, "fields.json"))));
+        Assert.True(File.Exists(Path.Combine(dir, "zip-mod.zip")));
+        Assert.Equal(4, new FileInfo(Path.Combine(dir, "preview-preview.png")).Length);
     }
 }
