@@ -53,6 +53,7 @@ public static partial class GameLauncherService
 
         if (settings.EnableCpuAffinity) ApplyCpuAffinity(process);
         if (settings.ReleaseMemoryAfterLaunch) ReleaseLauncherMemory();
+        _ = PlayTimeService.RecordAsync(process);
         return process;
     }
 
