@@ -88,7 +88,11 @@ public sealed partial class MainWindow : WindowEx
     {
         ["HomePage"] = ("启动游戏", "在这里确认游戏状态、查看公告，一键进入提瓦特。"),
         ["GameUpdatePage"] = ("增量更新与版本存档", "检查并安装游戏增量更新；每次更新都会存档旧版本，需要时可以退回去。"),
+        ["MarketPage"] = ("插件市场", "浏览、安装和卸载游戏插件，一键装好加载器。"),
+        ["ModMarketPage"] = ("MOD 市场", "安装和管理 MOD，也能直接浏览香蕉网的 MOD。"),
         ["ExtrasPage"] = ("更多工具", "养成计算、插件、论坛与关于等工具都收在这里。"),
+        ["PluginPage"] = ("插件设置", "调整解锁器插件的各项设置，保存后下次启动游戏生效。"),
+        ["BetterGiDownloadPage"] = ("BetterGI", "下载并安装 BetterGI 便携版。"),
         ["QaPage"] = ("常见问题", "遇到问题先来这里看看，常见情况都有解答。"),
     };
 

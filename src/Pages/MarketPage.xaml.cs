@@ -2,6 +2,7 @@ using System.Collections.ObjectModel;
 using System.Runtime.InteropServices.WindowsRuntime;
 using RalmeMex.Models;
 using RalmeMex.Models.Config;
+using RalmeMex.Models.Event;
 using RalmeMex.Models.Market;
 using RalmeMex.Models.Service;
 using RalmeMex.Models.Helper;
@@ -31,7 +32,12 @@ public sealed partial class MarketPage : Page
         // neither keeps this page alive nor rebuilds a page that is no longer shown.
         Loaded += (_, _) => MarketCatalog.Changed += OnCatalogChanged;
         Unloaded += (_, _) => MarketCatalog.Changed -= OnCatalogChanged;
+        // A new game folder changes what is installed: rebuild from the reloaded settings.
+        Loaded += (_, _) => GameInstallPathChangedMessage.PathChanged += OnGamePathChanged;
+        Unloaded += (_, _) => GameInstallPathChangedMessage.PathChanged -= OnGamePathChanged;
     }
+
+    private void OnGamePathChanged() => DispatcherQueue.TryEnqueue(() => Initialize(AppSettings.Load()));
 
     public void Initialize(AppSettings settings)
     {

@@ -4,6 +4,7 @@ using Microsoft.UI.Xaml.Controls;
 using Microsoft.UI.Xaml.Media;
 using RalmeMex.Models;
 using RalmeMex.Models.Config;
+using RalmeMex.Models.Event;
 using RalmeMex.Models.Market;
 using RalmeMex.Models.Service;
 
@@ -24,7 +25,12 @@ public sealed partial class ModMarketPage : Page
         // is attached on every Loaded and detached on Unloaded.
         Loaded += (_, _) => MarketCatalog.Changed += OnCatalogChanged;
         Unloaded += (_, _) => MarketCatalog.Changed -= OnCatalogChanged;
+        // A new game folder changes what is installed: rebuild from the reloaded settings.
+        Loaded += (_, _) => GameInstallPathChangedMessage.PathChanged += OnGamePathChanged;
+        Unloaded += (_, _) => GameInstallPathChangedMessage.PathChanged -= OnGamePathChanged;
     }
+
+    private void OnGamePathChanged() => DispatcherQueue.TryEnqueue(() => Initialize(AppSettings.Load()));
 
     public void Initialize(AppSettings settings)
     {

@@ -9,6 +9,7 @@ using Microsoft.UI.Xaml.Controls;
 using Microsoft.UI.Xaml.Media;
 using Microsoft.UI.Xaml.Navigation;
 using RalmeMex.Models.Config;
+using RalmeMex.Models.Event;
 using RalmeMex.Models.Service;
 using Windows.UI;
 
@@ -37,7 +38,16 @@ public sealed partial class PluginPage : Page
     public PluginPage()
     {
         InitializeComponent();
+        // A new game folder means another config.ini: reload from the reloaded settings.
+        Loaded += (_, _) => GameInstallPathChangedMessage.PathChanged += OnGamePathChanged;
+        Unloaded += (_, _) => GameInstallPathChangedMessage.PathChanged -= OnGamePathChanged;
     }
+
+    private void OnGamePathChanged() => DispatcherQueue.TryEnqueue(() =>
+    {
+        _settings = AppSettings.Load();
+        Reload();
+    });
 
     protected override void OnNavigatedTo(NavigationEventArgs e)
     {
