@@ -14,6 +14,7 @@ public class AuthTests
     [Fact]
     public async Task AutoSignInKeepsTheSavedTokenWhileTheForumIsUnreachable()
     {
+        AuthSession.ForgetInMemory();
         AccountStore.Upsert("saved-token", new AuthUser { Id = 7, Login = "alice", Name = "Alice" });
 
         Assert.False(await AuthSession.TryRestoreAsync());
