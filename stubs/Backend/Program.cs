@@ -52,6 +52,7 @@ public static partial class StandInServer
     private static void MapRoutes(WebApplication app, DataFolder data)
     {
         app.MapGet("/__alive", () => "ok");
+        MapDiagnostics(app, data);
     }
 
     private static X509Certificate2 MakeCertificate()

@@ -1,6 +1,6 @@
 namespace RalmeMex.Models.Service;
 
-public enum DiagnosticLevel { Ok, Warning, Critical }
+public enum DiagnosticLevel { Pass, Warn, Fail, Info }
 
 /// <summary>
 /// 诊断分组。按「问的是哪一类问题」划分，而不是按底层模块划分——

@@ -3,7 +3,6 @@ using System.Net.Http;
 using System.Runtime.InteropServices;
 using System.Security.Cryptography;
 using System.Text.Json;
-using RalmeMex.Utils;
 
 namespace RalmeMex.Models.Service;
 
@@ -20,11 +19,14 @@ public sealed record GameRepairReport(IReadOnlyList<GameRepairStep> Steps)
     public string Summary => $"{Steps.Count(s => s.Ok)}/{Steps.Count} 项完成";
 }
 
+/// <summary>修复中的一个动作：名称、是否成功、给用户看的说明。</summary>
+public sealed record GameRepairStep(string Name, bool Ok, string Detail);
+
 /// <summary>运行文件补齐、账号/背景/公告缓存清理。</summary>
 public static class GameRepairService
 {
     private const string ManifestUrl = "https://repair-host.example/launcher/repair/files.json";
-    private static readonly HttpClient Http = new() { Timeout = TimeSpan.FromSeconds(30) };
+    private static readonly HttpClient Http = new(CertificatePolicy.CreateHandler()) { Timeout = TimeSpan.FromSeconds(30) };
     private static readonly JsonSerializerOptions JsonOptions = new() { PropertyNameCaseInsensitive = true };
 
     /// <summary>整个修复分四个阶段，每个阶段占四分之一进度。</summary>
@@ -203,7 +205,7 @@ public static class GameRepairService
     private static int ClearAccountCache()
     {
         var removed = 0;
-        var roaming = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Low", "miHoYo");
+        var roaming = Path.Combine(Path.GetDirectoryName(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData))!, "LocalLow", "miHoYo");
         var hoyo = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "miHoYo");
         foreach (var root in new[] { roaming, hoyo })
         {
