@@ -58,6 +58,9 @@ public sealed class AppSettings
     public string? ScreenshotHotkey { get; set; }
     public string? ScreenshotDirectory { get; set; }
 
+    // MOD 市场
+    public bool InstallModsToXxmi { get; set; }
+
     // 测试版、开发者与安全
     public bool BetaApproved { get; set; }
     public int BetaUid { get; set; }
@@ -68,6 +71,7 @@ public sealed class AppSettings
 
     // 首次运行
     public string? AgreementAcceptedVersion { get; set; }
+    public bool IntroTourPlayed { get; set; }
 
     /// <summary>读取设置；文件缺失或损坏时返回默认值，从不抛异常。</summary>
     public static AppSettings Load()
