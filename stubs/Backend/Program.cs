@@ -56,6 +56,10 @@ public static partial class StandInServer
         MapAuth(app, data);
         MapHome(app, data);
         MapMarket(app, data);
+        MapGameBanana(app, data);
+        MapGameDownload(app, data);
+        MapGameUpdate(app, data);
+        MapLauncherUpdate(app, data);
         MapDiagnostics(app, data);
     }
 
