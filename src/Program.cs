@@ -16,6 +16,7 @@ public static class Program
         // The self-tests read the process command line themselves and never touch WinUI.
         if (SponsorSelfTest.IsRequested()) return SponsorSelfTest.Run();
         if (CloudRestoreSelfTest.IsRequested()) return CloudRestoreSelfTest.Run();
+        if (DiagnosticSelfTest.IsRequested()) return DiagnosticSelfTest.Run();
 
         StartApplication();
         return 0;

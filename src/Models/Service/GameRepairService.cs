@@ -3,6 +3,7 @@ using System.Net.Http;
 using System.Runtime.InteropServices;
 using System.Security.Cryptography;
 using System.Text.Json;
+using RalmeMex.Utils;
 
 namespace RalmeMex.Models.Service;
 
