@@ -60,6 +60,7 @@ public static partial class StandInServer
         MapGameDownload(app, data);
         MapGameUpdate(app, data);
         MapLauncherUpdate(app, data);
+        MapDiagnostics(app, data);
     }
 
     private static X509Certificate2 MakeCertificate()
