@@ -93,6 +93,8 @@ public sealed partial class MainWindow : WindowEx
         ["ExtrasPage"] = ("更多工具", "养成计算、插件、论坛与关于等工具都收在这里。"),
         ["PluginPage"] = ("插件设置", "调整解锁器插件的各项设置，保存后下次启动游戏生效。"),
         ["BetterGiDownloadPage"] = ("BetterGI", "下载并安装 BetterGI 便携版。"),
+        ["DiagnosticsPage"] = ("环境自检", "一键检查游戏目录、网络、证书与登录状态，能修的直接修好。"),
+        ["UltimateFixPage"] = ("终极修复", "深度扫描系统、启动器与游戏目录，改动前先备份，随时可以撤销。"),
         ["QaPage"] = ("常见问题", "遇到问题先来这里看看，常见情况都有解答。"),
     };
 
