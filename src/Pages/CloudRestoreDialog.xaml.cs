@@ -265,18 +265,7 @@ public sealed partial class CloudRestoreDialog : ContentDialog
         _ => "不变",
     };
 
-    private static string FormatSize(long bytes)
-    {
-        string[] units = ["B", "KB", "MB", "GB", "TB"];
-        double value = bytes;
-        int unit = 0;
-        while (value >= 1024 && unit < units.Length - 1)
-        {
-            value /= 1024;
-            unit++;
-        }
-        return unit == 0 ? $"{bytes} B" : $"{value:F1} {units[unit]}";
-    }
+    private static string FormatSize(long bytes) => GameVersionChangeItem.FormatSize(bytes);
 
     private void ContentDialog_Closing(ContentDialog sender, ContentDialogClosingEventArgs args)
     {
