@@ -1,5 +1,8 @@
 using System.Threading;
 using Microsoft.UI.Xaml;
+using RalmeMex.Models.Service;
+using RalmeMex.Models.Service.Dps;
+using RalmeMex.Pages;
 
 namespace RalmeMex;
 
@@ -34,7 +37,14 @@ public partial class App : Application
         // Start-up work (sign-in, first run, background services) runs here, before and after the window.
         var window = new MainWindow();
         MainWindow = window;
+        window.Closed += (_, _) =>
+        {
+            DpsOverlayWindow.CloseIfOpen();
+            BackgroundMusic.Stop();
+        };
         window.Activate();
+        DpsHotkeyService.Start();
+        _ = BackgroundMusic.EnsureStartedAsync();
     }
 
     /// <summary>

@@ -4,12 +4,14 @@ using System.Linq;
 using Microsoft.UI.Composition.SystemBackdrops;
 using Microsoft.UI.Xaml;
 using Microsoft.UI.Xaml.Controls;
+using Microsoft.UI.Xaml.Controls.Primitives;
 using Microsoft.UI.Xaml.Media;
 using RalmeMex.Frameworks;
 using RalmeMex.Models.Config;
 using RalmeMex.Models.Event;
 using RalmeMex.Models.Helper;
 using RalmeMex.Models.Service;
+using Windows.Media.Core;
 
 namespace RalmeMex;
 
@@ -19,12 +21,19 @@ namespace RalmeMex;
 public sealed partial class MainWindow : WindowEx
 {
     private AppSettings _settings = AppSettings.Load();
+    private double _backgroundLuminance = double.NaN;
 
     public MainWindow()
     {
         InitializeComponent();
         Title = "哥伦比娅启动器";
         ApplyAppearance(_settings);
+        ShowBackground(BuiltinBackground.VideoPath);
+        MusicToggle.IsOn = _settings.EnableBackgroundMusic;
+        MusicVolumeSlider.Value = _settings.BackgroundMusicVolume;
+        // Attached after the saved values are shown, so showing them saves nothing.
+        MusicToggle.Toggled += MusicToggle_Toggled;
+        MusicVolumeSlider.ValueChanged += MusicVolumeSlider_ValueChanged;
         GameInstallPathChangedMessage.PathChanged += () => _settings = AppSettings.Load();
         NavView.SelectedItem = NavView.MenuItems.OfType<NavigationViewItem>().FirstOrDefault();
     }
@@ -98,7 +107,7 @@ public sealed partial class MainWindow : WindowEx
             {
                 "Light" => ElementTheme.Light,
                 "Dark" => ElementTheme.Dark,
-                _ => ElementTheme.Default,
+                _ => BackgroundTheme(settings.OverlayOpacity),
             };
         }
 
@@ -118,6 +127,54 @@ public sealed partial class MainWindow : WindowEx
 
         SystemBackdrop = settings.UseAcrylicBackdrop ? new DesktopAcrylicBackdrop() : new MicaBackdrop();
         BackgroundOverlay.Opacity = Math.Clamp(settings.OverlayOpacity, 0, 100) / 100d;
+    }
+
+    /// <summary>在遮罩下循环播放背景视频（null 则不显示），并按它的画面亮度选择文字深浅。</summary>
+    public async void ShowBackground(string? path)
+    {
+        BackgroundVideo.Source = path is null ? null : MediaSource.CreateFromUri(new Uri(path));
+        if (BackgroundVideo.MediaPlayer is { } player)
+        {
+            player.IsLoopingEnabled = true;
+            player.IsMuted = true;
+        }
+        _backgroundLuminance = path is null ? double.NaN : await BackgroundLuminance.OfVideoFrameAsync(path);
+        ApplyAppearance(AppSettings.Load());
+    }
+
+    /// <summary>
+    /// Following the system theme, text over a background video is dark on a light picture and light
+    /// on a dark one, as the picture shows through the black overlay.
+    /// </summary>
+    private ElementTheme BackgroundTheme(int overlayOpacity)
+    {
+        if (double.IsNaN(_backgroundLuminance)) return ElementTheme.Default;
+        var shown = _backgroundLuminance * (1 - Math.Clamp(overlayOpacity, 0, 100) / 100d);
+        return shown >= BackgroundLuminance.LightThreshold ? ElementTheme.Light : ElementTheme.Dark;
+    }
+
+    private async void MusicToggle_Toggled(object sender, RoutedEventArgs e)
+    {
+        var on = MusicToggle.IsOn;
+        AppSettings.Update(s => s.EnableBackgroundMusic = on);
+        await BackgroundMusic.SetEnabledAsync(on);
+    }
+
+    private void MusicVolumeSlider_ValueChanged(object sender, RangeBaseValueChangedEventArgs e)
+    {
+        var volume = (int)e.NewValue;
+        BackgroundMusic.SetVolume(volume);
+        AppSettings.Update(s => s.BackgroundMusicVolume = volume);
+    }
+
+    private void MusicPrevious_Click(object sender, RoutedEventArgs e)
+    {
+        if (BackgroundMusic.IsEnabled) _ = BackgroundMusic.PreviousAsync();
+    }
+
+    private void MusicNext_Click(object sender, RoutedEventArgs e)
+    {
+        if (BackgroundMusic.IsEnabled) _ = BackgroundMusic.NextAsync();
     }
 
     private static bool TryParseColor(string text, out Windows.UI.Color color)

@@ -6,8 +6,11 @@ namespace RalmeMex
     partial class MainWindow : global::RalmeMex.Frameworks.WindowEx
     {
         private global::Microsoft.UI.Xaml.Controls.Grid RootGrid;
+        private global::Microsoft.UI.Xaml.Controls.MediaPlayerElement BackgroundVideo;
         private global::Microsoft.UI.Xaml.Shapes.Rectangle BackgroundOverlay;
         private global::Microsoft.UI.Xaml.Controls.NavigationView NavView;
+        private global::Microsoft.UI.Xaml.Controls.ToggleSwitch MusicToggle;
+        private global::Microsoft.UI.Xaml.Controls.Slider MusicVolumeSlider;
         private global::Microsoft.UI.Xaml.Controls.Frame ContentFrame;
 
         private bool _contentLoaded;

@@ -24,7 +24,7 @@ internal static class BackgroundImageLoader
         return File.Exists(background) ? background : Path.Combine(assetRoot, "Nahida.png");
     }
 
-    internal static async Task<(bool cropHorizontal, bool cropVertical)> GetMovementAsync(
+    internal static async Task<(bool Horizontal, bool Vertical)> GetMovementAsync(
         string path, double viewportWidth, double viewportHeight, CancellationToken cancellationToken)
     {
         if (!double.IsFinite(viewportWidth) || !double.IsFinite(viewportHeight) ||

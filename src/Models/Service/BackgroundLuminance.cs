@@ -1,3 +1,6 @@
+using Windows.Graphics.Imaging;
+using Windows.Media.Editing;
+using Windows.Storage;
 using Windows.Storage.Streams;
 
 namespace RalmeMex.Models.Service;
@@ -33,5 +36,25 @@ public static class BackgroundLuminance
             count++;
         }
         return count == 0 ? double.NaN : sum / count;
+    }
+
+    /// <summary>视频首帧的亮度；读不出画面时为 NaN。</summary>
+    public static async Task<double> OfVideoFrameAsync(string path)
+    {
+        try
+        {
+            var composition = new MediaComposition();
+            composition.Clips.Add(await MediaClip.CreateFromFileAsync(await StorageFile.GetFileFromPathAsync(path)));
+            // A small frame is enough for an average.
+            using IRandomAccessStream frame = await composition.GetThumbnailAsync(TimeSpan.Zero, 160, 90, VideoFramePrecision.NearestFrame);
+            var decoder = await BitmapDecoder.CreateAsync(frame);
+            var pixels = await decoder.GetPixelDataAsync(BitmapPixelFormat.Bgra8, BitmapAlphaMode.Straight, new BitmapTransform(), ExifOrientationMode.IgnoreExifOrientation, ColorManagementMode.DoNotColorManage);
+            return OfBgra(pixels.DetachPixelData(), (int)decoder.PixelWidth, (int)decoder.PixelHeight);
+        }
+        catch (Exception ex)
+        {
+            LogService.Debug("读取背景亮度失败：" + ex.Message);
+            return double.NaN;
+        }
     }
 }
