@@ -120,7 +120,7 @@ public static class ScreenshotService
         Start();
     }
 
-    private static int[] ParseHotkey(string? name)
+    internal static int[] ParseHotkey(string? name)
     {
         // Spaces are removed and case is ignored before substring checks. The first match wins, so
         // "Ctrl+F12" maps to F12 alone, and anything unrecognised falls back to Ctrl+Alt+S.
@@ -238,7 +238,7 @@ public static class ScreenshotService
     }
 
     // ---------------- 自建 PNG 编码（BGRA → RGBA，32bpp，无依赖）----------------
-    private static byte[] EncodePng(byte[] bgra, int w, int h)
+    internal static byte[] EncodePng(byte[] bgra, int w, int h)
     {
         const int bytesPerPixel = 4;
         var stride = w * bytesPerPixel;
@@ -256,10 +256,9 @@ public static class ScreenshotService
                 var b = bgra[si];
                 var g = bgra[si + 1];
                 var r = bgra[si + 2];
-                var a = bgra[si + 3];
-                // GDI stores pixels as BGRA, while colour type 6 expects RGBA. Alpha is copied as
-                // GDI left it.
-                raw[di] = r; raw[di + 1] = g; raw[di + 2] = b; raw[di + 3] = a;
+                // GDI stores pixels as BGRA, while colour type 6 expects RGBA. GDI leaves the alpha
+                // byte 0, so the screen's pixels are written opaque.
+                raw[di] = r; raw[di + 1] = g; raw[di + 2] = b; raw[di + 3] = 0xFF;
             }
         }
 
