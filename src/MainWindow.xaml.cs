@@ -12,6 +12,7 @@ using RalmeMex.Models.Event;
 using RalmeMex.Models.Helper;
 using RalmeMex.Models.Service;
 using Windows.Media.Core;
+using Windows.Media.Playback;
 
 namespace RalmeMex;
 
@@ -132,12 +133,14 @@ public sealed partial class MainWindow : WindowEx
     /// <summary>在遮罩下循环播放背景视频（null 则不显示），并按它的画面亮度选择文字深浅。</summary>
     public async void ShowBackground(string? path)
     {
-        BackgroundVideo.Source = path is null ? null : MediaSource.CreateFromUri(new Uri(path));
-        if (BackgroundVideo.MediaPlayer is { } player)
+        if (BackgroundVideo.MediaPlayer is null)
         {
-            player.IsLoopingEnabled = true;
-            player.IsMuted = true;
+            var player = new MediaPlayer { AutoPlay = true, IsLoopingEnabled = true, IsMuted = true };
+            // Keeps the background video off the system media controls.
+            player.CommandManager.IsEnabled = false;
+            BackgroundVideo.SetMediaPlayer(player);
         }
+        BackgroundVideo.MediaPlayer.Source = path is null ? null : MediaSource.CreateFromUri(new Uri(path));
         _backgroundLuminance = path is null ? double.NaN : await BackgroundLuminance.OfVideoFrameAsync(path);
         ApplyAppearance(AppSettings.Load());
     }
