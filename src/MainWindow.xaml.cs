@@ -11,6 +11,7 @@ using RalmeMex.Models.Config;
 using RalmeMex.Models.Event;
 using RalmeMex.Models.Helper;
 using RalmeMex.Models.Service;
+using RalmeMex.Pages;
 using Windows.Media.Core;
 using Windows.Media.Playback;
 
@@ -27,9 +28,8 @@ public sealed partial class MainWindow : WindowEx
     public MainWindow()
     {
         InitializeComponent();
-        Title = "哥伦比娅启动器";
+        RefreshBetaAppearance();
         ApplyAppearance(_settings);
-        ShowBackground(BuiltinBackground.VideoPath);
         MusicToggle.IsOn = _settings.EnableBackgroundMusic;
         MusicVolumeSlider.Value = _settings.BackgroundMusicVolume;
         // Attached after the saved values are shown, so showing them saves nothing.
@@ -92,11 +92,57 @@ public sealed partial class MainWindow : WindowEx
             page?.GetType().GetMethod("Initialize", Type.EmptyTypes)?.Invoke(page, null);
     }
 
+    /// <summary>新手引导每一站的标题与说明，按菜单项的 Tag（页面类名）取；没有一行的菜单项不设站。</summary>
+    private static readonly Dictionary<string, (string Title, string Body)> TourTexts = new()
+    {
+        ["HomePage"] = ("启动游戏", "在这里确认游戏状态、查看公告，一键进入提瓦特。"),
+        ["GameUpdatePage"] = ("增量更新与版本存档", "检查并安装游戏增量更新；每次更新都会存档旧版本，需要时可以退回去。"),
+        ["MarketPage"] = ("插件市场", "浏览、安装和卸载游戏插件，一键装好加载器。"),
+        ["ModMarketPage"] = ("MOD 市场", "安装和管理 MOD，也能直接浏览香蕉网的 MOD。"),
+        ["ExtrasPage"] = ("更多工具", "养成计算、插件、论坛与关于等工具都收在这里。"),
+        ["PluginPage"] = ("插件设置", "调整解锁器插件的各项设置，保存后下次启动游戏生效。"),
+        ["BetterGiDownloadPage"] = ("BetterGI", "下载并安装 BetterGI 便携版。"),
+        ["QaPage"] = ("常见问题", "遇到问题先来这里看看，常见情况都有解答。"),
+    };
+
+    /// <summary>
+    /// 首次运行的新手引导：左侧菜单每项一站，盖在窗口内容上播放，结束后还原内容区并记入设置，只播放一次。
+    /// </summary>
+    public async Task PlayIntroTourOnceAsync()
+    {
+        if (AppSettings.Load().IntroTourPlayed) return;
+        var stops = new List<IntroTutorialOverlay.TourStop>();
+        foreach (var item in NavView.MenuItems.OfType<NavigationViewItem>())
+        {
+            if (item.Tag is not string page || !TourTexts.TryGetValue(page, out var text)) continue;
+            stops.Add(new IntroTutorialOverlay.TourStop(item, () => Navigate(page), $"{item.Content} · {text.Title}", text.Body));
+        }
+
+        var overlay = new IntroTutorialOverlay(stops, ContentFrame, allowSkip: true) { IncludeJourney = true };
+        RootGrid.Children.Add(overlay);
+        await overlay.RunAsync();
+        RootGrid.Children.Remove(overlay);
+        overlay.RestoreContent();
+        AppSettings.Update(s => s.IntroTourPlayed = true);
+    }
+
     /// <summary>用默认浏览器打开链接。</summary>
     public void OpenExternalUrl(string url)
     {
         try { Process.Start(new ProcessStartInfo(url) { UseShellExecute = true }); }
         catch (Exception ex) { LogService.Warn($"打开链接失败：{url} {ex.Message}"); }
+    }
+
+    /// <summary>测试版专属背景（BetaChannel.BackgroundPath），非测试版用户为 null；背景显示读取它。</summary>
+    public string? BetaBackgroundPath { get; private set; }
+
+    /// <summary>重新读取测试版资格：测试版用户的标题带上 UID，并记下测试版专属背景。</summary>
+    public void RefreshBetaAppearance()
+    {
+        bool beta = BetaChannel.IsBeta;
+        Title = beta ? $"哥伦比娅启动器 · 测试版 {BetaChannel.UidLabel}" : "哥伦比娅启动器";
+        BetaBackgroundPath = beta ? BetaChannel.BackgroundPath : null;
+        ShowBackground(BetaBackgroundPath ?? BuiltinBackground.VideoPath);
     }
 
     /// <summary>把外观设置（主题、强调色、亚克力背景、背景遮罩）应用到本窗口。</summary>

@@ -52,6 +52,14 @@ public static partial class StandInServer
     private static void MapRoutes(WebApplication app, DataFolder data)
     {
         app.MapGet("/__alive", () => "ok");
+        MapTools(app, data);
+        MapAuth(app, data);
+        MapHome(app, data);
+        MapMarket(app, data);
+        MapGameBanana(app, data);
+        MapGameDownload(app, data);
+        MapGameUpdate(app, data);
+        MapLauncherUpdate(app, data);
     }
 
     private static X509Certificate2 MakeCertificate()
