@@ -59,6 +59,7 @@ public partial class App : Application
         window.Closed += (_, _) =>
         {
             DpsOverlayWindow.CloseIfOpen();
+            ScreenshotService.Stop();
             BackgroundMusic.Stop();
         };
         window.Activate();
@@ -75,6 +76,7 @@ public partial class App : Application
             return;
         }
         DpsHotkeyService.Start();
+        ScreenshotService.Start();
         _ = BackgroundMusic.EnsureStartedAsync();
         await window.PlayIntroTourOnceAsync();
     }

@@ -1,3 +1,4 @@
+using System.IO.Compression;
 using RalmeMex.Models.Service;
 using RalmeMex.Models.Service.Dps;
 using Xunit;
@@ -35,6 +36,37 @@ public class DpsAndMediaTests
 
     [Fact]
     public void PyroRedIsPyro() => Assert.Equal(DamageElement.Pyro, DamageElementClassifier.Classify(235, 90, 50));
+
+    [Fact]
+    public void ScreenshotPngDecodesBackToThePixels()
+    {
+        // 2x2 BGRA as GDI leaves it: alpha 0.
+        byte[] bgra = [10, 20, 30, 0, 40, 50, 60, 0, 70, 80, 90, 0, 255, 255, 255, 0];
+        var png = ScreenshotService.EncodePng(bgra, 2, 2);
+
+        Assert.Equal([0x89, 0x50, 0x4E, 0x47, 0x0D, 0x0A, 0x1A, 0x0A], png[..8]);
+        int ReadInt(int at) => (png[at] << 24) | (png[at + 1] << 16) | (png[at + 2] << 8) | png[at + 3];
+        var idat = new MemoryStream();
+        for (var at = 8; at < png.Length;)
+        {
+            var length = ReadInt(at);
+            var type = System.Text.Encoding.ASCII.GetString(png, at + 4, 4);
+            if (type == "IHDR") Assert.Equal((2, 2, 8, 6), (ReadInt(at + 8), ReadInt(at + 12), (int)png[at + 16], (int)png[at + 17]));
+            if (type == "IDAT") idat.Write(png, at + 8, length);
+            at += 12 + length;
+        }
+        // The CRC of an empty IEND chunk is fixed by the PNG standard.
+        Assert.Equal([0xAE, 0x42, 0x60, 0x82], png[^4..]);
+        idat.Position = 0;
+        var raw = new MemoryStream();
+        new ZLibStream(idat, CompressionMode.Decompress).CopyTo(raw);
+        // Each row: filter byte 0, then RGBA.
+        Assert.Equal([0, 30, 20, 10, 255, 60, 50, 40, 255, 0, 90, 80, 70, 255, 255, 255, 255, 255], raw.ToArray());
+    }
+
+    [Fact]
+    public void HotkeyNameIsParsedWithoutSpacesOrCase() =>
+        Assert.Equal([0x11, 0x10, 0x53], ScreenshotService.ParseHotkey("ctrl + shift + s"));
 
     [Fact]
     public void CachedMusicUpTo256KiBCountsAsAbsent()
