@@ -23,6 +23,7 @@ namespace RalmeMex;
 public sealed partial class MainWindow : WindowEx
 {
     private AppSettings _settings = AppSettings.Load();
+    private string? _backgroundPath;
     private double _backgroundLuminance = double.NaN;
 
     public MainWindow()
@@ -179,6 +180,9 @@ public sealed partial class MainWindow : WindowEx
     /// <summary>在遮罩下循环播放背景视频（null 则不显示），并按它的画面亮度选择文字深浅。</summary>
     public async void ShowBackground(string? path)
     {
+        // Each beta refresh shows its background again; the same file keeps playing undisturbed.
+        if (BackgroundVideo.MediaPlayer is not null && path == _backgroundPath) return;
+        _backgroundPath = path;
         if (BackgroundVideo.MediaPlayer is null)
         {
             var player = new MediaPlayer { AutoPlay = true, IsLoopingEnabled = true, IsMuted = true };
