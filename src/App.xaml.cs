@@ -2,6 +2,7 @@ using System.Threading;
 using Microsoft.UI.Xaml;
 using RalmeMex.Models.Config;
 using RalmeMex.Models.Service;
+using RalmeMex.Models.Service.Dps;
 using RalmeMex.Pages;
 
 namespace RalmeMex;
@@ -55,6 +56,12 @@ public partial class App : Application
         // Start-up work (background services) runs here, before and after the window.
         var window = new MainWindow();
         MainWindow = window;
+        window.Closed += (_, _) =>
+        {
+            DpsOverlayWindow.CloseIfOpen();
+            ScreenshotService.Stop();
+            BackgroundMusic.Stop();
+        };
         window.Activate();
         login?.Close();
         var settings = AppSettings.Load();
@@ -68,6 +75,9 @@ public partial class App : Application
             Exit();
             return;
         }
+        DpsHotkeyService.Start();
+        ScreenshotService.Start();
+        _ = BackgroundMusic.EnsureStartedAsync();
         await window.PlayIntroTourOnceAsync();
     }
 

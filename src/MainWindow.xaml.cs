@@ -4,6 +4,7 @@ using System.Linq;
 using Microsoft.UI.Composition.SystemBackdrops;
 using Microsoft.UI.Xaml;
 using Microsoft.UI.Xaml.Controls;
+using Microsoft.UI.Xaml.Controls.Primitives;
 using Microsoft.UI.Xaml.Media;
 using RalmeMex.Frameworks;
 using RalmeMex.Models.Config;
@@ -11,6 +12,8 @@ using RalmeMex.Models.Event;
 using RalmeMex.Models.Helper;
 using RalmeMex.Models.Service;
 using RalmeMex.Pages;
+using Windows.Media.Core;
+using Windows.Media.Playback;
 
 namespace RalmeMex;
 
@@ -20,12 +23,19 @@ namespace RalmeMex;
 public sealed partial class MainWindow : WindowEx
 {
     private AppSettings _settings = AppSettings.Load();
+    private string? _backgroundPath;
+    private double _backgroundLuminance = double.NaN;
 
     public MainWindow()
     {
         InitializeComponent();
         RefreshBetaAppearance();
         ApplyAppearance(_settings);
+        MusicToggle.IsOn = _settings.EnableBackgroundMusic;
+        MusicVolumeSlider.Value = _settings.BackgroundMusicVolume;
+        // Attached after the saved values are shown, so showing them saves nothing.
+        MusicToggle.Toggled += MusicToggle_Toggled;
+        MusicVolumeSlider.ValueChanged += MusicVolumeSlider_ValueChanged;
         GameInstallPathChangedMessage.PathChanged += () => _settings = AppSettings.Load();
         NavView.SelectedItem = NavView.MenuItems.OfType<NavigationViewItem>().FirstOrDefault();
     }
@@ -135,6 +145,7 @@ public sealed partial class MainWindow : WindowEx
         bool beta = BetaChannel.IsBeta;
         Title = beta ? $"哥伦比娅启动器 · 测试版 {BetaChannel.UidLabel}" : "哥伦比娅启动器";
         BetaBackgroundPath = beta ? BetaChannel.BackgroundPath : null;
+        ShowBackground(BetaBackgroundPath ?? BuiltinBackground.VideoPath);
     }
 
     /// <summary>把外观设置（主题、强调色、亚克力背景、背景遮罩）应用到本窗口。</summary>
@@ -146,7 +157,7 @@ public sealed partial class MainWindow : WindowEx
             {
                 "Light" => ElementTheme.Light,
                 "Dark" => ElementTheme.Dark,
-                _ => ElementTheme.Default,
+                _ => BackgroundTheme(settings.OverlayOpacity),
             };
         }
 
@@ -166,6 +177,59 @@ public sealed partial class MainWindow : WindowEx
 
         SystemBackdrop = settings.UseAcrylicBackdrop ? new DesktopAcrylicBackdrop() : new MicaBackdrop();
         BackgroundOverlay.Opacity = Math.Clamp(settings.OverlayOpacity, 0, 100) / 100d;
+    }
+
+    /// <summary>在遮罩下循环播放背景视频（null 则不显示），并按它的画面亮度选择文字深浅。</summary>
+    public async void ShowBackground(string? path)
+    {
+        // Each beta refresh shows its background again; the same file keeps playing undisturbed.
+        if (BackgroundVideo.MediaPlayer is not null && path == _backgroundPath) return;
+        _backgroundPath = path;
+        if (BackgroundVideo.MediaPlayer is null)
+        {
+            var player = new MediaPlayer { AutoPlay = true, IsLoopingEnabled = true, IsMuted = true };
+            // Keeps the background video off the system media controls.
+            player.CommandManager.IsEnabled = false;
+            BackgroundVideo.SetMediaPlayer(player);
+        }
+        BackgroundVideo.MediaPlayer.Source = path is null ? null : MediaSource.CreateFromUri(new Uri(path));
+        _backgroundLuminance = path is null ? double.NaN : await BackgroundLuminance.OfVideoFrameAsync(path);
+        ApplyAppearance(AppSettings.Load());
+    }
+
+    /// <summary>
+    /// Following the system theme, text over a background video is dark on a light picture and light
+    /// on a dark one, as the picture shows through the black overlay.
+    /// </summary>
+    private ElementTheme BackgroundTheme(int overlayOpacity)
+    {
+        if (double.IsNaN(_backgroundLuminance)) return ElementTheme.Default;
+        var shown = _backgroundLuminance * (1 - Math.Clamp(overlayOpacity, 0, 100) / 100d);
+        return shown >= BackgroundLuminance.LightThreshold ? ElementTheme.Light : ElementTheme.Dark;
+    }
+
+    private async void MusicToggle_Toggled(object sender, RoutedEventArgs e)
+    {
+        var on = MusicToggle.IsOn;
+        AppSettings.Update(s => s.EnableBackgroundMusic = on);
+        await BackgroundMusic.SetEnabledAsync(on);
+    }
+
+    private void MusicVolumeSlider_ValueChanged(object sender, RangeBaseValueChangedEventArgs e)
+    {
+        var volume = (int)e.NewValue;
+        BackgroundMusic.SetVolume(volume);
+        AppSettings.Update(s => s.BackgroundMusicVolume = volume);
+    }
+
+    private void MusicPrevious_Click(object sender, RoutedEventArgs e)
+    {
+        if (BackgroundMusic.IsEnabled) _ = BackgroundMusic.PreviousAsync();
+    }
+
+    private void MusicNext_Click(object sender, RoutedEventArgs e)
+    {
+        if (BackgroundMusic.IsEnabled) _ = BackgroundMusic.NextAsync();
     }
 
     private static bool TryParseColor(string text, out Windows.UI.Color color)
