@@ -78,7 +78,15 @@ public partial class App : Application
         DpsHotkeyService.Start();
         ScreenshotService.Start();
         _ = BackgroundMusic.EnsureStartedAsync();
+        _ = ShowBetaBackgroundAsync(window);
         await window.PlayIntroTourOnceAsync();
+    }
+
+    /// <summary>测试版用户的专属背景：下载缓存好之后换到窗口上。</summary>
+    private static async Task ShowBetaBackgroundAsync(MainWindow window)
+    {
+        await BetaChannel.EnsureBackgroundAsync();
+        window.RefreshBetaAppearance();
     }
 
     /// <summary>窗口内容加载完成后的 XamlRoot（弹窗要挂在它上面）。</summary>
