@@ -57,13 +57,20 @@ public sealed partial class MainWindow : WindowEx
     public void NavigateToServerSwitch() => Navigate("ServerSwitchPage");
     public void NavigateToSettings() => NavView.SelectedItem = NavView.SettingsItem;
 
-    /// <summary>Selects the page's menu item where it has one (which shows it), else shows it directly.</summary>
+    /// <summary>
+    /// Selects the page's menu item where it has one (which shows it), else clears the selection and
+    /// shows it directly, so selecting the previous item again (a Back button, the menu) shows that page.
+    /// </summary>
     private void Navigate(string page)
     {
         var item = NavView.MenuItems.Concat(NavView.FooterMenuItems).OfType<NavigationViewItem>()
             .FirstOrDefault(i => Equals(i.Tag, page));
-        if (item is null) Show(page);
-        else NavView.SelectedItem = item;
+        if (item is not null) NavView.SelectedItem = item;
+        else
+        {
+            NavView.SelectedItem = null;
+            Show(page);
+        }
     }
 
     private void Show(string page) => ShowPage(ContentFrame, "RalmeMex.Pages." + page, _settings);
