@@ -361,10 +361,11 @@ public sealed partial class ModMarketPage : Page
                     : Models.Lang.MarketPage_Loading;
         EmptyHint.Visibility = Cards.Count == 0 ? Visibility.Visible : Visibility.Collapsed;
 
-        // The loader hint appears only for an existing game folder whose dependencies are not all
-        // ready.
-        bool needDependency = !string.IsNullOrWhiteSpace(game) && Directory.Exists(game)
-            && !MarketDependency.AllReady(game);
+        // The loader hint appears only for an existing install folder (where MODs and their loader
+        // go) whose dependencies are not all ready.
+        string root = InstallRoot;
+        bool needDependency = !string.IsNullOrWhiteSpace(root) && Directory.Exists(root)
+            && !MarketDependency.AllReady(root);
         LoaderHint.Visibility = needDependency ? Visibility.Visible : Visibility.Collapsed;
     }
 
@@ -394,7 +395,8 @@ public sealed partial class ModMarketPage : Page
 
     private async void InstallDependency_Click(object sender, RoutedEventArgs e)
     {
-        string gameRoot = _settings.GameInstallPath;
+        // Repairs and checks the folder MODs are installed to, as the health banner does.
+        string gameRoot = InstallRoot;
         if (string.IsNullOrWhiteSpace(gameRoot) || !Directory.Exists(gameRoot))
         {
             await ShowMessageAsync(Models.Lang.MarketPage_NeedDependency,
