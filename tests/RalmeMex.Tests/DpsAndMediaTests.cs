@@ -69,13 +69,15 @@ public class DpsAndMediaTests
         Assert.Equal([0x11, 0x10, 0x53], ScreenshotService.ParseHotkey("ctrl + shift + s"));
 
     [Fact]
-    public void CachedMusicUpTo256KiBCountsAsAbsent()
+    public async Task CachedMusicUpTo256KiBCountsAsAbsent()
     {
+        var online = BackgroundMusic.Playlist[1];
         Directory.CreateDirectory(BackgroundMusic.CacheDirectory);
         File.WriteAllBytes(BackgroundMusic.CachePath, new byte[256 * 1024]);
-        Assert.False(BackgroundMusic.HasLocalFile);
+        // Fetched again instead; the stand-in has no music, so the track has no source.
+        Assert.Null(await BackgroundMusic.ResolveSourceAsync(online, default));
         File.WriteAllBytes(BackgroundMusic.CachePath, new byte[256 * 1024 + 1]);
-        Assert.True(BackgroundMusic.HasLocalFile);
+        Assert.Equal(BackgroundMusic.CachePath, await BackgroundMusic.ResolveSourceAsync(online, default));
     }
 
     [Fact]

@@ -269,7 +269,7 @@ public static class BackgroundMusic
         LogService.Warn($"背景音乐播放出错：{args.Error} {args.ErrorMessage}");
     }
 
-    private static async Task<string?> ResolveSourceAsync(MusicTrack track, CancellationToken ct)
+    internal static async Task<string?> ResolveSourceAsync(MusicTrack track, CancellationToken ct)
     {
         if (track.LocalRelativePath is { } relative)
         {
