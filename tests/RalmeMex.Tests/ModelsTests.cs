@@ -11,8 +11,10 @@ public class ModelsTests
     [Fact]
     public void QaContentFilterKeepsOnlyMatchingGroups()
     {
+        // Blank input gives the groups themselves, unfiltered (a filtered group is always expanded).
         var all = QaContent.Filter("  ");
-        Assert.True(all.Count > 1);
+        Assert.Same(all, QaContent.Filter(""));
+        Assert.Contains(all, group => !group.IsExpanded);
 
         var hits = QaContent.Filter("30904");
         Assert.Single(hits);
