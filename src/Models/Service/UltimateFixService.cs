@@ -228,6 +228,8 @@ public static class UltimateFixService
                     Environment.SetEnvironmentVariable(name, null);
                     finding.Status = UltimateFixStatus.Fixed;
                     finding.Result = $"已删除 {name}，正在重启启动器。";
+                    // 先释放单实例锁，重启的启动器才不会被当成第二个实例而自行退出。
+                    App.ReleaseSingleInstanceForUpdate();
                     Process.Start(new ProcessStartInfo(AppLinks.ExecutablePath) { UseShellExecute = false });
                     Environment.Exit(0);
                     return;
