@@ -57,16 +57,19 @@ public sealed partial class MainWindow : WindowEx
     public void NavigateToServerSwitch() => Navigate("ServerSwitchPage");
     public void NavigateToSettings() => NavView.SelectedItem = NavView.SettingsItem;
 
-    /// <summary>Selects the page's menu item where it has one (which shows it), else shows it directly.</summary>
+    /// <summary>
+    /// Selects the page's menu item where it has one (which shows it), else clears the selection,
+    /// so that a later click or NavigateTo... on the menu item shows its page again, and shows it directly.
+    /// </summary>
     private void Navigate(string page)
     {
         var item = NavView.MenuItems.Concat(NavView.FooterMenuItems).OfType<NavigationViewItem>()
             .FirstOrDefault(i => Equals(i.Tag, page));
+        NavView.SelectedItem = item;
         if (item is null) Show(page);
-        else NavView.SelectedItem = item;
     }
 
-    private void Show(string page) => ShowPage(ContentFrame, "RalmeMex.Pages." + page, _settings);
+    private void Show(string page) => ShowPage(ContentFrame, "RalmeMex.Pages." + page, _settings = AppSettings.Load());
 
     /// <summary>
     /// Shows a page in the frame with the settings as its navigation parameter, then calls its
