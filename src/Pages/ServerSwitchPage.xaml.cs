@@ -39,7 +39,8 @@ public sealed partial class ServerSwitchPage : Page
     private void Save_Click(object sender, RoutedEventArgs e)
     {
         var enable = DalnolixToggle.IsOn;
-        var id = ServerBox.SelectedIndex >= 0 ? _servers[ServerBox.SelectedIndex].Id : null;
+        // Saved before the list has loaded, the chosen server stays as it was.
+        var id = ServerBox.SelectedIndex >= 0 ? _servers[ServerBox.SelectedIndex].Id : AppSettings.Load().DalnolixServerId;
         var type = ServerTypeBox.SelectedIndex == 1 ? DalnolixServerType.Command : DalnolixServerType.Story;
         var proxy = ProxyToggle.IsOn;
         var address = ProxyAddressBox.Text.Trim();
