@@ -58,22 +58,18 @@ public sealed partial class MainWindow : WindowEx
     public void NavigateToSettings() => NavView.SelectedItem = NavView.SettingsItem;
 
     /// <summary>
-    /// Selects the page's menu item where it has one (which shows it), else clears the selection and
-    /// shows it directly, so selecting the previous item again (a Back button, the menu) shows that page.
+    /// Selects the page's menu item where it has one (which shows it), else clears the selection,
+    /// so that a later click or NavigateTo... on the menu item shows its page again, and shows it directly.
     /// </summary>
     private void Navigate(string page)
     {
         var item = NavView.MenuItems.Concat(NavView.FooterMenuItems).OfType<NavigationViewItem>()
             .FirstOrDefault(i => Equals(i.Tag, page));
-        if (item is not null) NavView.SelectedItem = item;
-        else
-        {
-            NavView.SelectedItem = null;
-            Show(page);
-        }
+        NavView.SelectedItem = item;
+        if (item is null) Show(page);
     }
 
-    private void Show(string page) => ShowPage(ContentFrame, "RalmeMex.Pages." + page, _settings);
+    private void Show(string page) => ShowPage(ContentFrame, "RalmeMex.Pages." + page, _settings = AppSettings.Load());
 
     /// <summary>
     /// Shows a page in the frame with the settings as its navigation parameter, then calls its
