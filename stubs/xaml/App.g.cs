@@ -15,7 +15,7 @@ namespace RalmeMex
             _contentLoaded = true;
 
             global::System.Uri resourceLocator = new global::System.Uri("ms-appx:///App.xaml");
-            global::Microsoft.UI.Xaml.Application.LoadComponent(this, resourceLocator, global::Microsoft.UI.Xaml.Controls.Primitives.ComponentResourceLocation.Nested);
+            global::Microsoft.UI.Xaml.Application.LoadComponent(this, resourceLocator);
         }
     }
 }
