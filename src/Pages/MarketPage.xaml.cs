@@ -66,7 +66,11 @@ public sealed partial class MarketPage : Page
         // The skeleton appears only when there is nothing to show, so existing cards stay visible
         // during a refresh.
         if (Cards.Count == 0)
+        {
+            // Placeholder bars while the catalogue loads: the items only count the rows.
+            SkeletonRepeater.ItemsSource ??= new int[4];
             SkeletonRepeater.Visibility = Visibility.Visible;
+        }
         try
         {
             await MarketCatalog.RefreshAsync();
