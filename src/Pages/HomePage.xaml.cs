@@ -105,9 +105,11 @@ public sealed partial class HomePage : Page
             ?? settings.GameVersion;
         if (PrivateServerService.CheckCompatibility(settings.Region, client, required) is not { } mismatch) return true;
 
+        // A mismatched client can't enter the server, so the start stops either way; the primary
+        // button goes on to the server choice.
         var dialog = new DalnolixCompatibilityDialog(mismatch.Issue, mismatch.Current, mismatch.Required);
-        if (await ShowAsync(dialog) != ContentDialogResult.Primary) return true;
-        (App.MainWindow as MainWindow)?.NavigateToServerSwitch();
+        if (await ShowAsync(dialog) == ContentDialogResult.Primary)
+            (App.MainWindow as MainWindow)?.NavigateToServerSwitch();
         return false;
     }
 
