@@ -79,8 +79,7 @@ public sealed partial class HomePage : Page
     }
 
     /// <summary>
-    /// 读不到服务器要求的版本时不启动。客户端与服务器不匹配时提示：选主按钮就去切换服务器、不启动；
-    /// 关掉提示则照常启动。
+    /// 读不到服务器要求的版本时不启动。客户端与服务器不匹配时提示并且不启动，选主按钮就去切换服务器。
     /// </summary>
     private async Task<bool> CheckDalnolixAsync(AppSettings settings)
     {
@@ -105,8 +104,6 @@ public sealed partial class HomePage : Page
             ?? settings.GameVersion;
         if (PrivateServerService.CheckCompatibility(settings.Region, client, required) is not { } mismatch) return true;
 
-        // A mismatched client can't enter the server, so the start stops either way; the primary
-        // button goes on to the server choice.
         var dialog = new DalnolixCompatibilityDialog(mismatch.Issue, mismatch.Current, mismatch.Required);
         if (await ShowAsync(dialog) == ContentDialogResult.Primary)
             (App.MainWindow as MainWindow)?.NavigateToServerSwitch();
