@@ -13,6 +13,7 @@ public sealed partial class AppUpdateDialog : ContentDialog
 {
     private readonly AppUpdateInfo _info;
     private readonly AppUpdateService _service;
+    private readonly CancellationTokenSource _closed = new();
 
     public AppUpdateDialog(AppUpdateInfo info, AppUpdateService service)
     {
@@ -26,6 +27,8 @@ public sealed partial class AppUpdateDialog : ContentDialog
         NotesText.Text = info.ReleaseNotes;
         DialogPresentation.Configure(this, ContentViewport, preferredMinWidth: 420d, maxWidth: 560d);
         PrimaryButtonClick += OnInstallAsync;
+        // Closing the dialog gives up a download in progress, so nothing installs behind the user's back.
+        Closed += (_, _) => _closed.Cancel();
     }
 
     private async void OnInstallAsync(ContentDialog sender, ContentDialogButtonClickEventArgs args)
@@ -38,11 +41,15 @@ public sealed partial class AppUpdateDialog : ContentDialog
         StatusText.Text = "正在下载更新…";
         try
         {
-            string staged = await _service.PrepareAsync(_info, new Progress<double>(p => DownloadBar.Value = p));
+            string staged = await _service.PrepareAsync(_info, new Progress<double>(p => DownloadBar.Value = p), _closed.Token);
             StatusText.Text = "下载完成，正在重启以完成安装…";
             _service.StartApply(_info, staged);
             App.ReleaseSingleInstanceForUpdate();
             Environment.Exit(0);
+        }
+        catch (OperationCanceledException) when (_closed.IsCancellationRequested)
+        {
+            LogService.Info("启动器更新已取消");
         }
         catch (Exception ex)
         {
