@@ -68,6 +68,8 @@ public class ModelsTests
     [Fact]
     public void SponsorPromptsOnceAtEachMilestone()
     {
+        var file = AppPaths.Local("sponsor.json");
+        if (File.Exists(file)) File.Delete(file);
         var prompts = new List<int>();
         for (var i = 0; i < 120; i++)
         {
