@@ -1,3 +1,5 @@
+// Stand-in for the forum's sign-in API (forum.example): accounts, tokens and e-mail codes kept in
+// data.Root/forum; its licence API always refuses.
 using System.Security.Cryptography;
 using System.Text.Json;
 using System.Text.Json.Nodes;

@@ -1,3 +1,4 @@
+// Stand-in for the repair host (repair-host.example): the repair manifest and its files from data.Root/repair.
 namespace RalmeMex.Backend;
 
 public static partial class StandInServer

@@ -1,3 +1,5 @@
+// Stand-in for the game download API (game-download.example): branch, build info, manifests and chunks
+// made from the version folders in data.Root/game.
 using System.Security.Cryptography;
 using System.Text;
 

@@ -1,3 +1,4 @@
+// Stand-in for the download API's patch endpoint: a patch between two version folders of data.Root/game.
 using System.IO.Compression;
 using System.Text;
 

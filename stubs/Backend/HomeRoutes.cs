@@ -1,3 +1,5 @@
+// Stand-in for the launcher content (forum.example) and the private servers (game.example and each
+// server's metadata), answered from data.Root/launcher and data.Root/dalnolix.
 namespace RalmeMex.Backend;
 
 public static partial class StandInServer

@@ -1,3 +1,5 @@
+// Stand-in for the launcher's own servers: update manifests and packages, beta, changelog, achievements,
+// developer API, avatars and health, answered from folders under data.Root.
 using System.Security.Cryptography;
 using System.Text.Json.Nodes;
 

@@ -1,3 +1,4 @@
+// Stand-in for BetterGI's release API (api.github.com) and downloads (github.com) from data.Root/bettergi.
 using System.Text.Json;
 
 namespace RalmeMex.Backend;
