@@ -16,7 +16,7 @@ public sealed class AppSettings
 
     private static readonly JsonSerializerOptions JsonOptions = new() { WriteIndented = true };
 
-    private static string FilePath => AppPaths.Local("launcher-settings.json");
+    internal static string FilePath => AppPaths.Local("launcher-settings.json");
 
     // 游戏
     public string? GameInstallPath { get; set; }

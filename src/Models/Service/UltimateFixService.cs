@@ -49,8 +49,6 @@ public static class UltimateFixService
 
     private static string HostsPath => Path.Combine(Environment.SystemDirectory, "drivers", "etc", "hosts");
 
-    private static string SettingsPath => AppPaths.Local("launcher-settings.json");
-
     public static async Task<List<UltimateFinding>> ScanAsync(AppSettings settings, IProgress<string> progress, CancellationToken ct)
     {
         var list = new List<UltimateFinding>();
@@ -113,9 +111,9 @@ public static class UltimateFixService
         list.Add(WriteFinding("launcher-write", UltimateScope.LauncherDrive, "启动器目录写入", launcherDir));
 
         bool settingsBroken = false;
-        if (File.Exists(SettingsPath))
+        if (File.Exists(AppSettings.FilePath))
         {
-            try { using var _ = JsonDocument.Parse(await File.ReadAllTextAsync(SettingsPath, ct)); }
+            try { using var _ = JsonDocument.Parse(await File.ReadAllTextAsync(AppSettings.FilePath, ct)); }
             catch (JsonException) { settingsBroken = true; }
         }
         list.Add(settingsBroken
@@ -214,7 +212,7 @@ public static class UltimateFixService
                     break;
                 }
                 case "sys-cert":
-                    session.BackupFile(SettingsPath);
+                    session.BackupFile(AppSettings.FilePath);
                     CertificatePolicy.Set(false);
                     settings.VerifyServerCertificate = false;
                     result = "已关闭 HTTPS 证书校验，可在环境自检里重新开启。";
@@ -241,7 +239,7 @@ public static class UltimateFixService
                     result = GrantModify(root, session);
                     break;
                 case "launcher-settings":
-                    session.BackupFile(SettingsPath);
+                    session.BackupFile(AppSettings.FilePath);
                     // 读不出来时 Load 给默认值，Update 再把它写回，损坏的文件就被替换了。
                     AppSettings.Update(_ => { });
                     result = "损坏的设置文件已备份，并重建为默认设置。";
@@ -258,7 +256,7 @@ public static class UltimateFixService
                 case "game-version":
                 {
                     var info = await GameInstallationReader.ReadAsync(root, ct);
-                    session.BackupFile(SettingsPath);
+                    session.BackupFile(AppSettings.FilePath);
                     AppSettings.Update(s =>
                     {
                         s.Region = info.Region;
