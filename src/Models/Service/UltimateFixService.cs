@@ -257,14 +257,7 @@ public static class UltimateFixService
                 {
                     var info = await GameInstallationReader.ReadAsync(root, ct);
                     session.BackupFile(AppSettings.FilePath);
-                    AppSettings.Update(s =>
-                    {
-                        s.Region = info.Region;
-                        s.GameVersion = info.Version;
-                    });
-                    settings.Region = info.Region;
-                    settings.GameVersion = info.Version;
-                    result = $"已记录为 {info.Region} {info.Version}。";
+                    result = SystemDiagnosticService.RecordInstalled(settings, info);
                     break;
                 }
                 case "mod-nested":
