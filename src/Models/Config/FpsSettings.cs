@@ -31,7 +31,7 @@ public static class FpsSettings
     private const string LimitSection = "FpsLimit";
 
     public static FpsChannel ResolveChannel(string root) =>
-        UnlockerConfigFile(root) is not null ? FpsChannel.Unlocker
+        UnlockerConfig.ExistingConfigFile(root) is not null ? FpsChannel.Unlocker
         : File.Exists(Path.Combine(root, MarketInstallerKeys.FpsToolExe)) ? FpsChannel.Tool
         : FpsChannel.None;
 
@@ -44,23 +44,11 @@ public static class FpsSettings
 
         try
         {
-            string? section = null;
-            foreach (string raw in File.ReadAllLines(path))
-            {
-                string line = raw.Trim();
-                if (line.StartsWith('[') && line.EndsWith(']'))
-                {
-                    section = line[1..^1].Trim();
-                    continue;
-                }
-
-                if (!TryValue(line, out string value))
-                    continue;
-                if (string.Equals(section, ShowSection, StringComparison.OrdinalIgnoreCase))
-                    options.Show = value == "1" || value.Equals("true", StringComparison.OrdinalIgnoreCase);
-                else if (string.Equals(section, LimitSection, StringComparison.OrdinalIgnoreCase) && int.TryParse(value, out int limit))
-                    options.Limit = limit;
-            }
+            var values = UnlockerConfig.ReadValues(path);
+            if (values.TryGetValue(ShowSection, out string? show))
+                options.Show = show == "1" || show.Equals("true", StringComparison.OrdinalIgnoreCase);
+            if (values.TryGetValue(LimitSection, out string? text) && int.TryParse(text, out int limit))
+                options.Limit = limit;
         }
         catch (Exception ex)
         {
@@ -95,27 +83,10 @@ public static class FpsSettings
 
     private static string? ConfigFile(string root) => ResolveChannel(root) switch
     {
-        FpsChannel.Unlocker => UnlockerConfigFile(root),
+        FpsChannel.Unlocker => UnlockerConfig.ExistingConfigFile(root),
         FpsChannel.Tool => Path.Combine(root, MarketInstallerKeys.FpsConfigPath),
         _ => null,
     };
-
-    private static string? UnlockerConfigFile(string root)
-    {
-        string path = Path.Combine(root, MarketInstallerKeys.UnlockerConfigPath.Replace('\\', Path.DirectorySeparatorChar));
-        return File.Exists(path) ? path : File.Exists(path + ".off") ? path + ".off" : null;
-    }
-
-    private static bool TryValue(string line, out string value)
-    {
-        value = string.Empty;
-        int equals = line.IndexOf('=');
-        if (equals < 0 || !line[..equals].Trim().Equals("Value", StringComparison.OrdinalIgnoreCase))
-            return false;
-
-        value = line[(equals + 1)..].Trim();
-        return true;
-    }
 
     /// <summary>把 [section] 的 Value 改成 value；没有这一节或这一行就补上。</summary>
     private static void SetValue(List<string> lines, string section, string value)
@@ -132,7 +103,7 @@ public static class FpsSettings
 
         for (int index = start + 1; index < lines.Count && !lines[index].TrimStart().StartsWith('['); index++)
         {
-            if (TryValue(lines[index].Trim(), out _))
+            if (UnlockerConfig.TryValue(lines[index].Trim(), out _))
             {
                 lines[index] = "Value=" + value;
                 return;

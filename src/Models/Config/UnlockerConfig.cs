@@ -63,13 +63,16 @@ public static class UnlockerConfig
     public static IReadOnlyList<UnlockerSetting> AllSettings { get; } =
         Categories.SelectMany(c => c.Settings).ToList();
 
-    private static string ConfigPath(string root) => Path.Combine(root, "Plugins", "UnlockerIsland", "config.ini");
+    private static string ConfigPath(string root) => Path.Combine(root, MarketInstaller.Norm(MarketInstallerKeys.UnlockerConfigPath));
 
-    public static bool IsInstalled(string root)
+    /// <summary>解锁器的 config.ini，停用时是 config.ini.off；都没有（没装）时为 null。</summary>
+    internal static string? ExistingConfigFile(string root)
     {
         var path = ConfigPath(root);
-        return File.Exists(path) || File.Exists(path + DisabledSuffix);
+        return File.Exists(path) ? path : File.Exists(path + DisabledSuffix) ? path + DisabledSuffix : null;
     }
+
+    public static bool IsInstalled(string root) => ExistingConfigFile(root) is not null;
 
     public static bool IsEnabled(string root) => File.Exists(ConfigPath(root));
 
@@ -96,25 +99,30 @@ public static class UnlockerConfig
     /// <summary>读出每个节的 Value（节名不分大小写）；停用时读 config.ini.off。</summary>
     public static Dictionary<string, string> Load(string root)
     {
-        var values = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
-        var path = ConfigPath(root);
-        if (!File.Exists(path)) path += DisabledSuffix;
-        if (!File.Exists(path)) return values;
+        var path = ExistingConfigFile(root);
         try
         {
-            string? section = null;
-            foreach (var raw in File.ReadAllLines(path))
-            {
-                var line = raw.Trim();
-                if (line.StartsWith('[') && line.EndsWith(']'))
-                    section = line[1..^1].Trim();
-                else if (section != null && TryValue(line, out var value))
-                    values[section] = value;
-            }
+            if (path != null) return ReadValues(path);
         }
         catch (Exception ex)
         {
             LogService.Warn($"读取解锁器配置失败：{ex.Message}");
+        }
+        return new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+    }
+
+    /// <summary>这种 ini（帧率工具的 fps_unlock.ini 也是）里每个节的 Value，节名不分大小写；读不了时抛出。</summary>
+    internal static Dictionary<string, string> ReadValues(string path)
+    {
+        var values = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+        string? section = null;
+        foreach (var raw in File.ReadAllLines(path))
+        {
+            var line = raw.Trim();
+            if (line.StartsWith('[') && line.EndsWith(']'))
+                section = line[1..^1].Trim();
+            else if (section != null && TryValue(line, out var value))
+                values[section] = value;
         }
         return values;
     }
@@ -192,7 +200,7 @@ public static class UnlockerConfig
         }
     }
 
-    private static bool TryValue(string line, out string value)
+    internal static bool TryValue(string line, out string value)
     {
         value = string.Empty;
         var eq = line.IndexOf('=');
