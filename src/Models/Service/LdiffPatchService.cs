@@ -67,7 +67,6 @@ public sealed class LdiffUpdateResult
 /// </summary>
 public sealed class LdiffPatchService
 {
-    private const string ApiHost = "https://game-download.example";
     private const string JournalFileName = "patch-state.json";
     private const string FilesPrefix = "files/";
     private const string DeletedListName = "deleted.txt";
@@ -91,8 +90,7 @@ public sealed class LdiffPatchService
         if (GameInstallationReader.IsSameVersion(installed, target) || VersionText.IsHigherThan(installed, target))
             return null;
 
-        string region = _api.GetRegion() == ServerRegionType.OS ? "os" : "cn";
-        string url = $"{ApiHost}/{region}/patch?from={Uri.EscapeDataString(installed)}&to={Uri.EscapeDataString(target)}"
+        string url = $"{ApiService.ApiHost}/{_api.RegionPath}/patch?from={Uri.EscapeDataString(installed)}&to={Uri.EscapeDataString(target)}"
             + "&voice=" + Uri.EscapeDataString(voice.ToString());
         using var client = _api.CreateDownloadClient(TimeSpan.FromSeconds(30));
         var response = await client.GetFromJsonAsync<LdiffPatchResponse>(url, ct).ConfigureAwait(false);
