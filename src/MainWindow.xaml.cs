@@ -8,7 +8,6 @@ using Microsoft.UI.Xaml.Controls.Primitives;
 using Microsoft.UI.Xaml.Media;
 using RalmeMex.Frameworks;
 using RalmeMex.Models.Config;
-using RalmeMex.Models.Event;
 using RalmeMex.Models.Helper;
 using RalmeMex.Models.Service;
 using RalmeMex.Pages;
@@ -22,21 +21,20 @@ namespace RalmeMex;
 /// </summary>
 public sealed partial class MainWindow : WindowEx
 {
-    private AppSettings _settings = AppSettings.Load();
     private string? _backgroundPath;
     private double _backgroundLuminance = double.NaN;
 
     public MainWindow()
     {
         InitializeComponent();
+        var settings = AppSettings.Load();
         RefreshBetaAppearance();
-        ApplyAppearance(_settings);
-        MusicToggle.IsOn = _settings.EnableBackgroundMusic;
-        MusicVolumeSlider.Value = _settings.BackgroundMusicVolume;
+        ApplyAppearance(settings);
+        MusicToggle.IsOn = settings.EnableBackgroundMusic;
+        MusicVolumeSlider.Value = settings.BackgroundMusicVolume;
         // Attached after the saved values are shown, so showing them saves nothing.
         MusicToggle.Toggled += MusicToggle_Toggled;
         MusicVolumeSlider.ValueChanged += MusicVolumeSlider_ValueChanged;
-        GameInstallPathChangedMessage.PathChanged += () => _settings = AppSettings.Load();
         NavView.SelectedItem = NavView.MenuItems.OfType<NavigationViewItem>().FirstOrDefault();
     }
 
@@ -69,7 +67,7 @@ public sealed partial class MainWindow : WindowEx
         if (item is null) Show(page);
     }
 
-    private void Show(string page) => ShowPage(ContentFrame, "RalmeMex.Pages." + page, _settings = AppSettings.Load());
+    private void Show(string page) => ShowPage(ContentFrame, "RalmeMex.Pages." + page, AppSettings.Load());
 
     /// <summary>
     /// Shows a page in the frame with the settings as its navigation parameter, then calls its
