@@ -137,16 +137,12 @@ public sealed partial class MainWindow : WindowEx
         catch (Exception ex) { LogService.Warn($"打开链接失败：{url} {ex.Message}"); }
     }
 
-    /// <summary>测试版专属背景（BetaChannel.BackgroundPath），非测试版用户为 null；背景显示读取它。</summary>
-    public string? BetaBackgroundPath { get; private set; }
-
-    /// <summary>重新读取测试版资格：测试版用户的标题带上 UID，并记下测试版专属背景。</summary>
+    /// <summary>重新读取测试版资格：测试版用户的标题带上 UID，背景换成测试版专属背景（BetaChannel.BackgroundPath）。</summary>
     public void RefreshBetaAppearance()
     {
         bool beta = BetaChannel.IsBeta;
         Title = beta ? $"哥伦比娅启动器 · 测试版 {BetaChannel.UidLabel}" : "哥伦比娅启动器";
-        BetaBackgroundPath = beta ? BetaChannel.BackgroundPath : null;
-        ShowBackground(BetaBackgroundPath ?? BuiltinBackground.VideoPath);
+        ShowBackground((beta ? BetaChannel.BackgroundPath : null) ?? BuiltinBackground.VideoPath);
     }
 
     /// <summary>把外观设置（主题、强调色、亚克力背景、背景遮罩）应用到本窗口。</summary>
