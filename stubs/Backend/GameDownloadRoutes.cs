@@ -62,9 +62,7 @@ public static partial class StandInServer
         Directory.CreateDirectory(Path.Combine(store, "manifests"));
         var prefix = $"https://{GameDownloadHost}/{region}";
         var result = new List<object>();
-        var files = Directory.GetFiles(root, "*", SearchOption.AllDirectories)
-            .Select(f => Path.GetRelativePath(root, f).Replace('\\', '/'))
-            .OrderBy(f => f, StringComparer.Ordinal);
+        var files = RelativeFiles(root).Order(StringComparer.Ordinal);
         foreach (var category in files.GroupBy(GameCategoryOf))
         {
             var manifest = new MemoryStream();
