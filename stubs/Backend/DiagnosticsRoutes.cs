@@ -9,19 +9,9 @@ public static partial class StandInServer
     /// </summary>
     private static void MapDiagnostics(WebApplication app, DataFolder data)
     {
-        app.MapGet("/launcher/repair/files.json", () =>
-        {
-            var manifest = data.PathOf("repair", "files.json");
-            return File.Exists(manifest) ? Results.File(manifest, "application/json") : Results.NotFound();
-        }).RequireHost("repair-host.example");
-
-        app.MapGet("/launcher/repair/files/{**path}", (string path) =>
-        {
-            var root = Path.GetFullPath(data.PathOf("repair", "files")) + Path.DirectorySeparatorChar;
-            var file = Path.GetFullPath(Path.Combine(root, path));
-            return file.StartsWith(root, StringComparison.Ordinal) && File.Exists(file)
-                ? Results.File(file, "application/octet-stream")
-                : Results.NotFound();
-        }).RequireHost("repair-host.example");
+        app.MapGet("/launcher/repair/files.json", () => FileUnder(data, "repair", "files.json"))
+            .RequireHost("repair-host.example");
+        app.MapGet("/launcher/repair/files/{**path}", (string path) => FileUnder(data, "repair/files", path))
+            .RequireHost("repair-host.example");
     }
 }

@@ -11,9 +11,9 @@ public static partial class StandInServer
     /// </summary>
     private static void MapHome(WebApplication app, DataFolder data)
     {
-        app.MapGet("/wp-json/launcher/v1/content", () => JsonFile(data.PathOf("launcher", "content.json")))
+        app.MapGet("/wp-json/launcher/v1/content", () => FileUnder(data, "launcher", "content.json"))
             .RequireHost("forum.example");
-        app.MapGet("/api/servers", () => JsonFile(data.PathOf("dalnolix", "servers.json")))
+        app.MapGet("/api/servers", () => FileUnder(data, "dalnolix", "servers.json"))
             .RequireHost("game.example");
         app.MapGet("/api/metadata", (HttpContext context) =>
         {
@@ -22,8 +22,5 @@ public static partial class StandInServer
                 ? Results.Json(new { ok = true, server = new { gameversion = File.ReadAllText(file).Trim() } })
                 : Results.Json(new { ok = false }, statusCode: 503);
         });
-
-        static IResult JsonFile(string path) =>
-            File.Exists(path) ? Results.Text(File.ReadAllText(path), "application/json") : Results.NotFound();
     }
 }

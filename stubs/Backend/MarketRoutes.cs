@@ -1,7 +1,6 @@
 // Stand-in for the launcher site's market files (market.json, packages, previews) and the forum's
 // 18+ status and MOD submission endpoints, answered from data.Root/market and data.Root/adult.
 using System.Text.Json;
-using Microsoft.AspNetCore.StaticFiles;
 
 namespace RalmeMex.Backend;
 
@@ -9,18 +8,11 @@ public static partial class StandInServer
 {
     private static void MapMarket(WebApplication app, DataFolder data)
     {
-        var types = new FileExtensionContentTypeProvider();
-
         // market.json and every file it points to live under data.Root/market.
-        app.MapGet("/launcher/market.json", () => MarketFile(data.PathOf("market", "market.json"), types))
+        app.MapGet("/launcher/market.json", () => FileUnder(data, "market", "market.json"))
             .RequireHost("launcher-site.example");
-        app.MapGet("/launcher/market/{**path}", (string path) =>
-        {
-            var full = Path.GetFullPath(data.PathOf("market", path));
-            return full.StartsWith(Path.GetFullPath(data.PathOf("market")) + Path.DirectorySeparatorChar, StringComparison.Ordinal)
-                ? MarketFile(full, types)
-                : Results.NotFound();
-        }).RequireHost("launcher-site.example");
+        app.MapGet("/launcher/market/{**path}", (string path) => FileUnder(data, "market", path))
+            .RequireHost("launcher-site.example");
 
         // adult/status.json maps a forum user id to "approved" / "pending"; others have submitted nothing.
         app.MapPost("/wp-json/launcher/v1/adult/status", async (HttpRequest request) =>
@@ -64,9 +56,4 @@ public static partial class StandInServer
               && tokens.TryGetValue(token, out var id) ? id.ToString() : null;
 
     private static T? MarketJson<T>(string path) => File.Exists(path) ? JsonSerializer.Deserialize<T>(File.ReadAllText(path)) : default;
-
-    private static IResult MarketFile(string path, FileExtensionContentTypeProvider types) =>
-        File.Exists(path)
-            ? Results.File(path, types.TryGetContentType(path, out var type) ? type : "application/octet-stream")
-            : Results.NotFound();
 }

@@ -8,6 +8,7 @@ using System.Net.Sockets;
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 using System.Text;
+using Microsoft.AspNetCore.StaticFiles;
 
 namespace RalmeMex.Backend;
 
@@ -61,6 +62,20 @@ public static partial class StandInServer
         MapGameUpdate(app, data);
         MapLauncherUpdate(app, data);
         MapDiagnostics(app, data);
+    }
+
+    private static readonly FileExtensionContentTypeProvider ContentTypes = new();
+
+    /// <summary>
+    /// The file at <paramref name="relative"/> under data.Root/<paramref name="folder"/>, typed by its
+    /// extension; 404 when it is absent or the path leads outside that folder.
+    /// </summary>
+    private static IResult FileUnder(DataFolder data, string folder, string relative)
+    {
+        var root = Path.GetFullPath(data.PathOf(folder)) + Path.DirectorySeparatorChar;
+        var full = Path.GetFullPath(Path.Combine(root, relative));
+        if (!full.StartsWith(root, StringComparison.Ordinal) || !File.Exists(full)) return Results.NotFound();
+        return Results.File(full, ContentTypes.TryGetContentType(full, out var type) ? type : "application/octet-stream");
     }
 
     private static X509Certificate2 MakeCertificate()
