@@ -26,14 +26,8 @@ public static partial class StandInServer
             }).RequireHost("forum.example");
 
         string Text(JsonObject body, string name) => body[name]?.GetValue<string>()?.Trim() ?? "";
-        string FileOf(string name) => data.PathOf("forum", name);
-        JsonNode Read(string name, JsonNode empty) =>
-            File.Exists(FileOf(name)) ? JsonNode.Parse(File.ReadAllText(FileOf(name))) ?? empty : empty;
-        void Write(string name, JsonNode node)
-        {
-            Directory.CreateDirectory(data.PathOf("forum"));
-            File.WriteAllText(FileOf(name), node.ToJsonString());
-        }
+        JsonNode Read(string name, JsonNode empty) => ReadJson(data, "forum", name) ?? empty;
+        void Write(string name, JsonNode node) => WriteJson(data, node, "forum", name);
         JsonArray Users() => (JsonArray)Read("users.json", new JsonArray());
         JsonObject? UserBy(JsonArray users, string field, string value) => users.OfType<JsonObject>().FirstOrDefault(u =>
             string.Equals(u[field]?.GetValue<string>(), value, StringComparison.OrdinalIgnoreCase));

@@ -57,7 +57,7 @@ public static partial class StandInServer
                 if (status is "pending" or "approved")
                     return Reply(new JsonObject { ["ok"] = false, ["message"] = "已有申请，无需重复提交。" });
                 all[token] = new JsonObject { ["status"] = "pending", ["title"] = body["title"]?.DeepClone(), ["reason"] = body["reason"]?.DeepClone() };
-                Save(all, "beta", "applications.json");
+                WriteJson(data, all, "beta", "applications.json");
             }
             return Reply(new JsonObject { ["ok"] = true, ["message"] = "申请已提交，等待审核。" });
         }).RequireHost("forum.example");
@@ -97,7 +97,7 @@ public static partial class StandInServer
                 me["status"] = "pending";
                 me["reason"] = body["reason"]?.DeepClone();
                 all[token] = me;
-                Save(all, "dev", "developers.json");
+                WriteJson(data, all, "dev", "developers.json");
             }
             return Reply(new JsonObject { ["message"] = "申请已提交，等待管理员审批。" });
         }).RequireHost("launcher-site.example");
@@ -130,11 +130,11 @@ public static partial class StandInServer
                         return Reply(new JsonObject { ["keys"] = new JsonArray(vault.Select(p => (JsonNode)new JsonObject { ["key"] = p.Key }).ToArray()) });
                     case "put" when key.Length > 0:
                         vault[key] = body["value"]?.DeepClone() ?? "";
-                        Save(vault, "vault", file);
+                        WriteJson(data, vault, "vault", file);
                         return Reply(new JsonObject { ["message"] = "已保存。" });
                     case "delete" when key.Length > 0:
                         var removed = vault.Remove(key);
-                        Save(vault, "vault", file);
+                        WriteJson(data, vault, "vault", file);
                         return Reply(new JsonObject { ["message"] = removed ? "已删除。" : "没有这条凭证。" });
                     case "put" or "delete":
                         return Reply(new JsonObject { ["message"] = "键不能为空。" });
@@ -195,15 +195,8 @@ public static partial class StandInServer
 
         JsonObject Load(string folder, string file)
         {
-            var path = data.PathOf(folder, file);
-            try { return File.Exists(path) ? JsonNode.Parse(File.ReadAllText(path))?.AsObject() ?? [] : []; }
+            try { return ReadJson(data, folder, file)?.AsObject() ?? []; }
             catch (Exception) { return []; }
-        }
-
-        void Save(JsonObject node, string folder, string file)
-        {
-            Directory.CreateDirectory(data.PathOf(folder));
-            File.WriteAllText(data.PathOf(folder, file), node.ToJsonString());
         }
 
         static string VaultFile(string token) => Convert.ToHexStringLower(SHA256.HashData(System.Text.Encoding.UTF8.GetBytes(token))) + ".json";

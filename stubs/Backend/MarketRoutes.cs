@@ -20,8 +20,7 @@ public static partial class StandInServer
             using var body = await JsonDocument.ParseAsync(request.Body);
             var token = body.RootElement.TryGetProperty("token", out var t) ? t.GetString() : null;
             if (MarketTokenUser(data, token) is not { } user) return Results.Json(new { state = "none", message = "登录已失效" }, statusCode: 401);
-            var states = MarketJson<Dictionary<string, string>>(data.PathOf("adult", "status.json")) ?? [];
-            return Results.Json(new { state = states.GetValueOrDefault(user, "none") });
+            return Results.Json(new { state = ReadJson(data, "adult", "status.json")?[user]?.GetValue<string>() ?? "none" });
         }).RequireHost("forum.example");
 
         // A MOD submission is stored under market/submissions/<id>/ for review.
@@ -51,9 +50,5 @@ public static partial class StandInServer
 
     /// <summary>The forum user id a session token belongs to (forum/tokens.json, kept by the sign-in routes).</summary>
     private static string? MarketTokenUser(DataFolder data, string? token) =>
-        string.IsNullOrEmpty(token) ? null
-            : MarketJson<Dictionary<string, JsonElement>>(data.PathOf("forum", "tokens.json")) is { } tokens
-              && tokens.TryGetValue(token, out var id) ? id.ToString() : null;
-
-    private static T? MarketJson<T>(string path) => File.Exists(path) ? JsonSerializer.Deserialize<T>(File.ReadAllText(path)) : default;
+        string.IsNullOrEmpty(token) ? null : ReadJson(data, "forum", "tokens.json")?[token]?.ToString();
 }

@@ -8,6 +8,7 @@ using System.Net.Sockets;
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 using System.Text;
+using System.Text.Json.Nodes;
 using Microsoft.AspNetCore.StaticFiles;
 
 namespace RalmeMex.Backend;
@@ -76,6 +77,21 @@ public static partial class StandInServer
         var full = Path.GetFullPath(Path.Combine(root, relative));
         if (!full.StartsWith(root, StringComparison.Ordinal) || !File.Exists(full)) return Results.NotFound();
         return Results.File(full, ContentTypes.TryGetContentType(full, out var type) ? type : "application/octet-stream");
+    }
+
+    /// <summary>The JSON in the file at data.Root/<paramref name="parts"/>, or null when there is no such file.</summary>
+    private static JsonNode? ReadJson(DataFolder data, params string[] parts)
+    {
+        var path = data.PathOf(parts);
+        return File.Exists(path) ? JsonNode.Parse(File.ReadAllText(path)) : null;
+    }
+
+    /// <summary>Writes the node to the file at data.Root/<paramref name="parts"/>, making its folder.</summary>
+    private static void WriteJson(DataFolder data, JsonNode node, params string[] parts)
+    {
+        var path = data.PathOf(parts);
+        Directory.CreateDirectory(Path.GetDirectoryName(path)!);
+        File.WriteAllText(path, node.ToJsonString());
     }
 
     private static X509Certificate2 MakeCertificate()
