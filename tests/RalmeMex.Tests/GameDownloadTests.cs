@@ -24,9 +24,7 @@ public class GameDownloadTests
     [Fact]
     public async Task InstallationReaderReadsRegionAndVersionAndNamesBadFolders()
     {
-        var root = TestEnvironment.NewFolder();
-        Write(root, "YuanShen.exe", "EXE");
-        Write(root, "YuanShen_Data/StreamingAssets/APMConfig.json", Metadata("cn", "7.2.0"));
+        var root = LocalInstall("7.2.0");
         var info = await GameInstallationReader.ReadAsync(root);
         Assert.Equal((ServerRegionType.CN, "7.2.0"), (info.Region, info.Version));
 
@@ -104,20 +102,15 @@ public class GameDownloadTests
     }
 
     /// <summary>A version folder of the stand-in API holding the client's executable and metadata.</summary>
-    private static string ServerVersion(string tag)
+    private static string ServerVersion(string tag) => Client(TestEnvironment.Backend.Data.PathOf("game", "cn", tag), tag);
+
+    private static string LocalInstall(string tag) => Client(TestEnvironment.NewFolder(), tag);
+
+    private static string Client(string folder, string tag)
     {
-        var folder = TestEnvironment.Backend.Data.PathOf("game", "cn", tag);
         Write(folder, "YuanShen.exe", "EXE");
         Write(folder, "YuanShen_Data/StreamingAssets/APMConfig.json", Metadata("cn", tag));
         return folder;
-    }
-
-    private static string LocalInstall(string tag)
-    {
-        var root = TestEnvironment.NewFolder();
-        Write(root, "YuanShen.exe", "EXE");
-        Write(root, "YuanShen_Data/StreamingAssets/APMConfig.json", Metadata("cn", tag));
-        return root;
     }
 
     private static string Metadata(string area, string version) =>
