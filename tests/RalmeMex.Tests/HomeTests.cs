@@ -43,7 +43,7 @@ public class HomeTests
     [Fact]
     public async Task PrivateServerVersionMismatchIsReported()
     {
-        var dir = Path.Combine(TestEnvironment.Backend.Data.Root, "dalnolix", "game.example");
+        var dir = TestEnvironment.Backend.Data.PathOf("dalnolix", "game.example");
         Directory.CreateDirectory(dir);
         File.WriteAllText(Path.Combine(dir, "gameversion.txt"), "5.2.0");
         var settings = new AppSettings { EnableProxy = true, EnableDalnolix = true };
@@ -62,7 +62,7 @@ public class HomeTests
     [Fact]
     public async Task LauncherContentIsCachedAndReadBackWhenTheServerIsGone()
     {
-        var served = Path.Combine(TestEnvironment.Backend.Data.Root, "launcher", "content.json");
+        var served = TestEnvironment.Backend.Data.PathOf("launcher", "content.json");
         Directory.CreateDirectory(Path.GetDirectoryName(served)!);
         File.WriteAllText(served, "{\"announcements\":[{\"title\":\"维护公告\",\"date\":\"2025-01-02\",\"url\":\"https://forum.example/n/1\"}]}");
 

@@ -172,7 +172,7 @@ public class MarketTests
         var (submitted, _) = await BetaChannel.SubmitModAsync("帽子", "一顶帽子", "Maker", "外观", zip, preview);
 
         Assert.True(submitted);
-        var dir = Directory.GetDirectories(Path.Combine(TestEnvironment.Backend.Data.Root, "market", "submissions")).Single();
+        var dir = Directory.GetDirectories(TestEnvironment.Backend.Data.PathOf("market", "submissions")).Single();
         Assert.Contains("\"name\":\"帽子\"", Regex.Unescape(File.ReadAllText(Path.Combine(dir, "fields.json"))));
         Assert.True(File.Exists(Path.Combine(dir, "zip-mod.zip")));
         Assert.Equal(4, new FileInfo(Path.Combine(dir, "preview-preview.png")).Length);

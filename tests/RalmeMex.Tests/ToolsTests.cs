@@ -8,7 +8,7 @@ public class ToolsTests
     [Fact]
     public async Task BetterGiLatestReleaseInstallsItsExecutable()
     {
-        var release = Path.Combine(TestEnvironment.Backend.Data.Root, "bettergi", "0.44.1");
+        var release = TestEnvironment.Backend.Data.PathOf("bettergi", "0.44.1");
         Directory.CreateDirectory(release);
         File.Copy(Path.Combine(AppContext.BaseDirectory, "Data", "BetterGI.7z"), Path.Combine(release, "BetterGI_v0.44.1.7z"), true);
         File.WriteAllText(Path.Combine(release, "notes.md"), "修复若干问题");
