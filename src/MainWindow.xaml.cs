@@ -8,7 +8,6 @@ using Microsoft.UI.Xaml.Controls.Primitives;
 using Microsoft.UI.Xaml.Media;
 using RalmeMex.Frameworks;
 using RalmeMex.Models.Config;
-using RalmeMex.Models.Event;
 using RalmeMex.Models.Helper;
 using RalmeMex.Models.Service;
 using RalmeMex.Pages;
@@ -22,21 +21,20 @@ namespace RalmeMex;
 /// </summary>
 public sealed partial class MainWindow : WindowEx
 {
-    private AppSettings _settings = AppSettings.Load();
     private string? _backgroundPath;
     private double _backgroundLuminance = double.NaN;
 
     public MainWindow()
     {
         InitializeComponent();
+        var settings = AppSettings.Load();
         RefreshBetaAppearance();
-        ApplyAppearance(_settings);
-        MusicToggle.IsOn = _settings.EnableBackgroundMusic;
-        MusicVolumeSlider.Value = _settings.BackgroundMusicVolume;
+        ApplyAppearance(settings);
+        MusicToggle.IsOn = settings.EnableBackgroundMusic;
+        MusicVolumeSlider.Value = settings.BackgroundMusicVolume;
         // Attached after the saved values are shown, so showing them saves nothing.
         MusicToggle.Toggled += MusicToggle_Toggled;
         MusicVolumeSlider.ValueChanged += MusicVolumeSlider_ValueChanged;
-        GameInstallPathChangedMessage.PathChanged += () => _settings = AppSettings.Load();
         NavView.SelectedItem = NavView.MenuItems.OfType<NavigationViewItem>().FirstOrDefault();
     }
 
@@ -69,7 +67,7 @@ public sealed partial class MainWindow : WindowEx
         if (item is null) Show(page);
     }
 
-    private void Show(string page) => ShowPage(ContentFrame, "RalmeMex.Pages." + page, _settings = AppSettings.Load());
+    private void Show(string page) => ShowPage(ContentFrame, "RalmeMex.Pages." + page, AppSettings.Load());
 
     /// <summary>
     /// Shows a page in the frame with the settings as its navigation parameter, then calls its
@@ -139,16 +137,12 @@ public sealed partial class MainWindow : WindowEx
         catch (Exception ex) { LogService.Warn($"打开链接失败：{url} {ex.Message}"); }
     }
 
-    /// <summary>测试版专属背景（BetaChannel.BackgroundPath），非测试版用户为 null；背景显示读取它。</summary>
-    public string? BetaBackgroundPath { get; private set; }
-
-    /// <summary>重新读取测试版资格：测试版用户的标题带上 UID，并记下测试版专属背景。</summary>
+    /// <summary>重新读取测试版资格：测试版用户的标题带上 UID，背景换成测试版专属背景（BetaChannel.BackgroundPath）。</summary>
     public void RefreshBetaAppearance()
     {
         bool beta = BetaChannel.IsBeta;
         Title = beta ? $"哥伦比娅启动器 · 测试版 {BetaChannel.UidLabel}" : "哥伦比娅启动器";
-        BetaBackgroundPath = beta ? BetaChannel.BackgroundPath : null;
-        ShowBackground(BetaBackgroundPath ?? BuiltinBackground.VideoPath);
+        ShowBackground((beta ? BetaChannel.BackgroundPath : null) ?? BuiltinBackground.VideoPath);
     }
 
     /// <summary>把外观设置（主题、强调色、亚克力背景、背景遮罩）应用到本窗口。</summary>

@@ -22,18 +22,18 @@ public static partial class StandInServer
         const string beta = "/wp-json/launcher/v1/";
 
         // Update files: every path on updates.example, and the ones the status page probes on the site.
-        app.MapMethods("/launcher/{**path}", ["GET", "HEAD"], (string path) => FileUnder("updates", path))
+        app.MapMethods("/launcher/{**path}", ["GET", "HEAD"], (string path) => FileUnder(data, "updates", path))
             .RequireHost("updates.example");
         foreach (var name in new[] { "manifest.json", "manifest.json.sig", "manifest-beta.json" })
-            app.MapMethods("/launcher/" + name, ["GET", "HEAD"], () => FileUnder("updates", name))
+            app.MapMethods("/launcher/" + name, ["GET", "HEAD"], () => FileUnder(data, "updates", name))
                 .RequireHost("launcher-site.example");
-        app.MapMethods("/launcher/packages/{file}", ["GET", "HEAD"], (string file) => FileUnder("updates", "packages/" + file))
+        app.MapMethods("/launcher/packages/{file}", ["GET", "HEAD"], (string file) => FileUnder(data, "updates", "packages/" + file))
             .RequireHost("launcher-site.example");
-        app.MapGet("/launcher/changelog.json", () => FileUnder("changelog", "changelog.json"))
+        app.MapGet("/launcher/changelog.json", () => FileUnder(data, "changelog", "changelog.json"))
             .RequireHost("changelog-mirror.example");
-        app.MapGet(kunfu + "achievements/definitions", () => FileUnder("kunfu", "achievements.json"))
+        app.MapGet(kunfu + "achievements/definitions", () => FileUnder(data, "kunfu", "achievements.json"))
             .RequireHost("launcher-site.example");
-        app.MapGet("/wp-json/seltenor/v1/avatar", (int id) => FileUnder("avatars", $"{id}.png"))
+        app.MapGet("/wp-json/seltenor/v1/avatar", (int id) => FileUnder(data, "avatars", $"{id}.png"))
             .RequireHost("forum.example");
 
         // Beta channel: one application per forum token.
@@ -57,7 +57,7 @@ public static partial class StandInServer
                 if (status is "pending" or "approved")
                     return Reply(new JsonObject { ["ok"] = false, ["message"] = "已有申请，无需重复提交。" });
                 all[token] = new JsonObject { ["status"] = "pending", ["title"] = body["title"]?.DeepClone(), ["reason"] = body["reason"]?.DeepClone() };
-                Save(all, "beta", "applications.json");
+                WriteJson(data, all, "beta", "applications.json");
             }
             return Reply(new JsonObject { ["ok"] = true, ["message"] = "申请已提交，等待审核。" });
         }).RequireHost("forum.example");
@@ -97,7 +97,7 @@ public static partial class StandInServer
                 me["status"] = "pending";
                 me["reason"] = body["reason"]?.DeepClone();
                 all[token] = me;
-                Save(all, "dev", "developers.json");
+                WriteJson(data, all, "dev", "developers.json");
             }
             return Reply(new JsonObject { ["message"] = "申请已提交，等待管理员审批。" });
         }).RequireHost("launcher-site.example");
@@ -130,11 +130,11 @@ public static partial class StandInServer
                         return Reply(new JsonObject { ["keys"] = new JsonArray(vault.Select(p => (JsonNode)new JsonObject { ["key"] = p.Key }).ToArray()) });
                     case "put" when key.Length > 0:
                         vault[key] = body["value"]?.DeepClone() ?? "";
-                        Save(vault, "vault", file);
+                        WriteJson(data, vault, "vault", file);
                         return Reply(new JsonObject { ["message"] = "已保存。" });
                     case "delete" when key.Length > 0:
                         var removed = vault.Remove(key);
-                        Save(vault, "vault", file);
+                        WriteJson(data, vault, "vault", file);
                         return Reply(new JsonObject { ["message"] = removed ? "已删除。" : "没有这条凭证。" });
                     case "put" or "delete":
                         return Reply(new JsonObject { ["message"] = "键不能为空。" });
@@ -151,7 +151,7 @@ public static partial class StandInServer
         }).RequireHost("launcher-site.example");
 
         // MCP tools and the plugin signature check.
-        app.MapGet(kunfu + "mcp/tools", () => FileUnder("kunfu", "mcp-tools.json")).RequireHost("launcher-site.example");
+        app.MapGet(kunfu + "mcp/tools", () => FileUnder(data, "kunfu", "mcp-tools.json")).RequireHost("launcher-site.example");
         app.MapPost(kunfu + "mcp/call", async (HttpRequest request) =>
         {
             var tool = (await BodyAsync(request))["tool"]?.GetValue<string>();
@@ -193,27 +193,10 @@ public static partial class StandInServer
             });
         }).RequireHost("launcher-site.example");
 
-        // A file under data.Root/folder, never outside that folder.
-        IResult FileUnder(string folder, string relative)
-        {
-            var root = Path.GetFullPath(data.PathOf(folder)) + Path.DirectorySeparatorChar;
-            var full = Path.GetFullPath(Path.Combine(root, relative));
-            if (!full.StartsWith(root, StringComparison.Ordinal) || !File.Exists(full)) return Results.NotFound();
-            var type = full.EndsWith(".json") ? "application/json" : full.EndsWith(".png") ? "image/png" : "application/octet-stream";
-            return Results.File(full, type);
-        }
-
         JsonObject Load(string folder, string file)
         {
-            var path = data.PathOf(folder, file);
-            try { return File.Exists(path) ? JsonNode.Parse(File.ReadAllText(path))?.AsObject() ?? [] : []; }
+            try { return ReadJson(data, folder, file)?.AsObject() ?? []; }
             catch (Exception) { return []; }
-        }
-
-        void Save(JsonObject node, string folder, string file)
-        {
-            Directory.CreateDirectory(data.PathOf(folder));
-            File.WriteAllText(data.PathOf(folder, file), node.ToJsonString());
         }
 
         static string VaultFile(string token) => Convert.ToHexStringLower(SHA256.HashData(System.Text.Encoding.UTF8.GetBytes(token))) + ".json";

@@ -1,7 +1,6 @@
 // Stand-in for the launcher site's market files (market.json, packages, previews) and the forum's
 // 18+ status and MOD submission endpoints, answered from data.Root/market and data.Root/adult.
 using System.Text.Json;
-using Microsoft.AspNetCore.StaticFiles;
 
 namespace RalmeMex.Backend;
 
@@ -9,18 +8,11 @@ public static partial class StandInServer
 {
     private static void MapMarket(WebApplication app, DataFolder data)
     {
-        var types = new FileExtensionContentTypeProvider();
-
         // market.json and every file it points to live under data.Root/market.
-        app.MapGet("/launcher/market.json", () => MarketFile(data.PathOf("market", "market.json"), types))
+        app.MapGet("/launcher/market.json", () => FileUnder(data, "market", "market.json"))
             .RequireHost("launcher-site.example");
-        app.MapGet("/launcher/market/{**path}", (string path) =>
-        {
-            var full = Path.GetFullPath(data.PathOf("market", path));
-            return full.StartsWith(Path.GetFullPath(data.PathOf("market")) + Path.DirectorySeparatorChar, StringComparison.Ordinal)
-                ? MarketFile(full, types)
-                : Results.NotFound();
-        }).RequireHost("launcher-site.example");
+        app.MapGet("/launcher/market/{**path}", (string path) => FileUnder(data, "market", path))
+            .RequireHost("launcher-site.example");
 
         // adult/status.json maps a forum user id to "approved" / "pending"; others have submitted nothing.
         app.MapPost("/wp-json/launcher/v1/adult/status", async (HttpRequest request) =>
@@ -28,8 +20,7 @@ public static partial class StandInServer
             using var body = await JsonDocument.ParseAsync(request.Body);
             var token = body.RootElement.TryGetProperty("token", out var t) ? t.GetString() : null;
             if (MarketTokenUser(data, token) is not { } user) return Results.Json(new { state = "none", message = "登录已失效" }, statusCode: 401);
-            var states = MarketJson<Dictionary<string, string>>(data.PathOf("adult", "status.json")) ?? [];
-            return Results.Json(new { state = states.GetValueOrDefault(user, "none") });
+            return Results.Json(new { state = ReadJson(data, "adult", "status.json")?[user]?.GetValue<string>() ?? "none" });
         }).RequireHost("forum.example");
 
         // A MOD submission is stored under market/submissions/<id>/ for review.
@@ -59,14 +50,5 @@ public static partial class StandInServer
 
     /// <summary>The forum user id a session token belongs to (forum/tokens.json, kept by the sign-in routes).</summary>
     private static string? MarketTokenUser(DataFolder data, string? token) =>
-        string.IsNullOrEmpty(token) ? null
-            : MarketJson<Dictionary<string, JsonElement>>(data.PathOf("forum", "tokens.json")) is { } tokens
-              && tokens.TryGetValue(token, out var id) ? id.ToString() : null;
-
-    private static T? MarketJson<T>(string path) => File.Exists(path) ? JsonSerializer.Deserialize<T>(File.ReadAllText(path)) : default;
-
-    private static IResult MarketFile(string path, FileExtensionContentTypeProvider types) =>
-        File.Exists(path)
-            ? Results.File(path, types.TryGetContentType(path, out var type) ? type : "application/octet-stream")
-            : Results.NotFound();
+        string.IsNullOrEmpty(token) ? null : ReadJson(data, "forum", "tokens.json")?[token]?.ToString();
 }
