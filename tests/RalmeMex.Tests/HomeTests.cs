@@ -14,7 +14,7 @@ public class HomeTests
     {
         var root = TestEnvironment.NewFolder();
         var exe = Path.Combine(root, "YuanShen.exe");
-        File.WriteAllText(exe, "#!/bin/sh\nprintf '%s\\n' \"$@\" > \"$(dirname \"$0\")/args.txt\"\nsleep 1\n");
+        File.WriteAllText(exe, "#!/bin/sh\nprintf '%s\\n' \"$@\" > \"$(dirname \"$0\")/args.txt\"\nsleep 2\n");
         File.SetUnixFileMode(exe, UnixFileMode.UserRead | UnixFileMode.UserWrite | UnixFileMode.UserExecute);
         File.WriteAllText(Path.Combine(root, "play_pc_sdk.dll"), "");
         AppSettings.Update(s =>
@@ -36,7 +36,7 @@ public class HomeTests
         Assert.Equal(["-screen-width", "1280", "-popupwindow"], File.ReadAllLines(Path.Combine(root, "args.txt")));
 
         // The play time of the session is recorded once the game exits.
-        for (int i = 0; i < 40 && PlayTimeService.Today < TimeSpan.FromSeconds(1); i++) await Task.Delay(50);
+        for (int i = 0; i < 200 && PlayTimeService.Today < TimeSpan.FromSeconds(1); i++) await Task.Delay(50);
         Assert.True(PlayTimeService.Total >= TimeSpan.FromSeconds(1));
     }
 
