@@ -541,7 +541,9 @@ public sealed class CloudRestoreService
                 if (string.IsNullOrWhiteSpace(chunk.Md5) is false && Md5Matches(data, chunk.Md5) is false) throw new InvalidDataException("分块校验失败 " + chunk.Id);
                 var raw = Decompress(data);
                 if (chunk.UncompressedSize > 0 && raw.Length != chunk.UncompressedSize) throw new InvalidDataException("分块解压大小不符 " + chunk.Id);
-                await RandomAccess.WriteAsync(handle, raw, chunk.Offset, token).ConfigureAwait(false);
+                // A chunk in hand is written and journaled even when a sibling's failure has just
+                // cancelled the loop, so a resume never fetches it again.
+                await RandomAccess.WriteAsync(handle, raw, chunk.Offset, CancellationToken.None).ConfigureAwait(false);
                 // A chunk is journaled only after its write returned, so a listed chunk had its
                 // bytes handed to the file.
                 journal?.MarkChunk(item.RelativePath, chunk.Id);
