@@ -103,6 +103,10 @@ public class MarketTests
 
         Assert.True(File.Exists(Path.Combine(root, "Mods", "local-mod-Cool_Hat", "mod.ini")));
         Assert.NotNull(MarketInstaller.ReadRecord("local-mod-Cool_Hat"));
+
+        MarketInstaller.Uninstall("local-mod-Cool_Hat", root);
+        Assert.False(Directory.Exists(Path.Combine(root, "Mods", "local-mod-Cool_Hat")));
+        Assert.True(Directory.Exists(Path.Combine(root, "Mods")));
     }
 
     [Fact]
@@ -122,6 +126,29 @@ public class MarketTests
         MarketInstaller.SetEnabled("gb-7", root, true);
         Assert.True(File.Exists(Path.Combine(root, "Mods", "gb-7", "Hat", "mod.ini")));
         Assert.False(Directory.Exists(Path.Combine(root, "Mods", "DISABLEDgb-7")));
+
+        Assert.Equal(string.Empty, ModOverlaySource.Toggle(ModOverlaySource.Load(root).Single(), 0));
+        Assert.True(Directory.Exists(Path.Combine(root, "Mods", "DISABLEDgb-7")));
+        Assert.False(MarketInstaller.ReadRecord("gb-7")!.Enabled);
+    }
+
+    [Fact]
+    public async Task InstallingALoaderUninstallsTheOtherOne()
+    {
+        var old = Package("loader-1.zip", ("d3d11.dll", "1.0"), ("d3dx.ini", "1.0"));
+        var beta = Package("loader-2.zip", ("d3d11.dll", "2.0"), ("d3dx.ini", "2.0"));
+        await Publish(new { id = "loader-old", name = "L", version = "1.0", kind = "loader", sha256 = old, url = Files + "loader-1.zip" },
+            new { id = "loader-beta", name = "L", version = "2.0-beta", kind = "loader", sha256 = beta, url = Files + "loader-2.zip" });
+        var root = TestEnvironment.NewFolder();
+        File.WriteAllText(Path.Combine(root, "d3d11.dll"), "mine");
+
+        await MarketInstaller.InstallAsync(MarketCatalog.Find("loader-old")!, root, null);
+        await MarketInstaller.InstallAsync(MarketCatalog.Find("loader-beta")!, root, null);
+
+        Assert.Null(MarketInstaller.ReadRecord("loader-old"));
+        Assert.False(MarketInstaller.IsInstalled(MarketCatalog.Find("loader-old")!, root));
+        MarketInstaller.Uninstall("loader-beta", root);
+        Assert.Equal("mine", File.ReadAllText(Path.Combine(root, "d3d11.dll")));
     }
 
     [Fact]

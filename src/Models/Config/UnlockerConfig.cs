@@ -56,7 +56,7 @@ public static class UnlockerConfig
         ]),
         new("mod", "MOD", "游戏内的 MOD 开关浮窗。", "\uE7FC",
         [
-            new("ModOverlay", "MOD 开关浮窗", "开关状态与市场页同步，改完立即生效。", UnlockerSettingKind.Toggle, "0")
+            new("ModOverlay", "MOD 开关浮窗", "只写入解锁器的 config.ini，改完立即生效。", UnlockerSettingKind.Toggle, "0")
         ])
     ];
 

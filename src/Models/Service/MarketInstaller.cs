@@ -53,6 +53,11 @@ public static class MarketInstaller
         {
             progress?.Report(new MarketProgress(75, "正在解压…"));
             using var archive = ArchiveFactory.Open(package);
+            // 换加载器：先卸掉装在同一根目录下的其他加载器，它们共用 d3d11.dll 等文件。
+            if (item.IsLoader)
+                foreach (var other in MarketCatalog.Current.Where(l => l.IsLoader && l.Id != item.Id
+                             && string.Equals(ReadRecord(l.Id)?.Root, root, StringComparison.OrdinalIgnoreCase)))
+                    Uninstall(other.Id, root);
             Apply(item.Id, item.Version, item.InstallTo, root, Entries(archive), progress, ct);
         }
         finally
@@ -280,9 +285,14 @@ public static class MarketInstaller
         progress?.Report(new MarketProgress(100, on ? "已启用" : "已停用"));
     }
 
+    /// <summary>磁盘上的 MOD 目录 folderPath 归哪条安装记录（启停都走这条记录）；没有返回 null。</summary>
+    public static MarketInstallRecord? OwnerOf(string folderPath) =>
+        ReadAll().FirstOrDefault(r => r.Files.Select(f => ModFolder(OnDisk(r, Full(r, f)))).OfType<string>()
+            .Any(m => string.Equals(Path.GetFullPath(Path.Combine(r.Root, m)), Path.GetFullPath(folderPath), StringComparison.OrdinalIgnoreCase)));
+
     // ===== 路径工具 =====
 
-    /// <summary>删掉一个文件；有备份就还原备份，并清掉删空的上级目录。</summary>
+    /// <summary>删掉一个文件；有备份就还原备份，并清掉删空的上级目录（根目录和 Mods 目录本身保留）。</summary>
     private static void RemoveFile(string id, string root, string full, List<string> backups)
     {
         var target = Path.Combine(root, full);
@@ -295,7 +305,9 @@ public static class MarketInstaller
         }
         var dir = Path.GetDirectoryName(target);
         var top = Path.GetFullPath(root);
+        var mods = Path.Combine(top, MarketInstallerKeys.ModsRoot);
         while (dir != null && Path.GetFullPath(dir).Length > top.Length
+               && !string.Equals(Path.GetFullPath(dir), mods, StringComparison.OrdinalIgnoreCase)
                && Directory.Exists(dir) && !Directory.EnumerateFileSystemEntries(dir).Any())
         {
             Directory.Delete(dir);
