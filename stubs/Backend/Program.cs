@@ -63,6 +63,7 @@ public static partial class StandInServer
         MapGameUpdate(app, data);
         MapLauncherUpdate(app, data);
         MapDiagnostics(app, data);
+        MapMedia(app, data);
     }
 
     private static readonly FileExtensionContentTypeProvider ContentTypes = new();
