@@ -42,6 +42,14 @@ public class DiagnosticsTests
     }
 
     [Fact]
+    public async Task ProxyRowOpensTheServerSwitchPageWhileTheProxyIsOff()
+    {
+        var items = new List<DiagnosticItem>();
+        await SystemDiagnosticService.RunAsync(new AppSettings(), i => { lock (items) items.Add(i); });
+        Assert.True(items.Single(i => i.Id == "proxy") is { Level: DiagnosticLevel.Pass, NavigateTo: "ServerSwitch", CanFix: true });
+    }
+
+    [Fact]
     public async Task UltimateFixBacksUpTheChangedFileAndUndoRestoresIt()
     {
         var settingsFile = AppPaths.Local("launcher-settings.json");
