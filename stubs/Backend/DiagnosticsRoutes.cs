@@ -12,9 +12,7 @@ public static partial class StandInServer
     private static void MapDiagnostics(WebApplication app, DataFolder data)
     {
         app.MapGet("/launcher/repair/files.json", () => FileUnder(data, "repair", "files.json"))
-            .RequireHost("repair-host.example");
-        app.MapGet("/launcher/repair/files.json", () => FileUnder(data, "repair", "files.json"))
-            .RequireHost("launcher-site.example");
+            .RequireHost("repair-host.example", "launcher-site.example");
         app.MapGet("/launcher/repair/files/{**path}", (string path) => FileUnder(data, "repair/files", path))
             .RequireHost("repair-host.example");
     }
