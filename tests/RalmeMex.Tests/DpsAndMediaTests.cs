@@ -20,17 +20,17 @@ public class DpsAndMediaTests
         Assert.False(session.AddSample(Sample(1000, 1.1, "胡桃", 230, 80, 60, "1000:10:5")));
         Assert.True(session.AddSample(Sample(3000, 2, "夜兰", 70, 80, 230, "3000:20:5")));
         Assert.True(session.AddSample(Sample(500, 3, "胡桃", 230, 80, 60, "500:11:6")));
-        // More than 5 s after the last accepted sample: the fight is over.
-        Assert.False(session.AddSample(Sample(9999, 8.5, "夜兰", 70, 80, 230, "9999:1:1")));
+        // More than 5 s after the last accepted sample: a pause in the fight still counts.
+        Assert.True(session.AddSample(Sample(9999, 8.5, "夜兰", 70, 80, 230, "9999:1:1")));
 
         var snapshot = session.Finish(start.AddSeconds(20));
         Assert.Equal(DpsSessionState.Finished, snapshot.State);
-        Assert.Equal(4500, snapshot.TotalDamage);
-        Assert.Equal(TimeSpan.FromSeconds(3), snapshot.Duration);
-        Assert.Equal(1500, snapshot.Dps);
-        Assert.Equal([("夜兰", 3000L, DamageElement.Hydro), ("胡桃", 1500L, DamageElement.Pyro)],
+        Assert.Equal(14499, snapshot.TotalDamage);
+        Assert.Equal(TimeSpan.FromSeconds(8.5), snapshot.Duration);
+        Assert.Equal(14499 / 8.5, snapshot.Dps);
+        Assert.Equal([("夜兰", 12999L, DamageElement.Hydro), ("胡桃", 1500L, DamageElement.Pyro)],
             snapshot.Characters.Select(c => (c.Name, c.Damage, c.Element)));
-        Assert.Equal([(DamageElement.Hydro, 3000L), (DamageElement.Pyro, 1500L)],
+        Assert.Equal([(DamageElement.Hydro, 12999L), (DamageElement.Pyro, 1500L)],
             snapshot.Elements.Select(e => (e.Element, e.Damage)));
     }
 

@@ -49,9 +49,9 @@ public sealed class DpsSession
         lock (_gate)
         {
             if (State != DpsSessionState.Running) return false;
-            // Rejects samples before the start and any sample more than 5 s after the last
-            // accepted one, or after the start.
-            if (sample.Timestamp < _startedAt || sample.Timestamp - _lastSampleAt > TimeSpan.FromSeconds(5)) return false;
+            // Rejects samples before the start and any sample more than 5 s older than the last
+            // accepted one.
+            if (sample.Timestamp < _startedAt || _lastSampleAt - sample.Timestamp > TimeSpan.FromSeconds(5)) return false;
             // Keys persist until the next Start. A blank key skips de-duplication.
             if (!string.IsNullOrWhiteSpace(sample.SourceKey) && !_recentKeys.Add(sample.SourceKey)) return false;
             _lastSampleAt = sample.Timestamp;
