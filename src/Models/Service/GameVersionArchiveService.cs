@@ -66,6 +66,10 @@ public static class GameVersionArchiveService {
         => Scan(gameRoot).Sum(static item => item.TotalBytes);
 
     public static long DiskUsage(string? gameRoot) {
+        if (string.IsNullOrWhiteSpace(gameRoot)) {
+            return 0;
+        }
+
         string versionsPath = VersionsPath(gameRoot);
         if (!Directory.Exists(versionsPath)) {
             return 0;
@@ -204,6 +208,10 @@ public static class GameVersionArchiveService {
     }
 
     public static int Clear(string? gameRoot) {
+        if (string.IsNullOrWhiteSpace(gameRoot)) {
+            return 0;
+        }
+
         int removed = 0;
         // Only snapshots with readable meta are deleted. Folders that Scan skipped are left
         // behind.
