@@ -1,4 +1,5 @@
 using System.Net.Http;
+using System.Runtime.CompilerServices;
 using System.Text.Json;
 using RalmeMex.Models.Config;
 
@@ -38,6 +39,9 @@ namespace RalmeMex.Models.Service
         ];
 
         private static readonly HttpClient Http = CreateClient();
+
+        /// <summary>取自测试通道的清单；测试版不强制更新。</summary>
+        private static readonly ConditionalWeakTable<UpdateManifest, object> BetaManifests = new();
 
         private static HttpClient CreateClient()
         {
@@ -86,6 +90,7 @@ namespace RalmeMex.Models.Service
                         try
                         {
                             betaBest = Parse(p.Json);
+                            BetaManifests.Add(betaBest, true);
                             LogService.Info($"使用测试版更新清单");
                         }
                         catch (Exception ex)
@@ -293,7 +298,7 @@ namespace RalmeMex.Models.Service
                 Sha256         = manifest.Sha256.ToLowerInvariant(),
                 SourceServer   = pkgUri.GetLeftPart(UriPartial.Authority),
                 MirrorUrls     = manifest.PackageMirrors,
-                Force          = manifest.Force || forceByMin,
+                Force          = !BetaManifests.TryGetValue(manifest, out _) && (manifest.Force || forceByMin),
                 Files          = manifest.Files,
                 FilesBase      = manifest.FilesBase,
                 RemovedFiles   = manifest.Removed,
