@@ -583,7 +583,7 @@ namespace RalmeMex.Pages
             }
 
             // 没装游戏时这个按钮的作用是去选游戏目录，不该弹更新对话框。
-            if (string.IsNullOrWhiteSpace(_settings.GameInstallPath))
+            if (string.IsNullOrWhiteSpace(_settings.GameInstallPath) || !Directory.Exists(_settings.GameInstallPath))
             {
                 if (App.MainWindow is MainWindow window)
                 {
@@ -657,6 +657,10 @@ namespace RalmeMex.Pages
                     () => GameVersionArchiveService.BuildPlanAsync(
                         root,
                         item.Version));
+                if (!ReferenceEquals(SnapshotList.SelectedItem, item))
+                {
+                    return;
+                }
                 _plan = plan;
 
                 ReplaceText.Text = string.Format(GameUpdate_ReplaceChip, plan.ReplaceCount);
