@@ -489,7 +489,7 @@ public sealed partial class MarketPage : Page
 
     /// <summary>
     /// Checks the game path before marking the card busy. Failures are logged and shown on the
-    /// card, and Rebuild always runs afterwards.
+    /// card, and Rebuild runs only after success so the error stays on the card.
     /// </summary>
     private async Task RunAsync(string id, Func<IProgress<MarketProgress>, Task> action)
     {
@@ -513,6 +513,9 @@ public sealed partial class MarketPage : Page
         {
             LogService.Warn($"市场操作失败（{id}）：{ex.Message}");
             card?.Fail(string.Format(Lang.MarketPage_ActionFailed, ex.Message));
+            // Returning skips Rebuild so the error stays on the card. The finally block still
+            // clears busy.
+            return;
         }
         finally
         {
