@@ -44,6 +44,7 @@ namespace RalmeMex.Pages
         private bool _pinned = true;
 
         private List<ModOverlayEntry> _entries = new();
+        private int _reloadGen;
 
         // 开关 / 前置
         public static bool IsOpen => _instance != null;
@@ -119,6 +120,7 @@ namespace RalmeMex.Pages
         // 载入 / 渲染
         private async Task ReloadAsync()
         {
+            var gen = ++_reloadGen;
             StatusText.Text = "正在扫描 Mods 目录…";
             ModHost.Children.Clear();
 
@@ -127,6 +129,7 @@ namespace RalmeMex.Pages
             // The scan runs off the UI thread. The continuation comes back on the UI thread, so
             // the controls below can be touched.
             var list = await Task.Run(() => ModOverlaySource.Load(gameRoot));
+            if (gen != _reloadGen) return;
             _entries = list;
 
             // With no entries the method returns early and FillStats is never run.
