@@ -207,6 +207,7 @@ public sealed partial class GameSettingPage : Page
                     // When up to date and no tag was fetched, the installed version is shown as
                     // the latest.
                     LatestVersionText.Text = string.IsNullOrEmpty(latest) ? installed : latest;
+                    _ = RefreshRollbackButtonAsync();
                     return;
                 }
 
