@@ -1,132 +1,308 @@
-using System;
-using System.ComponentModel;
+using System.Collections.ObjectModel;
+using Microsoft.UI.Dispatching;
 using Microsoft.UI.Xaml;
+using Microsoft.UI.Xaml.Controls;
 using Microsoft.UI.Xaml.Media;
 using RalmeMex.Models;
+using RalmeMex.Models.Config;
 using RalmeMex.Models.Service;
 
 namespace RalmeMex.Pages;
 
-public sealed class DiagnosticRow : INotifyPropertyChanged
+public sealed partial class DiagnosticsPage : Page
 {
-    /// <summary>
-    /// The brushes are static and shared by every row.
-    /// </summary>
-    private static readonly SolidColorBrush PassBrush = new(Windows.UI.Color.FromArgb(0xFF, 0x0F, 0x7B, 0x0F));
-    private static readonly SolidColorBrush WarnBrush = new(Windows.UI.Color.FromArgb(0xFF, 0xB9, 0x7A, 0x00));
-    private static readonly SolidColorBrush FailBrush = new(Windows.UI.Color.FromArgb(0xFF, 0xC4, 0x2B, 0x1C));
-    private static readonly SolidColorBrush InfoBrush = new(Windows.UI.Color.FromArgb(0xFF, 0x00, 0x78, 0xD4));
-    private static readonly SolidColorBrush IdleBrush = new(Windows.UI.Color.FromArgb(0xFF, 0x8A, 0x8A, 0x8A));
-    private DiagnosticItem _item;
-    private bool _fixing;
-    private double _rowWidth;
-    private string _fixResultText = string.Empty;
-    private bool _fixResultOk = true;
+    private CancellationTokenSource? _cts;
+    private bool _busy;
 
-    public DiagnosticRow(DiagnosticItem item)
+    private readonly ObservableCollection<DiagnosticRow> _network = [];
+    private readonly ObservableCollection<DiagnosticRow> _security = [];
+    private readonly ObservableCollection<DiagnosticRow> _files = [];
+    private readonly ObservableCollection<DiagnosticRow> _system = [];
+    private readonly Dictionary<string, DiagnosticRow> _index = new(StringComparer.Ordinal);
+    private AppSettings _settings = AppSettings.Load();
+
+    public DiagnosticsPage()
     {
-        _item = item;
+        InitializeComponent();
+
+        NetworkList.ItemsSource = _network;
+        SecurityList.ItemsSource = _security;
+        FileList.ItemsSource = _files;
+        SystemList.ItemsSource = _system;
+
+        Loaded += DiagnosticsPage_Loaded;
+        Unloaded += DiagnosticsPage_Unloaded;
     }
 
-    public event PropertyChangedEventHandler? PropertyChanged;
-
-    public DiagnosticItem Item => _item;
-
-    public string Id => _item.Id;
-
-    public string Title => _item.Title;
-
-    public string Detail => _item.Detail;
-
-    public string Tip => _item.Tip ?? string.Empty;
-
-    public Visibility TipVisibility => string.IsNullOrEmpty(_item.Tip) ? Visibility.Collapsed : Visibility.Visible;
-
-    /// <summary>
-    /// Any level not listed, including future ones, shows grey.
-    /// </summary>
-    public Brush LevelBrush => _item.Level switch
+    protected override void OnNavigatedTo(Microsoft.UI.Xaml.Navigation.NavigationEventArgs e)
     {
-        DiagnosticLevel.Pass => PassBrush,
-        DiagnosticLevel.Warn => WarnBrush,
-        DiagnosticLevel.Fail => FailBrush,
-        DiagnosticLevel.Info => InfoBrush,
-        _ => IdleBrush
-    };
-
-    /// <summary>
-    /// A navigation target takes precedence over a custom fix label.
-    /// </summary>
-    public string ButtonText => _item.NavigateTo != null
-        ? Lang.Diag_GoFix
-        : (_item.FixLabel ?? Lang.Diag_Fix);
-
-    public Visibility ButtonVisibility => _item.CanFix ? Visibility.Visible : Visibility.Collapsed;
-
-    public bool ButtonEnabled => !_fixing;
-
-    public bool IsFixing
-    {
-        get => _fixing;
-        set
+        base.OnNavigatedTo(e);
+        // Settings passed with the navigation replace the ones loaded at construction.
+        if (e.Parameter is AppSettings settings)
         {
-            // Only ButtonEnabled is derived from _fixing, so it is the only change raised.
-            if (_fixing == value) return;
-            _fixing = value;
-            Raise(nameof(ButtonEnabled));
+            _settings = settings;
         }
     }
 
-    public string FixResultText => _fixResultText;
-
-    public Visibility FixResultVisibility => string.IsNullOrEmpty(_fixResultText)
-        ? Visibility.Collapsed
-        : Visibility.Visible;
-
-    public Brush FixResultBrush => _fixResultOk ? PassBrush : FailBrush;
-
-    public void SetFixResult(string message, bool ok)
+    private async void DiagnosticsPage_Loaded(object sender, RoutedEventArgs e)
     {
-        _fixResultText = message;
-        _fixResultOk = ok;
-        Raise(nameof(FixResultText));
-        Raise(nameof(FixResultVisibility));
-        Raise(nameof(FixResultBrush));
+        BuildRows();
+        SizeChanged += DiagnosticsPage_SizeChanged;
+        // Queued at low priority so it runs after the first layout pass, once the lists have a
+        // real ActualWidth; ApplyWidth skips a list whose width is still zero.
+        DispatcherQueue.TryEnqueue(DispatcherQueuePriority.Low, SyncRowWidths);
+        await ScanAsync();
+        // Widths are applied again after the scan, because the first queued pass can find a list
+        // still at zero width.
+        SyncRowWidths();
     }
 
-    public void ClearFixResult()
+    private void DiagnosticsPage_SizeChanged(object sender, SizeChangedEventArgs e) => SyncRowWidths();
+
+    private void SyncRowWidths()
     {
-        // The brush is not reset or raised, since the result is collapsed while the text is empty;
-        // SetFixResult sets it again.
-        if (_fixResultText.Length == 0) return;
-        _fixResultText = string.Empty;
-        Raise(nameof(FixResultText));
-        Raise(nameof(FixResultVisibility));
+        ApplyWidth(_network, NetworkList);
+        ApplyWidth(_security, SecurityList);
+        ApplyWidth(_files, FileList);
+        ApplyWidth(_system, SystemList);
     }
 
-    public void Update(DiagnosticItem item)
+    private static void ApplyWidth(IEnumerable<DiagnosticRow> rows, FrameworkElement list)
     {
-        _item = item;
-        // A null property name tells bindings that every property changed, since all the
-        // item-derived values may differ.
-        Raise(null);
-    }
+        var width = list.ActualWidth;
+        if (width <= 0) return;
 
-    public double RowWidth
-    {
-        get => _rowWidth;
-        set
+        // Rows are 8 narrower than the list but never below 240, so a 600-wide list gives 592 and
+        // a 200-wide list gives 240.
+        var rowWidth = Math.Max(240, width - 8);
+        foreach (var row in rows)
         {
-            // Changes under half a pixel are ignored so layout jitter does not trigger binding
-            // updates.
-            if (Math.Abs(_rowWidth - value) < 0.5) return;
-            _rowWidth = value;
-            Raise(nameof(RowWidth));
+            row.RowWidth = rowWidth;
         }
     }
 
-    private void Raise(string? name)
+    private void DiagnosticsPage_Unloaded(object sender, RoutedEventArgs e)
     {
-        PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(name));
+        SizeChanged -= DiagnosticsPage_SizeChanged;
+        _cts?.Cancel();
+        _cts?.Dispose();
+        _cts = null;
+    }
+
+    private void BuildRows()
+    {
+        // Loaded can fire more than once and ScanAsync also calls this, so rows are built only
+        // once; later scans reuse them through _index.
+        if (_index.Count > 0) return;
+
+        _network.Clear();
+        _security.Clear();
+        _files.Clear();
+        _system.Clear();
+
+        foreach (var seed in SystemDiagnosticService.Skeleton())
+        {
+            var row = new DiagnosticRow(new DiagnosticItem
+            {
+                Id = seed.Id,
+                Group = seed.Group,
+                Title = seed.Title,
+                Level = DiagnosticLevel.Info,
+                Detail = Lang.Diag_Scanning
+            });
+            _index[seed.Id] = row;
+            switch (seed.Group)
+            {
+                case DiagnosticGroup.Network: _network.Add(row); break;
+                case DiagnosticGroup.Security: _security.Add(row); break;
+                case DiagnosticGroup.Files: _files.Add(row); break;
+                // Any group not matched above is listed under System.
+                default: _system.Add(row); break;
+            }
+        }
+    }
+
+    private void ResetRows(bool preserveFixResults = false)
+    {
+        foreach (var row in _index.Values)
+        {
+            row.IsFixing = false;
+            if (!preserveFixResults) row.ClearFixResult();
+            row.Update(new DiagnosticItem
+            {
+                Id = row.Item.Id,
+                Group = row.Item.Group,
+                Title = row.Item.Title,
+                Level = DiagnosticLevel.Info,
+                Detail = Lang.Diag_Scanning
+            });
+        }
+    }
+
+    private async Task ScanAsync(bool preserveFixResults = false)
+    {
+        if (_busy) return;
+        BuildRows();
+        ResetRows(preserveFixResults);
+        SetBusy(true, Lang.Diag_Scanning);
+
+        // The previous source is disposed before it is replaced; Unloaded cancels whichever one is
+        // current.
+        _cts?.Dispose();
+        _cts = new CancellationTokenSource();
+        var ct = _cts.Token;
+        var total = _index.Count;
+        var done = 0;
+
+        try
+        {
+            await SystemDiagnosticService.RunAsync(_settings, item =>
+            {
+                // The service may report from any thread, so each update goes onto the UI thread;
+                // done is only touched there. Every reported item counts toward progress, even one
+                // whose Id has no row.
+                DispatcherQueue.TryEnqueue(() =>
+                {
+                    if (_index.TryGetValue(item.Id, out var row))
+                    {
+                        row.Update(item);
+                    }
+
+                    done++;
+                    LastScanText.Text = string.Format(Lang.Diag_Progress, done, total);
+                });
+            }, ct);
+        }
+        catch (OperationCanceledException)
+        {
+        }
+        catch (Exception ex)
+        {
+            LogService.Warn("自检失败: " + ex.Message);
+        }
+        finally
+        {
+            // Busy is cleared before RefreshSummary, which enables Fix all only when not busy and
+            // a Warn or Fail row exists.
+            SetBusy(false, null);
+            RefreshSummary();
+            LastScanText.Text = string.Format(Lang.Diag_LastScan, DateTime.Now.ToString("HH:mm:ss"));
+        }
+    }
+
+    private void RefreshSummary()
+    {
+        int pass = _index.Values.Count(r => r.Item.Level == DiagnosticLevel.Pass);
+        int warn = _index.Values.Count(r => r.Item.Level == DiagnosticLevel.Warn);
+        int fail = _index.Values.Count(r => r.Item.Level == DiagnosticLevel.Fail);
+        int info = _index.Values.Count(r => r.Item.Level == DiagnosticLevel.Info);
+        SummaryText.Text = string.Format(Lang.Diag_SummaryLineFull, pass, warn, fail, info);
+        SummaryText.Opacity = fail == 0 && warn == 0 ? 0.7 : 1.0;
+        FixAllButton.IsEnabled = !_busy && (warn > 0 || fail > 0);
+    }
+
+    private void SetBusy(bool busy, string? status)
+    {
+        _busy = busy;
+        BusyBar.Visibility = busy ? Visibility.Visible : Visibility.Collapsed;
+        RefreshButton.IsEnabled = !busy;
+        FixAllButton.IsEnabled = !busy;
+        if (status != null) SummaryText.Text = status;
+
+        foreach (var row in _index.Values)
+        {
+            row.IsFixing = busy;
+        }
+    }
+
+    private async void RowFix_Click(object sender, RoutedEventArgs e)
+    {
+        if (_busy) return;
+        if ((sender as FrameworkElement)?.DataContext is not DiagnosticRow row) return;
+
+        // A row with a navigation target opens that screen instead of running a fix, even if it is
+        // marked fixable.
+        if (row.Item.NavigateTo is { } target)
+        {
+            Navigate(target);
+            return;
+        }
+
+        if (!row.Item.CanFix) return;
+
+        SetBusy(true, row.Item.Title);
+        // Before the first scan there is no token source, so the fix runs uncancellable; otherwise
+        // unloading the page cancels it.
+        var result = await SystemDiagnosticService.FixAsync(row.Item, _settings, _cts?.Token ?? CancellationToken.None);
+        // Busy must be cleared before the rescan below, or ScanAsync would return at once.
+        SetBusy(false, null);
+
+        row.SetFixResult(result.Success ? result.Message : string.Format(Lang.Diag_FixFailed, result.Message), result.Success);
+        ShowResult(result.Success ? string.Format(Lang.Diag_FixedOne, result.Message) : string.Format(Lang.Diag_FixFailed, result.Message), result.Success);
+        // Keeps the fix message shown on the row through the rescan.
+        await ScanAsync(preserveFixResults: true);
+    }
+
+    private async void FixAllButton_Click(object sender, RoutedEventArgs e)
+    {
+        if (_busy) return;
+
+        // Fix all skips rows that open another screen and only takes rows now at Warn or Fail.
+        var fixable = _index.Values
+            .Where(r => r.Item.CanFix && r.Item.NavigateTo == null)
+            .Where(r => r.Item.Level is DiagnosticLevel.Warn or DiagnosticLevel.Fail)
+            .Select(r => r.Item)
+            .ToList();
+
+        if (fixable.Count == 0)
+        {
+            ShowResult(Lang.Diag_FixAllNothing, true);
+            return;
+        }
+
+        SetBusy(true, Lang.Diag_FixAllBusy);
+        var ok = 0;
+        var fail = 0;
+        // Fixes run one at a time. A failure is counted and the loop goes on to the next item.
+        foreach (var item in fixable)
+        {
+            SummaryText.Text = item.Title + "…";
+            var result = await SystemDiagnosticService.FixAsync(item, _settings, _cts?.Token ?? CancellationToken.None);
+            if (_index.TryGetValue(item.Id, out var row))
+            {
+                row.SetFixResult(result.Success ? result.Message : string.Format(Lang.Diag_FixFailed, result.Message), result.Success);
+            }
+
+            if (result.Success) ok++; else fail++;
+        }
+
+        SetBusy(false, null);
+        ShowResult(string.Format(Lang.Diag_FixAllDone, ok, fail), fail == 0);
+        await ScanAsync(preserveFixResults: true);
+    }
+
+    private void ShowResult(string message, bool good)
+    {
+        ResultText.Text = message;
+        ResultText.Foreground = new SolidColorBrush(good ? Windows.UI.Color.FromArgb(255, 15, 123, 15) : Windows.UI.Color.FromArgb(255, 196, 43, 28));
+        ResultBar.Visibility = Visibility.Visible;
+    }
+
+    private void Navigate(string target)
+    {
+        // Targets not matched below are ignored.
+        if (App.MainWindow is not MainWindow main) return;
+        switch (target)
+        {
+            case "GameUpdate": main.NavigateToGameUpdate(); break;
+            case "ServerSwitch": main.NavigateToServerSwitch(); break;
+            case "Settings": main.NavigateToSettings(); break;
+        }
+    }
+
+    private async void RefreshButton_Click(object sender, RoutedEventArgs e)
+    {
+        ResultBar.Visibility = Visibility.Collapsed;
+        await ScanAsync();
     }
 }
