@@ -173,7 +173,7 @@ namespace RalmeMex.Models.Service
             }
 
             UpdateManifest? manifest = betaBest;
-            bool beta2 = betaBest is not null;
+            bool usingBeta = betaBest is not null;
             // Beta is kept unless stable is strictly newer. On equal version numbers the beta
             // manifest wins, and the result is then never forced.
             if (best is not null && (betaBest is null ||
@@ -183,7 +183,7 @@ namespace RalmeMex.Models.Service
                     LogService.Info(
                         $"公开版 {best.Version} 比测试版 {betaBest.Version} 新，改用公开版");
                 manifest = best;
-                beta2 = false;
+                usingBeta = false;
             }
             if (manifest is null)
             {
@@ -221,7 +221,7 @@ namespace RalmeMex.Models.Service
             }
 
             // 用户跳过过的测试版以后不再弹。只认完全相同的版本号，测试版一出新号照样提示。
-            if (beta2 &&
+            if (usingBeta &&
                 string.Equals(AppSettings.Load().BetaSkippedVersion,
                               manifest.Version, StringComparison.OrdinalIgnoreCase))
             {
@@ -248,15 +248,15 @@ namespace RalmeMex.Models.Service
             }
 
             // 测试版不强制：清单带 force=true 或低于最低版本时也一律按可选处理。
-            bool forced = !beta2 && (manifest.Force ||
+            bool forced = !usingBeta && (manifest.Force ||
                 !string.IsNullOrWhiteSpace(manifest.MinSupported) &&
                 IsNewerVersion(manifest.MinSupported!, currentVersion));
 
             string message = forced
                 ? $"需要更新到 {manifest.Version} 才能继续使用。"
-                : $"发现{(beta2 ? "测试版" : "新版本")} {manifest.Version}。";
+                : $"发现{(usingBeta ? "测试版" : "新版本")} {manifest.Version}。";
 
-            LogService.Info($"更新可用：{currentVersion} → {manifest.Version}（通道={(beta2 ? "beta" : "stable")}，force={forced}，rollout={manifest.Rollout}%）");
+            LogService.Info($"更新可用：{currentVersion} → {manifest.Version}（通道={(usingBeta ? "beta" : "stable")}，force={forced}，rollout={manifest.Rollout}%）");
 
             return new UpdateCheckResult
             {
@@ -511,14 +511,14 @@ namespace RalmeMex.Models.Service
                         throw new InvalidDataException(
                             $"files[].path 非法：{ex.Message}");
                     }
-                    long fs_ = entry.TryGetProperty("size", out JsonElement fsEl)
-                               && fsEl.TryGetInt64(out long fsVal) ? fsVal : 0;
-                    if (fs_ <= 0)
+                    long fileSize = entry.TryGetProperty("size", out JsonElement fsEl)
+                                    && fsEl.TryGetInt64(out long fsVal) ? fsVal : 0;
+                    if (fileSize <= 0)
                         throw new InvalidDataException($"files[].size 非法：{path}");
                     string fsha = (GetString(entry, "sha256") ?? string.Empty).ToLowerInvariant();
                     if (fsha.Length != 64 || !IsHex(fsha))
                         throw new InvalidDataException($"files[].sha256 非法：{path}");
-                    files.Add(new UpdateFileEntry(path, fs_, fsha));
+                    files.Add(new UpdateFileEntry(path, fileSize, fsha));
                 }
                 if (files.Count == 0)
                     throw new InvalidDataException("assets.x64.files 为空");
