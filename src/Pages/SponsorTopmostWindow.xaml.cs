@@ -13,7 +13,7 @@ public sealed partial class SponsorTopmostWindow : Window
     private const int AutoCloseSeconds = 5;
     private static SponsorTopmostWindow? _current;
     private readonly DispatcherQueue _queue;
-    private bool _closedByUser;
+    private bool _isClosed;
 
     private SponsorTopmostWindow(string headline, string body)
     {
@@ -47,14 +47,14 @@ public sealed partial class SponsorTopmostWindow : Window
 
         // Clear _current only if it still points here. Show closes the old window after storing
         // the new one, and the old Closed must not drop that reference.
-        Closed += (_, _) => { _closedByUser = true; if (ReferenceEquals(_current, this)) _current = null; };
+        Closed += (_, _) => { _isClosed = true; if (ReferenceEquals(_current, this)) _current = null; };
         Activate();
         _ = AutoCloseAsync();
     }
 
     private void CloseButton_Click(object sender, RoutedEventArgs e)
     {
-        _closedByUser = true;
+        _isClosed = true;
         Close();
     }
 
@@ -66,13 +66,13 @@ public sealed partial class SponsorTopmostWindow : Window
             // through _queue, captured on the UI thread in the constructor.
             await Task.Delay(TimeSpan.FromSeconds(1)).ConfigureAwait(false);
             // Ends the countdown once the window was closed.
-            if (_closedByUser) return;
+            if (_isClosed) return;
             // Shows the seconds left after this tick: starting from 5, the ticks display 4, 3, 2,
             // 1, 0, then the window closes.
             var text = $"本窗口 {remaining - 1} 秒后自动关闭";
-            try { _queue?.TryEnqueue(() => { if (!_closedByUser) Card.SetCountdown(text); }); } catch { return; }
+            try { _queue?.TryEnqueue(() => { if (!_isClosed) Card.SetCountdown(text); }); } catch { return; }
         }
-        try { _queue?.TryEnqueue(() => { if (!_closedByUser) Close(); }); }
+        try { _queue?.TryEnqueue(() => { if (!_isClosed) Close(); }); }
         catch (Exception ex) { Models.Service.LogService.Debug("赞助窗自动关闭失败：" + ex.Message); }
     }
 
