@@ -297,9 +297,9 @@ internal static class CloudRestoreSelfTest
             WriteText(root, "YuanShen_Data/A.pak", "BROKE");
 
             // ---------- 加速源只是加速，任何一块它没有都得回到原 CDN ----------
-            CloudRestoreService single2 = new(null);
-            CloudRestorePlan again3 = single2.PlanFromCategoriesAsync(root, TargetTag, categories).GetAwaiter().GetResult();
-            check("加速：对比只认出 1 个要修", again3.ReplaceCount == 1, again3.ReplaceCount.ToString());
+            CloudRestoreService accelService = new(null);
+            CloudRestorePlan accelPlan = accelService.PlanFromCategoriesAsync(root, TargetTag, categories).GetAwaiter().GetResult();
+            check("加速：对比只认出 1 个要修", accelPlan.ReplaceCount == 1, accelPlan.ReplaceCount.ToString());
 
             CloudFile brokenFile = game.First(file => file.Path.EndsWith("A.pak", StringComparison.Ordinal));
             List<string> allIds = game
@@ -312,8 +312,8 @@ internal static class CloudRestoreSelfTest
 
             int accelHits = 0;
             int accelFallbacks = 0;
-            single2.UseAccelForTest("https://selftest.invalid/cn", allIds);
-            single2.UrlFetcher = (url, _) =>
+            accelService.UseAccelForTest("https://selftest.invalid/cn", allIds);
+            accelService.UrlFetcher = (url, _) =>
             {
                 const string accelBase = "https://selftest.invalid/cn/";
                 if (url.StartsWith(accelBase, StringComparison.Ordinal))
@@ -337,7 +337,7 @@ internal static class CloudRestoreSelfTest
                     ? Task.FromResult(data)
                     : Task.FromException<byte[]>(new FileNotFoundException(url));
             };
-            CloudRestoreResult accelResult = single2.ApplyAsync(root, again3).GetAwaiter().GetResult();
+            CloudRestoreResult accelResult = accelService.ApplyAsync(root, accelPlan).GetAwaiter().GetResult();
             check("加速：分块确实走了加速源", accelHits > 0, accelHits.ToString());
             check("加速：加速源取不到时回原 CDN", accelFallbacks > 0, accelFallbacks.ToString());
             check("加速：还原结果和直接下载一致", accelResult.Failed == 0 && ReadText(root, "YuanShen_Data/A.pak") == "RIGHT", ReadText(root, "YuanShen_Data/A.pak"));

@@ -184,10 +184,10 @@ public static class GameBananaService
         if (sub.Length == 0 && r.TryGetProperty("_aCategory", out var cat)) sub = Str(cat, "_sName");
         var author = string.Empty;
         var authorUrl = string.Empty;
-        if (r.TryGetProperty("_aSubmitter", out var sub2))
+        if (r.TryGetProperty("_aSubmitter", out var submitter))
         {
-            author = Str(sub2, "_sName");
-            authorUrl = Str(sub2, "_sProfileUrl");
+            author = Str(submitter, "_sName");
+            authorUrl = Str(submitter, "_sProfileUrl");
         }
         // 预览图：优先中等尺寸缩略图，列表逐个加载快。
         var preview = string.Empty;

@@ -206,9 +206,9 @@ public static class GameRepairService
     private static int ClearAccountCache()
     {
         var removed = 0;
-        var roaming = Path.Combine(Path.GetDirectoryName(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData))!, "LocalLow", "miHoYo");
-        var hoyo = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "miHoYo");
-        foreach (var root in new[] { roaming, hoyo })
+        var localLowRoot = Path.Combine(Path.GetDirectoryName(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData))!, "LocalLow", "miHoYo");
+        var roamingRoot = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "miHoYo");
+        foreach (var root in new[] { localLowRoot, roamingRoot })
         {
             if (!Directory.Exists(root)) continue;
             foreach (var file in Directory.EnumerateFiles(root, "*", SearchOption.AllDirectories))
