@@ -73,7 +73,7 @@ public static class MarketInstaller
             RequireRoot(root);
             using var archive = ArchiveFactory.Open(zipPath);
             var entries = Entries(archive);
-            // 第 1 节：注入器只认 config.ini，插件目录里没有它就不会被加载。
+            // 注入器只认 config.ini，插件目录里没有它就不会被加载。
             var pluginDirs = entries.Select(e => Segments(e.Path))
                 .Where(s => s.Length > 2 && s[0].Equals("Plugins", StringComparison.OrdinalIgnoreCase))
                 .Select(s => s[1]).Distinct(StringComparer.OrdinalIgnoreCase);
