@@ -18,10 +18,10 @@ public static class BackgroundLuminance
         int pixels = width * height;
         // Stride chosen so about 40,000 pixels are sampled: 1920×1080 gives 2,073,600 / 40,000 =
         // 51, about 40,659 samples.
-        int target = Math.Max(1, pixels / 40_000);
+        int stride = Math.Max(1, pixels / 40_000);
         double sum = 0;
         long count = 0;
-        for (int index = 0; index < pixels; index += target)
+        for (int index = 0; index < pixels; index += stride)
         {
             int offset = index * 4;
             if (offset + 3 >= bgra.Length)

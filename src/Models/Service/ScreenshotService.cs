@@ -54,8 +54,8 @@ public static class ScreenshotService
         {
             // Settings are loaded on every read, so a changed folder applies to the next capture.
             // A missing or blank value selects the default Screenshots folder.
-            var b = AppSettings.Load().ScreenshotDirectory?.Trim() ?? string.Empty;
-            return string.IsNullOrWhiteSpace(b) ? AppPaths.Local("Screenshots") : b;
+            var configured = AppSettings.Load().ScreenshotDirectory?.Trim() ?? string.Empty;
+            return string.IsNullOrWhiteSpace(configured) ? AppPaths.Local("Screenshots") : configured;
         }
     }
 
@@ -251,8 +251,8 @@ public static class ScreenshotService
             var dstOff = (y * (stride + 1)) + 1; // 第一字节为 filter type 0
             for (var x = 0; x < w; x++)
             {
-                var si = srcOff + (x * 4);
-                var di = dstOff + (x * 4);
+                var si = srcOff + (x * bytesPerPixel);
+                var di = dstOff + (x * bytesPerPixel);
                 var b = bgra[si];
                 var g = bgra[si + 1];
                 var r = bgra[si + 2];

@@ -109,10 +109,9 @@ public static class ServiceStatusService
             if (root.TryGetProperty("content", out var content) &&
                 content.TryGetProperty("devPending", out var dp))
                 dp.TryGetInt32(out devPending);
-            string server = $"服务端 {Ask(root, "time")} · PHP {Ask(root, "php")} · WP {Ask(root, "wordpress")}\n" +
-                            $"线上 {Ask(root, "launcher", "version")} / {Ask(root, "launcher", "files")} 文件 · {Ask(root, "launcher", "blobs")} 个 blob · {Ask(root, "content", "mods")} 个 MOD · " +
-                            $"修复资源 {Ask(root, "content", "repairFiles")} 项 · 待审申请 {devPending} 条";
-            return server;
+            return $"服务端 {Ask(root, "time")} · PHP {Ask(root, "php")} · WP {Ask(root, "wordpress")}\n" +
+                   $"线上 {Ask(root, "launcher", "version")} / {Ask(root, "launcher", "files")} 文件 · {Ask(root, "launcher", "blobs")} 个 blob · {Ask(root, "content", "mods")} 个 MOD · " +
+                   $"修复资源 {Ask(root, "content", "repairFiles")} 项 · 待审申请 {devPending} 条";
         }
         catch (Exception ex)
         {
