@@ -876,7 +876,7 @@ namespace RalmeMex.Pages
                 return;
             }
 
-            var confirmed = await new ContentDialog
+            var result = await new ContentDialog
             {
                 XamlRoot = XamlRoot,
                 Title = GameUpdate_ClearConfirmTitle,
@@ -885,7 +885,7 @@ namespace RalmeMex.Pages
                 CloseButtonText = Ldiff_Close,
                 DefaultButton = ContentDialogButton.Close,
             }.ShowAsync();
-            if (confirmed != ContentDialogResult.Primary)
+            if (result != ContentDialogResult.Primary)
             {
                 return;
             }

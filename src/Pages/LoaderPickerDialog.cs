@@ -64,7 +64,7 @@ public sealed class LoaderPickerDialog : ContentDialog
         }
 
         // 当前装着的是哪个版本。
-        var installedId = InstalledVersion(loaders);
+        var installedVersion = InstalledVersion(loaders);
 
         // 推荐项：收录里带 Featured 的那个；全都没带就落到第一个。
         string? recommendedId = null;
@@ -83,7 +83,7 @@ public sealed class LoaderPickerDialog : ContentDialog
             {
                 GroupName = "loader-version",
                 Tag = l.Id,
-                Content = BuildRow(l, rec, string.Equals(l.Version, installedId, StringComparison.OrdinalIgnoreCase)),
+                Content = BuildRow(l, rec, string.Equals(l.Version, installedVersion, StringComparison.OrdinalIgnoreCase)),
                 HorizontalAlignment = HorizontalAlignment.Stretch,
                 HorizontalContentAlignment = HorizontalAlignment.Stretch,
                 Margin = new Thickness(0, 2, 0, 2),
@@ -103,8 +103,8 @@ public sealed class LoaderPickerDialog : ContentDialog
         // not-installed message.
         _status.Text = string.IsNullOrWhiteSpace(_gameRoot)
             ? Lang.MarketPage_NeedGamePath
-            : installedId != null
-                ? string.Format(Lang.MarketPage_InstalledFmt, installedId)
+            : installedVersion != null
+                ? string.Format(Lang.MarketPage_InstalledFmt, installedVersion)
                 : Lang.MarketPage_LoaderMissingTitle;
         stack.Children.Add(_status);
 
@@ -145,9 +145,9 @@ public sealed class LoaderPickerDialog : ContentDialog
             _status.Text = Lang.MarketPage_LoaderRepairing;
             await Task.Run(() => MarketSelfHeal.RepairBeforeLaunchAsync(gameRoot));
 
-            var e = MarketInstaller.IsLoaderInstalled(gameRoot);
-            _status.Text = e ? Lang.MarketPage_LoaderRepairDone : Lang.MarketPage_LoaderRepairFailed;
-            LogService.Info("加载器自检完成：" + (e ? "就位" : "仍不完整"));
+            var loaderInstalled = MarketInstaller.IsLoaderInstalled(gameRoot);
+            _status.Text = loaderInstalled ? Lang.MarketPage_LoaderRepairDone : Lang.MarketPage_LoaderRepairFailed;
+            LogService.Info("加载器自检完成：" + (loaderInstalled ? "就位" : "仍不完整"));
         }
         catch (Exception ex)
         {

@@ -383,11 +383,11 @@ public sealed partial class ModMarketPage : Page
     /// </summary>
     private static bool MatchesQuery(MarketItem item, string query)
     {
-        return Any(item.Name, query) || Any(item.Summary, query) || Any(item.Description, query)
-            || Any(item.Author, query) || Any(item.Tags, query) || Any(item.Category, query)
-            || Any(item.Id, query);
+        return Contains(item.Name, query) || Contains(item.Summary, query) || Contains(item.Description, query)
+            || Contains(item.Author, query) || Contains(item.Tags, query) || Contains(item.Category, query)
+            || Contains(item.Id, query);
 
-        static bool Any(string value, string q)
+        static bool Contains(string value, string q)
             => value.Contains(q, StringComparison.OrdinalIgnoreCase);
     }
 

@@ -68,8 +68,8 @@ namespace RalmeMex.Pages
             var hwnd = Win32Interop.GetWindowFromWindowId(AppWindow.Id);
             var style = User32.GetWindowLongPtr(hwnd, User32.WindowLongFlags.GWL_STYLE);
             // 去标题栏/边框
-            style &= ~(nint)(int)User32.WindowStyles.WS_CAPTION;
-            style &= ~(nint)(int)User32.WindowStyles.WS_BORDER;
+            style &= ~(nint)User32.WindowStyles.WS_CAPTION;
+            style &= ~(nint)User32.WindowStyles.WS_BORDER;
             User32.SetWindowLong(hwnd, User32.WindowLongFlags.GWL_STYLE, style);
 
             // Fixed 392x560 size. Resizing is disabled above, so this size stays unless the code
@@ -147,8 +147,7 @@ namespace RalmeMex.Pages
             StatusText.Text = "点切换键 → 切回游戏并按下；点状态按钮可实时期禁用。";
 
             // 统计后台异步,统计出来把时间补上
-            var target = list;
-            await Task.Run(() => ModOverlaySource.FillStats(target));
+            await Task.Run(() => ModOverlaySource.FillStats(list));
             foreach (var child in ModHost.Children.OfType<Border>())
             {
                 if (child.Tag is not ModOverlayEntry en) continue;

@@ -73,7 +73,7 @@ public sealed partial class GameSettingPage : Page
             // A saved limit not in FpsOptions.Limits leaves nothing selected. Without a game, the
             // 60 entry is preselected instead.
             int index = Array.IndexOf(FpsOptions.Limits, options.Limit);
-            FpsLimitBox.SelectedIndex = index >= 0 ? index : -1;
+            FpsLimitBox.SelectedIndex = index;
             if (index < 0 && !hasGame)
                 FpsLimitBox.SelectedIndex = Array.IndexOf(FpsOptions.Limits, 60);
             FpsLimitBox.IsEnabled = hasGame;
