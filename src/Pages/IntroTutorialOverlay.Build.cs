@@ -27,7 +27,7 @@ public sealed partial class IntroTutorialOverlay
             Margin = new Thickness(TextLeft, 40, 0, textBottom) };
         // The pivot sits at half the expected height, so the card turns about its middle rather
         // than its top edge.
-        var hxf = Xf3(host, 0, textH / 2, 0);                // 倾轴以自身正中
+        var hxf = SetTransform3D(host, 0, textH / 2, 0);                // 倾轴以自身正中
         var stack = new StackPanel { Spacing = 12, VerticalAlignment = VerticalAlignment.Center };
         host.Children.Add(stack);
 
@@ -113,8 +113,8 @@ public sealed partial class IntroTutorialOverlay
         var anims = new List<Storyboard>
         {
             Fade(host, 0, 1, 500),
-            A3(hxf, "RotationY", 32, 0, 1300, ease),
-            A3(hxf, "TranslateZ", Deep(280), 0, 1300, ease)
+            Anim3D(hxf, "RotationY", 32, 0, 1300, ease),
+            Anim3D(hxf, "TranslateZ", Deep(280), 0, 1300, ease)
         };
         anims.AddRange(RiseIn(tag, 0, 12, 700));
         // This cast holds because the bar was built with a CompositeTransform above.
@@ -188,8 +188,8 @@ public sealed partial class IntroTutorialOverlay
         var exits = new List<Storyboard>
         {
             FadeTo(host, 0, 620, 0),
-            A3(hostXf, "RotationY", 0, -22, 620, out_),
-            A3(hostXf, "TranslateZ", 0, Deep(220), 620, out_)
+            Anim3D(hostXf, "RotationY", 0, -22, 620, out_),
+            Anim3D(hostXf, "TranslateZ", 0, Deep(220), 620, out_)
         };
         // The effects fade in 560 ms, slightly ahead of the 620 ms card exit.
         foreach (var u in _fx) exits.Add(FadeTo(u, 0, 560, 0));     // 这一幕的气团随之淡走

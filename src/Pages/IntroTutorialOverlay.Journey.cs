@@ -63,7 +63,7 @@ public sealed partial class IntroTutorialOverlay : UserControl
     /// </summary>
     private double TextWidth => Math.Clamp(W * 0.42, 320, 540);
     // 右侧橱窗的中心
-    private Point Rc => new((TextLeft + TextWidth + W) / 2 + 8, (_trackY - 40) * 0.46);
+    private Point RightCenter => new((TextLeft + TextWidth + W) / 2 + 8, (_trackY - 40) * 0.46);
     /// <summary>
     /// With W 1000 this is 1000 − 80 − 420 − 40 = 460, and it never drops below 260.
     /// </summary>
@@ -210,7 +210,7 @@ public sealed partial class IntroTutorialOverlay : UserControl
     /// This replaces any Transform3D the element already had and returns the new transform so it
     /// can be animated.
     /// </summary>
-    private static CompositeTransform3D Xf3(UIElement element, double centerX, double centerY, double centerZ = 0)
+    private static CompositeTransform3D SetTransform3D(UIElement element, double centerX, double centerY, double centerZ = 0)
     {
         var xf = new CompositeTransform3D
         {
@@ -223,7 +223,7 @@ public sealed partial class IntroTutorialOverlay : UserControl
     }
 
     // 为故事板（含嵌套故事板）里的双精度动画启用依赖动画
-    private static Storyboard Dep(Storyboard sb)
+    private static Storyboard MakeDependent(Storyboard sb)
     {
         foreach (Timeline child in sb.Children)
         {
@@ -232,18 +232,18 @@ public sealed partial class IntroTutorialOverlay : UserControl
             // left as they are.
             if (child is DoubleAnimation da) da.EnableDependentAnimation = true;
             else if (child is DoubleAnimationUsingKeyFrames kf) kf.EnableDependentAnimation = true;
-            else if (child is Storyboard nested) Dep(nested);
+            else if (child is Storyboard nested) MakeDependent(nested);
         }
         return sb;
     }
 
-    private Storyboard A3(CompositeTransform3D xf, string property, double from, double to,
+    private Storyboard Anim3D(CompositeTransform3D xf, string property, double from, double to,
         double ms, EasingFunctionBase? ease = null, double delay = 0)
         => Anim(xf, property, from, to, ms, ease, delay, true);
 
-    private Storyboard K3(DependencyObject target, string property, double delay,
+    private Storyboard DependentKeys(DependencyObject target, string property, double delay,
         params (double at, double value)[] frames)
-        => Dep(Keys(target, property, delay, frames));
+        => MakeDependent(Keys(target, property, delay, frames));
 
     private Storyboard FadeTo(UIElement target, double to, double ms, double delay = 0)
     {

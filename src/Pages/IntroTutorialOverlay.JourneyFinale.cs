@@ -203,13 +203,13 @@ public sealed partial class IntroTutorialOverlay : UserControl
             // never runs, so there is no division by zero.
             double angle = 360.0 * i / chapters.Count;
             // 98 and 44 are half of the 196 × 88 card, so it rotates about its own centre.
-            var xf = Xf3(placed, 98, 44, 0);
+            var xf = SetTransform3D(placed, 98, 44, 0);
             xf.RotationY = angle;
             xf.TranslateZ = lift;
             cards.Add((placed, xf, angle));
             // Pushing the pivot back to -radius fans the cards out into a ring around the
             // vanishing point. Each card is delayed 40 ms more than the one before.
-            enterSb.Add(A3(xf, "CenterZ", 0, -radius, 1600, easeOut, i * 40));
+            enterSb.Add(Anim3D(xf, "CenterZ", 0, -radius, 1600, easeOut, i * 40));
         }
 
         foreach (var (card, xf, angle) in cards)
@@ -229,7 +229,7 @@ public sealed partial class IntroTutorialOverlay : UserControl
             }
             if (_speed >= 1)
             {
-                StartFxLoop(Loop(A3(xf, "RotationY", angle, angle + 360, 11000, null, 0)));
+                StartFxLoop(Loop(Anim3D(xf, "RotationY", angle, angle + 360, 11000, null, 0)));
                 StartFxLoop(Loop(Keys(card, "Opacity", 0, opacityKeys)));
             }
             else
@@ -255,8 +255,8 @@ public sealed partial class IntroTutorialOverlay : UserControl
         var exitSb = new List<Storyboard> { FadeTo(caption, 0, 500, 0) };
         foreach (var (card, xf, _) in cards)
         {
-            exitSb.Add(A3(xf, "CenterZ", -radius, 0, 1100, easeIn, 0));
-            exitSb.Add(A3(xf, "TranslateZ", lift, Deep(_depth * .6), 1100, easeIn, 0));
+            exitSb.Add(Anim3D(xf, "CenterZ", -radius, 0, 1100, easeIn, 0));
+            exitSb.Add(Anim3D(xf, "TranslateZ", lift, Deep(_depth * .6), 1100, easeIn, 0));
             exitSb.Add(FadeTo(card, 0, 1100, 0));
         }
         await Play(exitSb.ToArray());

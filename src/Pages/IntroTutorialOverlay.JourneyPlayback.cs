@@ -79,7 +79,7 @@ public sealed partial class IntroTutorialOverlay : UserControl
         _journey.Children.Add(block);
         // Forces layout so ActualWidth and ActualHeight give a real centre for the 3D transform.
         block.UpdateLayout();
-        CompositeTransform3D blockXf = Xf3(block, block.ActualWidth / 2, block.ActualHeight / 2);
+        CompositeTransform3D blockXf = SetTransform3D(block, block.ActualWidth / 2, block.ActualHeight / 2);
 
         Ellipse heart = Glow(center, 340, Lavender, 136);
         CompositeTransform heartXf = (CompositeTransform)heart.RenderTransform;
@@ -87,8 +87,8 @@ public sealed partial class IntroTutorialOverlay : UserControl
         ExponentialEase punch = new() { Exponent = 4, EasingMode = EasingMode.EaseOut };
         List<Storyboard> final =
         [
-            A3(blockXf, "TranslateZ", Deep(420), 0, 1400, punch),
-            A3(blockXf, "RotationX", 24, 0, 1400, punch),
+            Anim3D(blockXf, "TranslateZ", Deep(420), 0, 1400, punch),
+            Anim3D(blockXf, "RotationX", 24, 0, 1400, punch),
         ];
         final.AddRange(RiseIn(a, 0, 22, 900));
         final.AddRange(RiseIn(b, 380, 16, 900));
@@ -105,7 +105,7 @@ public sealed partial class IntroTutorialOverlay : UserControl
 
         await Play(
             Fade(block, 1, 0, 600),
-            A3(blockXf, "TranslateZ", 0, Near(300), 600, new CubicEase { EasingMode = EasingMode.EaseIn }),
+            Anim3D(blockXf, "TranslateZ", 0, Near(300), 600, new CubicEase { EasingMode = EasingMode.EaseIn }),
             Fade(heart, 0.25, 0, 600));
         _journey.Children.Remove(block);
         _stage.Children.Remove(heart);
@@ -311,10 +311,10 @@ public sealed partial class IntroTutorialOverlay : UserControl
         {
             // Turns edge-on before the text swap so the change is not seen, then swings in from
             // the other side.
-            await Play(A3(_bigDateXf, "RotationX",
+            await Play(Anim3D(_bigDateXf, "RotationX",
                 0, 90, 320, new CubicEase { EasingMode = EasingMode.EaseIn }));
             _bigDate.Text = text;
-            await Play(A3(_bigDateXf, "RotationX",
+            await Play(Anim3D(_bigDateXf, "RotationX",
                 -90, 0, 620, new BackEase { Amplitude = 0.4, EasingMode = EasingMode.EaseOut }));
             return;
         }
@@ -324,6 +324,6 @@ public sealed partial class IntroTutorialOverlay : UserControl
         _bigDate.Text = text;
         await Play(
             Fade(_bigDate, 0, 0.08, 900),
-            A3(_bigDateXf, "RotationX", -90, 0, 900, new BackEase { Amplitude = 0.4, EasingMode = EasingMode.EaseOut }));
+            Anim3D(_bigDateXf, "RotationX", -90, 0, 900, new BackEase { Amplitude = 0.4, EasingMode = EasingMode.EaseOut }));
     }
 }

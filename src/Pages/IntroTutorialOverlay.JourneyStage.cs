@@ -47,7 +47,7 @@ public sealed partial class IntroTutorialOverlay : UserControl
       Margin = new Thickness(0, 0, W * 0.04, 104),
       Opacity = 0
     };
-    _bigDateXf = Xf3(_bigDate, 0, dateSize * 0.66, 0);
+    _bigDateXf = SetTransform3D(_bigDate, 0, dateSize * 0.66, 0);
     _journey.Children.Add(_bigDate);
 
     // ── prompt ──

@@ -15,7 +15,7 @@ public sealed partial class IntroTutorialOverlay
     /// <summary>哥伦比娅诞生：尘埃汇聚 → 闪光冲击 → 标志旋入、光环成形 → 名字翻转浮现。</summary>
     private async Task NameAsync()
     {
-        var c = Rc;
+        var c = RightCenter;
         // The fixed seed gives the same particle layout, timing and colours on every run.
         var rnd = new Random(1107);
         var drift = new ExponentialEase { Exponent = 3, EasingMode = EasingMode.EaseIn };
@@ -74,7 +74,7 @@ public sealed partial class IntroTutorialOverlay
         // 标志：旋转两圈并由深处拉近，光环随后放大成形
         var logoHost = new Grid { Width = 220, Height = 150, Opacity = 0 };
         var logo = AddFx3D(logoHost, c.X - 110, c.Y - 110);
-        var spinner = Xf3(logo, 110, 75);
+        var spinner = SetTransform3D(logo, 110, 75);
 
         // 标志光环及其循环动画
         var aura = BuildLogoAura(out var fxLoops);
@@ -91,7 +91,7 @@ public sealed partial class IntroTutorialOverlay
             CharacterSpacing = 160, Width = 360, TextAlignment = TextAlignment.Center,
             Foreground = VerticalGradient(Moon, Lavender), Opacity = 0
         }, c.X - 180, c.Y + 48);
-        var titleFlip = Xf3(title, 180, 20);
+        var titleFlip = SetTransform3D(title, 180, 20);
         var subtitle = AddFx(new TextBlock
         {
             Text = "COLUMBIA  LAUNCHER",
@@ -106,8 +106,8 @@ public sealed partial class IntroTutorialOverlay
         {
             Fade(logoHost, 0, 1, 500),
             // 旋入：两圈由快到慢
-            A3(spinner, "RotationY", 0, 720, 2200, born),
-            A3(spinner, "TranslateZ", Deep(800), 0, 2200, born),
+            Anim3D(spinner, "RotationY", 0, 720, 2200, born),
+            Anim3D(spinner, "TranslateZ", Deep(800), 0, 2200, born),
             Fade(aura, 0, 1, 1200, delay: 600),
             // 光环由 0.4 倍放大到原尺寸
             Anim(auraXf, "ScaleX", 0.4, 1, 1500, new ExponentialEase { Exponent = 4, EasingMode = EasingMode.EaseOut }, 600),
@@ -116,7 +116,7 @@ public sealed partial class IntroTutorialOverlay
         };
 
         // 标题翻面浮现：3D RotationX -90 → 0
-        clockwork.Add(A3(titleFlip, "RotationX", -90, 0, 900, new BackEase { Amplitude = 0.5 }, 1300));
+        clockwork.Add(Anim3D(titleFlip, "RotationX", -90, 0, 900, new BackEase { Amplitude = 0.5 }, 1300));
         clockwork.AddRange(RiseIn(subtitle, 1700, 12, 700));
 
         // The aura loops start before the entrance plays and are not awaited. They keep running
@@ -132,7 +132,7 @@ public sealed partial class IntroTutorialOverlay
     /// <summary>撤回：时间线回拉，被撤回的 1.0.81.9 划掉并翻走，1.0.82.2 翻面成形。</summary>
     private async Task RewindAsync()
     {
-        var c = Rc;
+        var c = RightCenter;
         var from = _trackX;
 
         // 底座：时间线向后拉一段再回到原位
@@ -150,7 +150,7 @@ public sealed partial class IntroTutorialOverlay
             Foreground = new SolidColorBrush(Color.FromArgb(0xE0, Ember.R, Ember.G, Ember.B)), Opacity = 0,
             RenderTransform = new CompositeTransform()
         }, c.X - 150, c.Y - 100);
-        var withdrawnFlip = Xf3(withdrawn, 150, 24);
+        var withdrawnFlip = SetTransform3D(withdrawn, 150, 24);
 
         // 划线
         var strike = AddFx(new Rectangle
@@ -180,7 +180,7 @@ public sealed partial class IntroTutorialOverlay
             FontSize = 36, FontWeight = FontWeights.SemiBold, Width = 300, TextAlignment = TextAlignment.Center,
             Foreground = VerticalGradient(Moon, Mint), Opacity = 0
         }, c.X - 150, c.Y + 14);
-        var restoredFlip = Xf3(restored, 150, 24);
+        var restoredFlip = SetTransform3D(restored, 150, 24);
 
         // Without a layout pass ActualWidth is still 0, and the row would start at the centre
         // instead of being centred on it.
@@ -192,11 +192,11 @@ public sealed partial class IntroTutorialOverlay
         steps.Add(Anim((CompositeTransform)strike.RenderTransform, "ScaleX", 0, 1, 520, new CubicEase { EasingMode = EasingMode.EaseOut }, 1300));
         // The flip-away starts at 2100 ms, while the strike line fades to 0.3 at the same time.
         // The restored version only appears at 2500 ms.
-        steps.Add(A3(withdrawnFlip, "RotationX", 0, 75, 700, new CubicEase { EasingMode = EasingMode.EaseIn }, 2100));
+        steps.Add(Anim3D(withdrawnFlip, "RotationX", 0, 75, 700, new CubicEase { EasingMode = EasingMode.EaseIn }, 2100));
         steps.Add(Fade(strike, 1, 0.3, 700, null, 2100));
         steps.AddRange(RiseIn(note, 1900, 10, 700));
         steps.Add(Fade(restored, 0, 1, 500, null, 2500));
-        steps.Add(A3(restoredFlip, "RotationX", -90, 0, 1000, new BackEase { Amplitude = 0.5 }, 2500));
+        steps.Add(Anim3D(restoredFlip, "RotationX", -90, 0, 1000, new BackEase { Amplitude = 0.5 }, 2500));
         await Play(steps.ToArray());
 
         Burst(new Point(c.X, c.Y + 38), Mint, 3);
@@ -206,7 +206,7 @@ public sealed partial class IntroTutorialOverlay
     /// <summary>守护：光晕与盾形图标旋入成形，随后冲击波与扩散框，光晕持续呼吸、图标持续旋转。</summary>
     private async Task ShieldAsync()
     {
-        var c = Rc;
+        var c = RightCenter;
 
         // 光晕淡入，图标由深处旋转拉近
         var ward = Glow(c, 380, Mint, 102);
@@ -214,14 +214,14 @@ public sealed partial class IntroTutorialOverlay
         var wardXf = (CompositeTransform)ward.RenderTransform;
         var shield = new FontIcon { Glyph = "\uEA18", FontSize = 100, Foreground = VerticalGradient(Moon, Mint), Opacity = 0, Width = 120, Height = 120 };
         var shieldHost = AddFx3D(shield, c.X - 60, c.Y - 60);
-        var shieldSpin = Xf3(shieldHost, 60, 60);
+        var shieldSpin = SetTransform3D(shieldHost, 60, 60);
 
         var open = new ExponentialEase { Exponent = 4, EasingMode = EasingMode.EaseOut };
         await Play(
             Fade(ward, 0, 1, 800),
             Fade(shieldHost, 0, 1, 400),
-            A3(shieldSpin, "TranslateZ", Deep(700), 0, 1400, open),
-            A3(shieldSpin, "RotationY", -540, 0, 1400, open));
+            Anim3D(shieldSpin, "TranslateZ", Deep(700), 0, 1400, open),
+            Anim3D(shieldSpin, "RotationY", -540, 0, 1400, open));
         if (Skipped)
         {
             return;
@@ -243,7 +243,7 @@ public sealed partial class IntroTutorialOverlay
         idle.Children.Add(Anim(wardXf, "ScaleX", 0.92, 1.12, 1800, new SineEase { EasingMode = EasingMode.EaseInOut }));
         idle.Children.Add(Anim(wardXf, "ScaleY", 0.92, 1.12, 1800, new SineEase { EasingMode = EasingMode.EaseInOut }));
         StartFxLoop(idle);
-        StartFxLoop(Loop(A3(shieldSpin, "RotationY", 0, 360, 4200)));
+        StartFxLoop(Loop(Anim3D(shieldSpin, "RotationY", 0, 360, 4200)));
         // Only the frames are awaited. The breathing and the spin keep looping afterwards.
         await Task.WhenAll(waves);
     }

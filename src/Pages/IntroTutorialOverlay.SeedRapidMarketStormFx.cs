@@ -15,7 +15,7 @@ public sealed partial class IntroTutorialOverlay
 {
 	async System.Threading.Tasks.Task ForkAsync(Color tint)
 	{
-		var c = Rc;
+		var c = RightCenter;
 		// Half the fork's width, kept between 120 and 210 so it neither crowds nor overflows the
 		// right pane.
 		double hw = Math.Max(120, Math.Min(210, RightWidth / 2 - 20));
@@ -52,9 +52,9 @@ public sealed partial class IntroTutorialOverlay
 	}
 	async System.Threading.Tasks.Task CounterAsync(int to, string caption, Color tint)
 	{
-		var c = Rc;
+		var c = RightCenter;
 		var number = AddFx3D<TextBlock>(new TextBlock { Text = "0", FontSize = 130, FontWeight = Microsoft.UI.Text.FontWeights.Bold, Foreground = VerticalGradient(Moon, tint), TextAlignment = TextAlignment.Center, Width = 260, Opacity = 0 }, c.X - 130, c.Y - 100);
-		CompositeTransform3D nxf = Xf3(number, 130, 90, 0);
+		CompositeTransform3D nxf = SetTransform3D(number, 130, 90, 0);
 		var cap = AddFx<TextBlock>(new TextBlock { Text = caption, FontSize = 14, CharacterSpacing = 200, TextAlignment = TextAlignment.Center, Width = 260, Foreground = new Microsoft.UI.Xaml.Media.SolidColorBrush(Color.FromArgb(0xC0, 0xF5, 0xF2, 0xFF)), Opacity = 0 }, c.X - 130, c.Y + 70);
 		await Play(Fade(number, 0, 1, 400), Fade(cap, 0, 1, 500, null, 250));
 		var flip = new BackEase { Amplitude = 0.5, EasingMode = EasingMode.EaseOut };
@@ -64,17 +64,17 @@ public sealed partial class IntroTutorialOverlay
 			number.Text = k.ToString();
 			// The 380 ms flip is not awaited, so the 300 ms delay sets the pace and flips overlap
 			// slightly.
-			_ = Play(A3(nxf, "RotationX", -85, 0, 380, flip, 0));
+			_ = Play(Anim3D(nxf, "RotationX", -85, 0, 380, flip, 0));
 			// Rings widen with the count, e.g. k = 5 gives radius 200.
 			Shockwave(c, tint, 120 + k * 16, 800, 0);
 			await Delay(300);
 		}
 		Nova(c, 34, new[] { tint, Moon }, 60, 190, 0);
-		await Play(A3(nxf, "RotationY", 0, 360, 1200, new ExponentialEase { EasingMode = EasingMode.EaseOut, Exponent = 4 }, 0));
+		await Play(Anim3D(nxf, "RotationY", 0, 360, 1200, new ExponentialEase { EasingMode = EasingMode.EaseOut, Exponent = 4 }, 0));
 	}
 	async System.Threading.Tasks.Task MarketAsync()
 	{
-		var c = Rc;
+		var c = RightCenter;
 		var cards = new[] { ("\uE8F1", "加载器", "缺了自动补装", Lavender), ("\uEA86", "插件", "帧率 · 相机 · 界面", Cyan), ("\uE790", "MOD", "按角色挑，一键安装", Pink), ("\uE896", "增量更新", "69 MB → 2.3 MB", Mint) };
 		// 140 is the card width; with four cards, lanes run -1.5, -0.5, 0.5, 1.5 times this gap.
 		double gap = Math.Max(90, Math.Min(118, (RightWidth - 140) / 3));
@@ -87,14 +87,14 @@ public sealed partial class IntroTutorialOverlay
 			// lower than the centre line, inner ones 7 px.
 			double cx = c.X + lane * gap - 70, cy = c.Y - 50 + Math.Abs(lane) * 14;
 			var card = AddFx3D<Microsoft.UI.Xaml.Controls.Border>(GlassCard(cards[i].Item1, cards[i].Item2, cards[i].Item3, cards[i].Item4, 140, 100, 15), cx, cy);
-			CompositeTransform3D cxf = Xf3(card, 70, 50, 0);
+			CompositeTransform3D cxf = SetTransform3D(card, 70, 50, 0);
 			double delay = i * 260;
 			tasks.Add(Fade(card, 0, 1, 300, null, delay));
-			tasks.Add(A3(cxf, "TranslateZ", Deep(900), 0, 1300, ease, delay));
-			tasks.Add(A3(cxf, "RotationX", 70, 0, 1300, ease, delay));
+			tasks.Add(Anim3D(cxf, "TranslateZ", Deep(900), 0, 1300, ease, delay));
+			tasks.Add(Anim3D(cxf, "RotationX", 70, 0, 1300, ease, delay));
 			// Outer cards swing in from 90° and settle fanned at ∓18°.
-			tasks.Add(A3(cxf, "RotationY", lane * 60, -lane * 12, 1300, ease, delay));
-			tasks.Add(A3(cxf, "RotationZ", 0, lane * 4, 1300, ease, delay));
+			tasks.Add(Anim3D(cxf, "RotationY", lane * 60, -lane * 12, 1300, ease, delay));
+			tasks.Add(Anim3D(cxf, "RotationZ", 0, lane * 4, 1300, ease, delay));
 			// Not awaited so the cards keep landing; each burst fires 900 ms after its card
 			// starts.
 			_ = BurstLaterAsync(new Windows.Foundation.Point(cx + 70, cy + 50), cards[i].Item4, delay + 900);
@@ -114,7 +114,7 @@ public sealed partial class IntroTutorialOverlay
 	}
 	async System.Threading.Tasks.Task GlitchAsync()
 	{
-		var c = Rc;
+		var c = RightCenter;
 		var red = Glow(c, 680, Ember, 72);
 		// The glow stays for the whole scene and is only dimmed later, never removed here.
 		_fx.Add(red);
@@ -124,7 +124,7 @@ public sealed partial class IntroTutorialOverlay
 		foreach (var col in new[] { Cyan, Ember, Moon })
 		{
 			var tb = AddFx3D<TextBlock>(new TextBlock { Text = "404", FontSize = 132, FontWeight = Microsoft.UI.Text.FontWeights.Black, Width = 360, TextAlignment = TextAlignment.Center, Foreground = new Microsoft.UI.Xaml.Media.SolidColorBrush(col), Opacity = 0 }, c.X - 180, c.Y - 92);
-			layers.Add((tb, Xf3(tb, 180, 90, 0)));
+			layers.Add((tb, SetTransform3D(tb, 180, 90, 0)));
 		}
 		// The cyan and ember layers jitter in opposite directions for a colour split while the top
 		// layer flickers; every track ends at 1900 ms on 0 so the layers realign together.
@@ -133,13 +133,13 @@ public sealed partial class IntroTutorialOverlay
 			Fade(caption, 0, 1, 400),
 			Fade(layers[0].tb, 0, 0.7, 160), Fade(layers[1].tb, 0, 0.8, 160),
 			Keys(layers[2].tb, "Opacity", 0, (0, 0), (60, 1), (180, 0.55), (240, 1), (520, 1), (560, 0.4), (620, 1), (1900, 1)),
-			K3(layers[0].xf, "TranslateX", 0, (0, 0), (80, -7), (160, 3), (240, -10), (320, 5), (420, -4), (520, 9), (640, -6), (760, 2), (900, -8), (1060, 4), (1300, -3), (1600, 6), (1900, 0)),
-			K3(layers[1].xf, "TranslateX", 0, (0, 0), (80, 8), (160, -4), (240, 11), (320, -6), (420, 5), (520, -9), (640, 7), (760, -3), (900, 8), (1060, -5), (1300, 4), (1600, -7), (1900, 0)),
+			DependentKeys(layers[0].xf, "TranslateX", 0, (0, 0), (80, -7), (160, 3), (240, -10), (320, 5), (420, -4), (520, 9), (640, -6), (760, 2), (900, -8), (1060, 4), (1300, -3), (1600, 6), (1900, 0)),
+			DependentKeys(layers[1].xf, "TranslateX", 0, (0, 0), (80, 8), (160, -4), (240, 11), (320, -6), (420, 5), (520, -9), (640, 7), (760, -3), (900, 8), (1060, -5), (1300, 4), (1600, -7), (1900, 0)),
 		};
 		foreach (var (tb, xf) in layers)
 		{
-			tasks.Add(K3(xf, "RotationY", 0, (0, 0), (300, -22), (620, 16), (900, -10), (1250, 24), (1600, -8), (1900, 0)));
-			tasks.Add(K3(xf, "RotationX", 0, (0, 0), (260, 10), (560, -8), (880, 6), (1200, -12), (1550, 4), (1900, 0)));
+			tasks.Add(DependentKeys(xf, "RotationY", 0, (0, 0), (300, -22), (620, 16), (900, -10), (1250, 24), (1600, -8), (1900, 0)));
+			tasks.Add(DependentKeys(xf, "RotationX", 0, (0, 0), (260, 10), (560, -8), (880, 6), (1200, -12), (1550, 4), (1900, 0)));
 		}
 		await Play(tasks.ToArray());
 		if (Skipped) return;
@@ -151,15 +151,15 @@ public sealed partial class IntroTutorialOverlay
 		for (int i = 0; i < layers.Count; i++)
 		{
 			glitchExit.Add(FadeTo(layers[i].tb, 0, 420, 0));
-			glitchExit.Add(A3(layers[i].xf, "TranslateZ", 0, Near(320 + i * 60), 460, drift, 0));
+			glitchExit.Add(Anim3D(layers[i].xf, "TranslateZ", 0, Near(320 + i * 60), 460, drift, 0));
 			// Layers tilt -25°, 0° and 25° as they fly toward the viewer, and later layers fly
 			// further.
-			glitchExit.Add(A3(layers[i].xf, "RotationZ", 0, (i - 1) * 25, 460, drift, 0));
+			glitchExit.Add(Anim3D(layers[i].xf, "RotationZ", 0, (i - 1) * 25, 460, drift, 0));
 		}
 		glitchExit.Add(Fade(caption, 1, 0, 300));
 		await Play(glitchExit.ToArray());
 		var gitee = AddFx3D<TextBlock>(new TextBlock { Text = "Gitee", FontSize = 68, FontWeight = Microsoft.UI.Text.FontWeights.Bold, Width = 360, TextAlignment = TextAlignment.Center, Foreground = VerticalGradient(Moon, Mint), Opacity = 0 }, c.X - 180, c.Y - 54);
-		CompositeTransform3D gxf = Xf3(gitee, 180, 44, 0);
+		CompositeTransform3D gxf = SetTransform3D(gitee, 180, 44, 0);
 		var sub = AddFx<TextBlock>(new TextBlock { Text = "当天搬家 · 清单全部验签", FontSize = 13, CharacterSpacing = 120, Width = 360, TextAlignment = TextAlignment.Center, Foreground = new Microsoft.UI.Xaml.Media.SolidColorBrush(Color.FromArgb(0xC0, Mint.R, Mint.G, Mint.B)), Opacity = 0, RenderTransform = new Microsoft.UI.Xaml.Media.CompositeTransform() }, c.X - 180, c.Y + 38);
 		// Left at 0.2 so a faint ember tint remains behind the new name.
 		_ = Play(FadeTo(red, 0.2, 1000, 0));
@@ -167,8 +167,8 @@ public sealed partial class IntroTutorialOverlay
 		ExponentialEase enter = new() { EasingMode = EasingMode.EaseOut, Exponent = 4 };
 		// The subtitle rises with a 500 ms delay, after the title has faded in.
 		await Play(new[] { Fade(gitee, 0, 1, 500),
-				A3(gxf, "TranslateZ", Deep(700), 0, 1200, enter, 0),
-				A3(gxf, "RotationY", -80, 0, 1200, enter, 0) }
+				Anim3D(gxf, "TranslateZ", Deep(700), 0, 1200, enter, 0),
+				Anim3D(gxf, "RotationY", -80, 0, 1200, enter, 0) }
 			.Concat(RiseIn(sub, 500, 12, 600)).ToArray());
 	}
 }

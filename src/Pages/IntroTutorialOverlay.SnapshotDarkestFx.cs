@@ -37,7 +37,7 @@ public sealed partial class IntroTutorialOverlay
     // 3D 舞台：深度下沉 + 贴地旋转
     private async Task SnapshotAsync()
     {
-        var c = Rc;
+        var c = RightCenter;
         (string v, string sub, Color col)[] versions =
         {
             ("7.0.0", "更早的版本快照", Lavender),
@@ -56,7 +56,7 @@ public sealed partial class IntroTutorialOverlay
                 220, 120, 26), c.X - 110, c.Y - 60);
             // The pivot is the centre of the 220 x 120 card placed at c - (110, 60), so it rotates
             // in place.
-            var xf = Xf3(el, 110, 60);
+            var xf = SetTransform3D(el, 110, 60);
             cards.Add((el, xf, z, y));
         }
 
@@ -67,10 +67,10 @@ public sealed partial class IntroTutorialOverlay
             var start = i * 200;
             // Only the front card becomes fully opaque, and cards start 200 ms apart.
             shots.Add(Fade(cards[i].el, 0, i == cards.Count - 1 ? 1 : 0.8, 400, ease: null, delay: start));
-            shots.Add(A3(cards[i].xf, "TranslateZ", cards[i].z + Deep(900), cards[i].z, 1300, blur, start));
-            shots.Add(A3(cards[i].xf, "TranslateY", cards[i].y + 60, cards[i].y, 1300, blur, start));
-            shots.Add(A3(cards[i].xf, "RotationY", -35, -14, 1300, blur, start));
-            shots.Add(A3(cards[i].xf, "RotationX", 30, 8, 1300, blur, start));
+            shots.Add(Anim3D(cards[i].xf, "TranslateZ", cards[i].z + Deep(900), cards[i].z, 1300, blur, start));
+            shots.Add(Anim3D(cards[i].xf, "TranslateY", cards[i].y + 60, cards[i].y, 1300, blur, start));
+            shots.Add(Anim3D(cards[i].xf, "RotationY", -35, -14, 1300, blur, start));
+            shots.Add(Anim3D(cards[i].xf, "RotationX", 30, 8, 1300, blur, start));
         }
 
         await Play(shots.ToArray());
@@ -91,14 +91,14 @@ public sealed partial class IntroTutorialOverlay
         var cubicIn = new CubicEase { EasingMode = EasingMode.EaseIn };
         var expoOut = new ExponentialEase { Exponent = 4, EasingMode = EasingMode.EaseOut };
         await Play(
-            A3(top.xf, "RotationX", 8, -100, 800, cubicIn),
-            A3(top.xf, "TranslateY", top.y, top.y + 140, 800, cubicIn),
+            Anim3D(top.xf, "RotationX", 8, -100, 800, cubicIn),
+            Anim3D(top.xf, "TranslateY", top.y, top.y + 140, 800, cubicIn),
             FadeTo(top.el, 0, 700, 100),
-            A3(mid.xf, "TranslateZ", mid.z, 0, 1000, expoOut, 300),
-            A3(mid.xf, "TranslateY", mid.y, 0, 1000, expoOut, 300),
+            Anim3D(mid.xf, "TranslateZ", mid.z, 0, 1000, expoOut, 300),
+            Anim3D(mid.xf, "TranslateY", mid.y, 0, 1000, expoOut, 300),
             FadeTo(mid.el, 1, 600, 300),
-            A3(deep.xf, "TranslateZ", deep.z, deep.z + 140, 1000, expoOut, 300),
-            A3(deep.xf, "TranslateY", deep.y, deep.y + 26, 1000, expoOut, 300));
+            Anim3D(deep.xf, "TranslateZ", deep.z, deep.z + 140, 1000, expoOut, 300),
+            Anim3D(deep.xf, "TranslateY", deep.y, deep.y + 26, 1000, expoOut, 300));
         Burst(c, Cyan, 3);
         Shockwave(c, Cyan, 200, 900);
         var tip = AddFx(new TextBlock
@@ -166,7 +166,7 @@ public sealed partial class IntroTutorialOverlay
             (order[j], order[i]) = (order[i], order[j]);
         }
 
-        var red = Glow(Rc, Math.Max(W, H) * 0.8, Ember, 58);
+        var red = Glow(RightCenter, Math.Max(W, H) * 0.8, Ember, 58);
         _fx.Add(red);
         _ = Play(Fade(red, 0, 1, 900));
         var toasts = new List<(Border t, CompositeTransform3D xf, Ellipse dot, TextBlock status, string fix, Point slot)>();
@@ -196,14 +196,14 @@ public sealed partial class IntroTutorialOverlay
                 Background = new SolidColorBrush(Color.FromArgb(238, 38, 16, 30)),
                 Child = row, Opacity = 0
             }, slot.X, slot.Y);
-            var xf = Xf3(toast, toastWidth / 2, toastHeight / 2);
+            var xf = SetTransform3D(toast, toastWidth / 2, toastHeight / 2);
             toasts.Add((toast, xf, dot, tipText, e.fix, slot));
             var side = random.Next(2) == 0 ? -1 : 1;
             _ = Play(
                 Fade(toast, 0, 1, 220),
-                A3(xf, "TranslateZ", Deep(760), 0, 900, fly),
-                A3(xf, "RotationX", 55, 0, 900, fly),
-                A3(xf, "RotationY", side * 28, 0, 900, fly));
+                Anim3D(xf, "TranslateZ", Deep(760), 0, 900, fly),
+                Anim3D(xf, "RotationX", 55, 0, 900, fly),
+                Anim3D(xf, "RotationY", side * 28, 0, 900, fly));
             // Shakes on the 1st, 4th, 7th and 10th toast.
             if (i % 3 == 0)
             {
@@ -259,8 +259,8 @@ public sealed partial class IntroTutorialOverlay
         }
 
         FlashAsync(Mint, 0.18, 700);
-        Burst(Rc, Mint, 4);
-        Nova(Rc, 44, new[] { Mint, Moon, Cyan }, 60, 260, 0);
+        Burst(RightCenter, Mint, 4);
+        Nova(RightCenter, 44, new[] { Mint, Moon, Cyan }, 60, 260, 0);
     }
 
     private async Task FixToastLaterAsync(Border toast, CompositeTransform3D xf, Ellipse dot, TextBlock status, string fix, double delay)
@@ -280,12 +280,12 @@ public sealed partial class IntroTutorialOverlay
         // 翻面转一圈，停一会再向后沉下去
         var back = new BackEase { Amplitude = 0.6, EasingMode = EasingMode.EaseOut };
         // A full 360 turn ends face-on again, and BackEase overshoots slightly before settling.
-        await Play(A3(xf, "RotationY", 0, 360, 700, back));
+        await Play(Anim3D(xf, "RotationY", 0, 360, 700, back));
         await Delay(700);
         var sink = new CubicEase { EasingMode = EasingMode.EaseIn };
         await Play(
-            A3(xf, "RotationX", 0, -65, 1000, sink),
-            A3(xf, "TranslateZ", 0, Deep(320), 1000, sink),
+            Anim3D(xf, "RotationX", 0, -65, 1000, sink),
+            Anim3D(xf, "TranslateZ", 0, Deep(320), 1000, sink),
             FadeTo(toast, 0.3, 1000));
     }
 }
