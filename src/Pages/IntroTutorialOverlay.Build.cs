@@ -184,12 +184,12 @@ public sealed partial class IntroTutorialOverlay
 
     private async Task ClearChapterAsync(Grid host, CompositeTransform3D hostXf)
     {
-        var out_ = new CubicEase { EasingMode = EasingMode.EaseIn };
+        var exitEase = new CubicEase { EasingMode = EasingMode.EaseIn };
         var exits = new List<Storyboard>
         {
             FadeTo(host, 0, 620, 0),
-            Anim3D(hostXf, "RotationY", 0, -22, 620, out_),
-            Anim3D(hostXf, "TranslateZ", 0, Deep(220), 620, out_)
+            Anim3D(hostXf, "RotationY", 0, -22, 620, exitEase),
+            Anim3D(hostXf, "TranslateZ", 0, Deep(220), 620, exitEase)
         };
         // The effects fade in 560 ms, slightly ahead of the 620 ms card exit.
         foreach (var u in _fx) exits.Add(FadeTo(u, 0, 560, 0));     // 这一幕的气团随之淡走

@@ -58,10 +58,10 @@ public sealed partial class IntroTutorialOverlay : UserControl
         blinkSb.Add(Keys(seamFill, "Opacity", 600, (0, 0), (160, 1), (1100, 1)));
         // The origin sits at the middle, so shrinking ScaleX to .005 pulls the line in toward the
         // centre.
-        blinkSb.Add(Anim((CompositeTransform)seamFill.RenderTransform, "ScaleX", 1, .005, 1100, accelerate, 700));
+        blinkSb.Add(Anim(seamFill.RenderTransform, "ScaleX", 1, .005, 1100, accelerate, 700));
         if (_journey is not null)     // 舞台里除 3D 宿主外的画布一并退场
             foreach (var uie in _journey.Children)
-                if (uie is Canvas && uie != (UIElement)_fx3d!) blinkSb.Add(FadeTo(uie, 0, 700, 600));
+                if (uie is Canvas && uie != _fx3d) blinkSb.Add(FadeTo(uie, 0, 700, 600));
         if (_bigDate is not null)
             blinkSb.Add(FadeTo(_bigDate, 0, 500, 0));
         await Play(blinkSb.ToArray()); _stage.Children.Remove(seamFill);
@@ -71,13 +71,13 @@ public sealed partial class IntroTutorialOverlay : UserControl
 
         // ── 光球从时间轴中心升到灭点 ──
         var center = new Point(W / 2, _horizon);
-        var jb = Glow(mid, 120, Moon, 204); var jt = (CompositeTransform)jb.RenderTransform;
+        var orb = Glow(mid, 120, Moon, 204); var orbXf = (CompositeTransform)orb.RenderTransform;
         // The orb moves by the gap between the track and the horizon while it grows from .4 to
         // 1.6.
-        await Play(Fade(jb, 0, 1, 240),
-            Anim(jt, "TranslateY", 0, center.Y - mid.Y, 900, new CubicEase { EasingMode = EasingMode.EaseInOut }),
-            Anim(jt, "ScaleX", .4, 1.6, 900, accelerate), Anim(jt, "ScaleY", .4, 1.6, 900, accelerate));
-        _stage.Children.Remove(jb);
+        await Play(Fade(orb, 0, 1, 240),
+            Anim(orbXf, "TranslateY", 0, center.Y - mid.Y, 900, new CubicEase { EasingMode = EasingMode.EaseInOut }),
+            Anim(orbXf, "ScaleX", .4, 1.6, 900, accelerate), Anim(orbXf, "ScaleY", .4, 1.6, 900, accelerate));
+        _stage.Children.Remove(orb);
         if (Skipped) return;
 
         // 进入隧道的闪光

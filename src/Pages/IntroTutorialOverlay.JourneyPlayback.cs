@@ -47,7 +47,7 @@ public sealed partial class IntroTutorialOverlay : UserControl
         _journey.Children.Remove(lines);
         if (Skipped) return;
 
-        TextBlock a = new()
+        TextBlock headline = new()
         {
             Text = "45 天，75 个版本。",
             FontSize = Math.Clamp(W * 0.034, 30, 44),
@@ -57,7 +57,7 @@ public sealed partial class IntroTutorialOverlay : UserControl
             Opacity = 0,
             RenderTransform = new CompositeTransform(),
         };
-        TextBlock b = new()
+        TextBlock tagline = new()
         {
             Text = "这是哥伦比娅启动器走过的路。",
             FontSize = 17,
@@ -74,8 +74,8 @@ public sealed partial class IntroTutorialOverlay : UserControl
             VerticalAlignment = VerticalAlignment.Center,
             Margin = new Thickness(0, 0, 0, 80),
         };
-        block.Children.Add(a);
-        block.Children.Add(b);
+        block.Children.Add(headline);
+        block.Children.Add(tagline);
         _journey.Children.Add(block);
         // Forces layout so ActualWidth and ActualHeight give a real centre for the 3D transform.
         block.UpdateLayout();
@@ -90,8 +90,8 @@ public sealed partial class IntroTutorialOverlay : UserControl
             Anim3D(blockXf, "TranslateZ", Deep(420), 0, 1400, punch),
             Anim3D(blockXf, "RotationX", 24, 0, 1400, punch),
         ];
-        final.AddRange(RiseIn(a, 0, 22, 900));
-        final.AddRange(RiseIn(b, 380, 16, 900));
+        final.AddRange(RiseIn(headline, 0, 22, 900));
+        final.AddRange(RiseIn(tagline, 380, 16, 900));
         // Two beats at 140 and 640 ms after a 400 ms delay. Scale uses the same key times and the
         // same values on both axes to keep the glow round.
         final.Add(Keys(heart, "Opacity", 400,
@@ -238,9 +238,9 @@ public sealed partial class IntroTutorialOverlay : UserControl
         await Task.WhenAll(cardsRun, fxRun);
         if (Skipped) return;
 
-        int cjk = ch.Body.Length;
-        foreach ((string _, string detail) in ch.Details) cjk += detail.Length;
-        double totalMs = 4000 + cjk * 70;
+        int charCount = ch.Body.Length;
+        foreach ((string _, string detail) in ch.Details) charCount += detail.Length;
+        double totalMs = 4000 + charCount * 70;
         // Holds for reading time: 4000 ms plus 70 ms per character of body and details, less the
         // time the cards and effect already took, but never under 2200 ms. For example, 50
         // characters gives 7500 ms, and after 5000 ms elapsed the hold is 2500.
@@ -268,11 +268,11 @@ public sealed partial class IntroTutorialOverlay : UserControl
         ];
         if (index > 0)
         {
-            (Grid done, Ellipse dd, TextBlock dt, TextBlock dl) = _nodes[index - 1];
+            (_, Ellipse previousHalo, TextBlock previousText, TextBlock previousLabel) = _nodes[index - 1];
             // The previous node dims to its resting opacity as the track leaves it.
-            moves.Add(Fade(dt, 1, 0.55, 600));
-            moves.Add(Fade(dl, 0.9, 0.45, 600));
-            moves.Add(Fade(dd, 0.9, 0.22, 600));
+            moves.Add(Fade(previousText, 1, 0.55, 600));
+            moves.Add(Fade(previousLabel, 0.9, 0.45, 600));
+            moves.Add(Fade(previousHalo, 0.9, 0.22, 600));
             Streaks(_trackY - 40, _trackY + 40, 18, true, 1000, [Moon, ch.Tint]);
         }
         // Targets are stored before awaiting, so the next chapter animates from where this move
@@ -284,7 +284,7 @@ public sealed partial class IntroTutorialOverlay : UserControl
 
     private void IgniteNode(int index, Color tint)
     {
-        (Grid host, Ellipse dot, TextBlock text, TextBlock label) = _nodes[index];
+        (Grid host, Ellipse halo, TextBlock text, TextBlock label) = _nodes[index];
         Point c = new(W / 2, _trackY);
         CompositeTransform xf = (CompositeTransform)host.RenderTransform;
         BackEase back = new() { Amplitude = 0.9, EasingMode = EasingMode.EaseOut };
@@ -293,7 +293,7 @@ public sealed partial class IntroTutorialOverlay : UserControl
             Fade(host, 0.55, 1, 200),
             Anim(xf, "ScaleX", 2, 1, 700, back),
             Anim(xf, "ScaleY", 2, 1, 700, back),
-            Keys(dot, "Opacity", 0, (0, 0), (140, 1), (800, 0.9)),
+            Keys(halo, "Opacity", 0, (0, 0), (140, 1), (800, 0.9)),
             Fade(text, 0.35, 1, 300),
             Fade(label, 0, 0.9, 400, null, 150));
 

@@ -249,10 +249,10 @@ public sealed partial class IntroTutorialOverlay : UserControl
       // keyframes over 1.7 s while the bar advances one gap in depth:
       // width scale, thickness, vertical offset and fade
       const int k = 8;
-      var y = new (double T, double V)[k + 1];   // width scale
-      var a = new (double T, double V)[k + 1];   // thickness
-      var yS = new (double T, double V)[k + 1];  // vertical offset
-      var yT = new (double T, double V)[k + 1];  // opacity
+      var scaleXKeys = new (double T, double V)[k + 1];   // width scale
+      var scaleYKeys = new (double T, double V)[k + 1];   // thickness
+      var offsetYKeys = new (double T, double V)[k + 1];  // vertical offset
+      var opacityKeys = new (double T, double V)[k + 1];  // opacity
       for (int seg = 0; seg <= k; seg++)
       {
         double t = 1700.0 * seg / k;
@@ -266,23 +266,23 @@ public sealed partial class IntroTutorialOverlay : UserControl
         // Reaches zero once zv passes pz + barGap / 2, so bars vanish just past the vanishing
         // point.
         double dFar = Math.Clamp((pz + barGap * 0.5 - zv) / (0.3 * depth), 0, 1); // fades out near the viewer
-        y[seg] = (t, zDist);
-        a[seg] = (t, Math.Clamp(zDist, 0.5, 2.2));
+        scaleXKeys[seg] = (t, zDist);
+        scaleYKeys[seg] = (t, Math.Clamp(zDist, 0.5, 2.2));
         // Bars are laid out at horizon + drop, so this offset puts them at horizon + drop * zDist,
         // the same curve the converging lines follow.
-        yS[seg] = (t, drop * (zDist - 1));
-        yT[seg] = (t, 0.38 * dNear * dFar);
+        offsetYKeys[seg] = (t, drop * (zDist - 1));
+        opacityKeys[seg] = (t, 0.38 * dNear * dFar);
       }
       // Start on the first keyframe so the static, non-animated mode still shows each bar in
       // place.
-      bar.Opacity = yT[0].V;
-      barXf.ScaleX = y[0].V;
-      barXf.ScaleY = a[0].V;
-      barXf.TranslateY = yS[0].V;
+      bar.Opacity = opacityKeys[0].V;
+      barXf.ScaleX = scaleXKeys[0].V;
+      barXf.ScaleY = scaleYKeys[0].V;
+      barXf.TranslateY = offsetYKeys[0].V;
       if (_speed >= 1)
       {
-        var loop = Loop(new Storyboard[] { Keys(barXf, "ScaleX", 0, y), Keys(barXf, "ScaleY", 0, a),
-          Keys(barXf, "TranslateY", 0, yS), Keys(bar, "Opacity", 0, yT) });
+        var loop = Loop(new Storyboard[] { Keys(barXf, "ScaleX", 0, scaleXKeys), Keys(barXf, "ScaleY", 0, scaleYKeys),
+          Keys(barXf, "TranslateY", 0, offsetYKeys), Keys(bar, "Opacity", 0, opacityKeys) });
         _floorLoops.Add(loop);
         _loops.Add(loop);
         loop.Begin();

@@ -189,7 +189,7 @@ public sealed partial class IntroTutorialOverlay
 
         var steps = new List<Storyboard>();
         steps.AddRange(RiseIn(withdrawn, 300, 14, 700));
-        steps.Add(Anim((CompositeTransform)strike.RenderTransform, "ScaleX", 0, 1, 520, new CubicEase { EasingMode = EasingMode.EaseOut }, 1300));
+        steps.Add(Anim(strike.RenderTransform, "ScaleX", 0, 1, 520, new CubicEase { EasingMode = EasingMode.EaseOut }, 1300));
         // The flip-away starts at 2100 ms, while the strike line fades to 0.3 at the same time.
         // The restored version only appears at 2500 ms.
         steps.Add(Anim3D(withdrawnFlip, "RotationX", 0, 75, 700, new CubicEase { EasingMode = EasingMode.EaseIn }, 2100));

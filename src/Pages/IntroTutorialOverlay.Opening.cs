@@ -213,8 +213,7 @@ public sealed partial class IntroTutorialOverlay : UserControl
             _stage.Children.Remove(core);
             return;
         }
-        var core1 = core;
-        PlayThenRemove(core1, Fade(core1, 1, 0, 700));
+        PlayThenRemove(core, Fade(core, 1, 0, 700));
         FlashAsync(Moon, 0.62, 760);
         // Sizes scale with the diagonal. At 1280 × 720 it is about 1468.6, so 0.6 of it is about
         // 881.

@@ -351,7 +351,7 @@ public sealed partial class IntroTutorialOverlay
                 new GradientStop { Color = Windows.UI.Color.FromArgb(255, 175, 213, 255), Offset = 1 },
             },
         };
-        SolidColorBrush bottom = new(Windows.UI.Color.FromArgb(255, 23, 18, 48));
+        SolidColorBrush textBrush = new(Windows.UI.Color.FromArgb(255, 23, 18, 48));
         SolidColorBrush borderless = new(Colors.Transparent);
         Button button = new()
         {
@@ -362,7 +362,7 @@ public sealed partial class IntroTutorialOverlay
             CornerRadius = new CornerRadius(20),
             FontWeight = FontWeights.SemiBold,
             Background = face,
-            Foreground = bottom,
+            Foreground = textBrush,
             BorderThickness = new Thickness(0),
         };
         // The button template takes its brushes from these resource keys in each visual state.
@@ -372,10 +372,10 @@ public sealed partial class IntroTutorialOverlay
         button.Resources["ButtonBackgroundPointerOver"] = faceOver;
         button.Resources["ButtonBackgroundPressed"] = face;
         button.Resources["ButtonBackgroundDisabled"] = face;
-        button.Resources["ButtonForeground"] = bottom;
-        button.Resources["ButtonForegroundPointerOver"] = bottom;
-        button.Resources["ButtonForegroundPressed"] = bottom;
-        button.Resources["ButtonForegroundDisabled"] = bottom;
+        button.Resources["ButtonForeground"] = textBrush;
+        button.Resources["ButtonForegroundPointerOver"] = textBrush;
+        button.Resources["ButtonForegroundPressed"] = textBrush;
+        button.Resources["ButtonForegroundDisabled"] = textBrush;
         button.Resources["ButtonBorderBrush"] = borderless;
         button.Resources["ButtonBorderBrushPointerOver"] = borderless;
         button.Resources["ButtonBorderBrushPressed"] = borderless;

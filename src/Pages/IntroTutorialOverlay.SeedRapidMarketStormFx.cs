@@ -78,28 +78,28 @@ public sealed partial class IntroTutorialOverlay
 		var cards = new[] { ("\uE8F1", "加载器", "缺了自动补装", Lavender), ("\uEA86", "插件", "帧率 · 相机 · 界面", Cyan), ("\uE790", "MOD", "按角色挑，一键安装", Pink), ("\uE896", "增量更新", "69 MB → 2.3 MB", Mint) };
 		// 140 is the card width; with four cards, lanes run -1.5, -0.5, 0.5, 1.5 times this gap.
 		double gap = Math.Max(90, Math.Min(118, (RightWidth - 140) / 3));
-		var tasks = new List<Storyboard>();
+		var boards = new List<Storyboard>();
 		ExponentialEase ease = new() { EasingMode = EasingMode.EaseOut, Exponent = 5 };
 		for (int i = 0; i < cards.Length; i++)
 		{
 			double lane = i - (cards.Length - 1) / 2.0;
 			// Subtracting 70 and 50 centres the 140×100 card on its lane; outer cards sit 21 px
 			// lower than the centre line, inner ones 7 px.
-			double cx = c.X + lane * gap - 70, cy = c.Y - 50 + Math.Abs(lane) * 14;
-			var card = AddFx3D<Microsoft.UI.Xaml.Controls.Border>(GlassCard(cards[i].Item1, cards[i].Item2, cards[i].Item3, cards[i].Item4, 140, 100, 15), cx, cy);
+			double left = c.X + lane * gap - 70, top = c.Y - 50 + Math.Abs(lane) * 14;
+			var card = AddFx3D<Microsoft.UI.Xaml.Controls.Border>(GlassCard(cards[i].Item1, cards[i].Item2, cards[i].Item3, cards[i].Item4, 140, 100, 15), left, top);
 			CompositeTransform3D cxf = SetTransform3D(card, 70, 50, 0);
 			double delay = i * 260;
-			tasks.Add(Fade(card, 0, 1, 300, null, delay));
-			tasks.Add(Anim3D(cxf, "TranslateZ", Deep(900), 0, 1300, ease, delay));
-			tasks.Add(Anim3D(cxf, "RotationX", 70, 0, 1300, ease, delay));
+			boards.Add(Fade(card, 0, 1, 300, null, delay));
+			boards.Add(Anim3D(cxf, "TranslateZ", Deep(900), 0, 1300, ease, delay));
+			boards.Add(Anim3D(cxf, "RotationX", 70, 0, 1300, ease, delay));
 			// Outer cards swing in from 90° and settle fanned at ∓18°.
-			tasks.Add(Anim3D(cxf, "RotationY", lane * 60, -lane * 12, 1300, ease, delay));
-			tasks.Add(Anim3D(cxf, "RotationZ", 0, lane * 4, 1300, ease, delay));
+			boards.Add(Anim3D(cxf, "RotationY", lane * 60, -lane * 12, 1300, ease, delay));
+			boards.Add(Anim3D(cxf, "RotationZ", 0, lane * 4, 1300, ease, delay));
 			// Not awaited so the cards keep landing; each burst fires 900 ms after its card
 			// starts.
-			_ = BurstLaterAsync(new Windows.Foundation.Point(cx + 70, cy + 50), cards[i].Item4, delay + 900);
+			_ = BurstLaterAsync(new Windows.Foundation.Point(left + 70, top + 50), cards[i].Item4, delay + 900);
 		}
-		await Play(tasks.ToArray());
+		await Play(boards.ToArray());
 		if (Skipped) return;
 		var sub = AddFx<TextBlock>(new TextBlock { Text = "加载器、插件、MOD，统一安装与卸载", FontSize = 13, CharacterSpacing = 100, Width = RightWidth, TextAlignment = TextAlignment.Center, Foreground = new Microsoft.UI.Xaml.Media.SolidColorBrush(Color.FromArgb(0xC0, 0xF5, 0xF2, 0xFF)), Opacity = 0, RenderTransform = new Microsoft.UI.Xaml.Media.CompositeTransform() }, c.X - RightWidth / 2, c.Y + 50 + 40);
 		await Play(RiseIn(sub, 0, 10, 600));
@@ -128,7 +128,7 @@ public sealed partial class IntroTutorialOverlay
 		}
 		// The cyan and ember layers jitter in opposite directions for a colour split while the top
 		// layer flickers; every track ends at 1900 ms on 0 so the layers realign together.
-		var tasks = new List<Storyboard>
+		var boards = new List<Storyboard>
 		{
 			Fade(caption, 0, 1, 400),
 			Fade(layers[0].tb, 0, 0.7, 160), Fade(layers[1].tb, 0, 0.8, 160),
@@ -138,10 +138,10 @@ public sealed partial class IntroTutorialOverlay
 		};
 		foreach (var (tb, xf) in layers)
 		{
-			tasks.Add(DependentKeys(xf, "RotationY", 0, (0, 0), (300, -22), (620, 16), (900, -10), (1250, 24), (1600, -8), (1900, 0)));
-			tasks.Add(DependentKeys(xf, "RotationX", 0, (0, 0), (260, 10), (560, -8), (880, 6), (1200, -12), (1550, 4), (1900, 0)));
+			boards.Add(DependentKeys(xf, "RotationY", 0, (0, 0), (300, -22), (620, 16), (900, -10), (1250, 24), (1600, -8), (1900, 0)));
+			boards.Add(DependentKeys(xf, "RotationX", 0, (0, 0), (260, 10), (560, -8), (880, 6), (1200, -12), (1550, 4), (1900, 0)));
 		}
-		await Play(tasks.ToArray());
+		await Play(boards.ToArray());
 		if (Skipped) return;
 		_ = ShakeAsync(11);
 		Shockwave(c, Ember, 320, 1200, 0);

@@ -60,17 +60,17 @@ public sealed partial class IntroTutorialOverlay
             cards.Add((el, xf, z, y));
         }
 
-        var blur = new ExponentialEase { Exponent = 4, EasingMode = EasingMode.EaseOut };
+        var flyInEase = new ExponentialEase { Exponent = 4, EasingMode = EasingMode.EaseOut };
         var shots = new List<Storyboard>();
         for (var i = 0; i < cards.Count; i++)
         {
             var start = i * 200;
             // Only the front card becomes fully opaque, and cards start 200 ms apart.
             shots.Add(Fade(cards[i].el, 0, i == cards.Count - 1 ? 1 : 0.8, 400, ease: null, delay: start));
-            shots.Add(Anim3D(cards[i].xf, "TranslateZ", cards[i].z + Deep(900), cards[i].z, 1300, blur, start));
-            shots.Add(Anim3D(cards[i].xf, "TranslateY", cards[i].y + 60, cards[i].y, 1300, blur, start));
-            shots.Add(Anim3D(cards[i].xf, "RotationY", -35, -14, 1300, blur, start));
-            shots.Add(Anim3D(cards[i].xf, "RotationX", 30, 8, 1300, blur, start));
+            shots.Add(Anim3D(cards[i].xf, "TranslateZ", cards[i].z + Deep(900), cards[i].z, 1300, flyInEase, start));
+            shots.Add(Anim3D(cards[i].xf, "TranslateY", cards[i].y + 60, cards[i].y, 1300, flyInEase, start));
+            shots.Add(Anim3D(cards[i].xf, "RotationY", -35, -14, 1300, flyInEase, start));
+            shots.Add(Anim3D(cards[i].xf, "RotationX", 30, 8, 1300, flyInEase, start));
         }
 
         await Play(shots.ToArray());
@@ -190,7 +190,7 @@ public sealed partial class IntroTutorialOverlay
             row.Children.Add(msg);
             var toast = AddFx3D(new Border
             {
-                Width = toastWidth, Height = 50, Padding = new Thickness(12, 7, 12, 7),
+                Width = toastWidth, Height = toastHeight, Padding = new Thickness(12, 7, 12, 7),
                 CornerRadius = new CornerRadius(10), BorderThickness = new Thickness(1),
                 BorderBrush = new SolidColorBrush(Color.FromArgb(144, Ember.R, Ember.G, Ember.B)),
                 Background = new SolidColorBrush(Color.FromArgb(238, 38, 16, 30)),

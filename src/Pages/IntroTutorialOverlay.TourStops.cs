@@ -202,13 +202,13 @@ public sealed partial class IntroTutorialOverlay : UserControl
             // consumed here and never offered again.
             while (sceneAt < more.Count && upcoming == null)
             {
-                var ch = more[sceneAt++];
-                if (ch.Open == null) { upcoming = ch; break; }
-                opener = pageRoot == null ? null : TryLocate(ch.Open, pageRoot);
+                var scene = more[sceneAt++];
+                if (scene.Open == null) { upcoming = scene; break; }
+                opener = pageRoot == null ? null : TryLocate(scene.Open, pageRoot);
                 if (opener != null && IsShown(opener, pageRoot) &&
                     !(opener is Control op && !op.IsEnabled))
                 {
-                    upcoming = ch;
+                    upcoming = scene;
                     continue;
                 }
                 // Only an accepted scene keeps its opener, so a stale opener is never pressed for
@@ -351,11 +351,11 @@ public sealed partial class IntroTutorialOverlay : UserControl
         for (int i = 0; i < found.Count; i++)
         {
             var r = found[i].Rect;
-            var feel = new Windows.Foundation.Point(r.X + r.Width / 2d, r.Y + r.Height / 2d);
-            double dx = feel.X - centre.X, dy = feel.Y - centre.Y;
+            var featureCenter = new Windows.Foundation.Point(r.X + r.Width / 2d, r.Y + r.Height / 2d);
+            double dx = featureCenter.X - centre.X, dy = featureCenter.Y - centre.Y;
             double len = Math.Sqrt(dx * dx + dy * dy);
             if (len < 1) { dx = -0.7; dy = 0.7; len = 1; } // centred on it: any way out will do
-            var spawn = new Windows.Foundation.Point(feel.X + dx / len * pullOut, feel.Y + dy / len * pullOut);
+            var spawn = new Windows.Foundation.Point(featureCenter.X + dx / len * pullOut, featureCenter.Y + dy / len * pullOut);
             // Frames start 260 ms apart and the tints cycle in fours.
             spread.Add(FrameOneAsync(i + 1, found[i].Feature, r, tints[i % tints.Length], spawn, i * 260));
         }

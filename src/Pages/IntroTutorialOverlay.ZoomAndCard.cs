@@ -54,7 +54,7 @@ public sealed partial class IntroTutorialOverlay : UserControl
             Margin = new Thickness(0, -4.5, 0, 0),
         });
         // The loop goes into the caller's list, so whoever owns that list starts and stops it.
-        loops.Add(Loop(Anim(axisXf, "Rotation", fromAngle, toAngle, ms, null!)));
+        loops.Add(Loop(Anim(axisXf, "Rotation", fromAngle, toAngle, ms, null)));
 
         // Rotation sits on the inner grid and tilt and squash on this outer one. The squash
         // therefore applies after the spin, and the moon follows an ellipse.
@@ -259,17 +259,17 @@ public sealed partial class IntroTutorialOverlay : UserControl
 
         // The star row holds the scroll area and the auto row the button, so the button stays
         // visible when content hits MaxHeight.
-        var scroll = new Grid { RowSpacing = 14 };
-        scroll.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Star) });
-        scroll.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
-        scroll.Children.Add(new ScrollViewer
+        var cardLayout = new Grid { RowSpacing = 14 };
+        cardLayout.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Star) });
+        cardLayout.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
+        cardLayout.Children.Add(new ScrollViewer
         {
             Content = inner,
             VerticalScrollBarVisibility = ScrollBarVisibility.Auto,
             HorizontalScrollBarVisibility = ScrollBarVisibility.Disabled,
         });
         Grid.SetRow(next, 1);
-        scroll.Children.Add(next);
+        cardLayout.Children.Add(next);
 
         _card = new Border
         {
@@ -285,7 +285,7 @@ public sealed partial class IntroTutorialOverlay : UserControl
                 TintOpacity = 0.72,
                 FallbackColor = Color.FromArgb(238, 22, 18, 44),
             },
-            Child = scroll,
+            Child = cardLayout,
             Opacity = 0,
             RenderTransform = new CompositeTransform(),
         };
