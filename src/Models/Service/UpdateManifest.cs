@@ -20,6 +20,8 @@ public sealed class UpdateManifest
     public string? FilesBase { get; init; }
     /// <summary>更新后要从程序目录删除的相对路径。</summary>
     public IReadOnlyList<string> Removed { get; init; } = [];
+    /// <summary>取自测试通道的清单；测试版不强制更新。</summary>
+    public bool FromBetaChannel { get; internal set; }
 }
 
 /// <summary>增量更新里的一个文件：相对程序目录的路径、大小与 SHA-256（小写十六进制）。</summary>

@@ -1,5 +1,4 @@
 using System.Net.Http;
-using System.Runtime.CompilerServices;
 using System.Text.Json;
 using RalmeMex.Models.Config;
 
@@ -39,9 +38,6 @@ namespace RalmeMex.Models.Service
         ];
 
         private static readonly HttpClient Http = CreateClient();
-
-        /// <summary>取自测试通道的清单；测试版不强制更新。</summary>
-        private static readonly ConditionalWeakTable<UpdateManifest, object> BetaManifests = new();
 
         private static HttpClient CreateClient()
         {
@@ -90,7 +86,7 @@ namespace RalmeMex.Models.Service
                         try
                         {
                             betaBest = Parse(p.Json);
-                            BetaManifests.Add(betaBest, true);
+                            betaBest.FromBetaChannel = true;
                             LogService.Info($"使用测试版更新清单");
                         }
                         catch (Exception ex)
@@ -298,7 +294,7 @@ namespace RalmeMex.Models.Service
                 Sha256         = manifest.Sha256.ToLowerInvariant(),
                 SourceServer   = pkgUri.GetLeftPart(UriPartial.Authority),
                 MirrorUrls     = manifest.PackageMirrors,
-                Force          = !BetaManifests.TryGetValue(manifest, out _) && (manifest.Force || forceByMin),
+                Force          = !manifest.FromBetaChannel && (manifest.Force || forceByMin),
                 Files          = manifest.Files,
                 FilesBase      = manifest.FilesBase,
                 RemovedFiles   = manifest.Removed,
