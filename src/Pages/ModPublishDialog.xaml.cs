@@ -96,13 +96,13 @@ public sealed partial class ModPublishDialog : ContentDialog
             return;
         }
 
-        // Disabled while uploading to block a second submission; re-enabled after either outcome
+        // Disabled while uploading to block a second submission; re-enabled only after a failure
         // so the user can retry.
         IsPrimaryButtonEnabled = false;
         ShowMessage(Lang.ModPublish_Uploading);
         (bool ok, string message) = await BetaChannel.SubmitModAsync(
             name, summary, author, tags, _zipPath, _previewPath);
-        IsPrimaryButtonEnabled = true;
+        IsPrimaryButtonEnabled = !ok;
         if (!ok)
         {
             ShowMessage(message);

@@ -87,15 +87,19 @@ public class DiagnosticsTests
             version = "1",
             files = new[]
             {
+                new { path = "locked.dll", url, size = bytes.Length, sha256 = sha, target = "game" },
                 new { path = "sub/runtime.dll", url, size = bytes.Length, sha256 = sha, target = "game" },
                 new { path = "../escaped.dll", url, size = bytes.Length, sha256 = sha, target = "game" },
             },
         }));
 
+        // A game file held open by another program can't be hashed: it fails alone, the rest still run.
+        using var locked = new FileStream(Path.Combine(root, "locked.dll"), FileMode.Create, FileAccess.Write, FileShare.None);
+
         var result = await SystemDiagnosticService.FixAsync(new DiagnosticItem { Id = "game-repair" }, new AppSettings { GameInstallPath = root });
 
         Assert.False(result.Success);
-        Assert.Contains("补回 1 个，已是最新 0 个，失败 1 个", result.Message);
+        Assert.Contains("补回 1 个，已是最新 0 个，失败 2 个", result.Message);
         Assert.Equal(sha, Convert.ToHexString(SHA256.HashData(File.ReadAllBytes(Path.Combine(root, "sub", "runtime.dll")))));
         Assert.False(File.Exists(Path.Combine(root, "..", "escaped.dll")));
     }

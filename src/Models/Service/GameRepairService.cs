@@ -95,16 +95,16 @@ public static class GameRepairService
                         continue;
                     }
 
-                    // A blank expected hash never matches, so such a file is always downloaded
-                    // again.
-                    if (File.Exists(destination) && await HashMatchesAsync(destination, file.Sha256, ct))
-                    {
-                        skipped++;
-                        continue;
-                    }
-
                     try
                     {
+                        // A blank expected hash never matches, so such a file is always downloaded
+                        // again.
+                        if (File.Exists(destination) && await HashMatchesAsync(destination, file.Sha256, ct))
+                        {
+                            skipped++;
+                            continue;
+                        }
+
                         var directory = Path.GetDirectoryName(destination);
                         if (!string.IsNullOrEmpty(directory)) Directory.CreateDirectory(directory);
                         var bytes = await Http.GetByteArrayAsync(file.Url, ct);
